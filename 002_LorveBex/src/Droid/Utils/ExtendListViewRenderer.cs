@@ -1,0 +1,34 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Android.Graphics;
+using Android.Widget;
+
+using LorveBex.Droid;
+using LorveBex.Droid.Utils;
+
+[assembly: ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(ExtendListViewRenderer))]
+#pragma warning disable 1591
+
+namespace LorveBex.Droid.Utils
+{
+    public class ExtendListViewRenderer : ListViewRenderer
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.ListView> e)
+        {
+            base.OnElementChanged(e);
+           
+                // Context.GetDrawable exists only from Lollipop on, so older versions use the
+                // Resources overload. Both branches set this renderer's own Background.
+                if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
+                {
+                    Background = Context.GetDrawable(2131165574);
+                }
+                else
+                {
+                    Background = Context.Resources.GetDrawable(2131165574);
+                }
+           
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+using LorveBex.Views;
+
+namespace LorveBex.Utils
+{
+    /// <summary>
+    /// Base URL for HTML content loaded from the APK's assets folder.
+    /// </summary>
+    public class BaseUrl_Android : IBaseUrl
+    {
+        public string Get() { return "file:///android_asset/"; }
+    }
+}
