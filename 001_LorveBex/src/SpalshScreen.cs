@@ -1,12 +1,7 @@
-using LorveBex.Controll;
 using LorveBex.Models;
-using LorveBex.Services;
 using LorveBex.Utils;
-using LorveBex.Utils.FolderUtil;
 using LorveBex.Utils.Tables;
 using LorveBex.Views;
-using LorveBex.Views.UnderAgens;
-using ImageTools;
 using ImageTools.IO.Bmp;
 using ImageTools.IO.Gif;
 using ImageTools.IO.Jpeg;

@@ -39,7 +39,7 @@ namespace LorveBex.Controls
         {
             set
             {
-                SetBinding(CheckedProperty, value);
+                this.SetBinding(CheckedProperty, value);
             }
         }
 

@@ -82,7 +82,7 @@ namespace LorveBex.Controls
             set
             {
                 // Binds DateInString to the given path, which is two-way by default.
-                SetBinding(DateInStringProperty, value);
+                this.SetBinding(DateInStringProperty, value);
                 return;
             }
         }

@@ -123,7 +123,7 @@ namespace LorveBex.Controls
                         try
                         {
                             // Get the image from the url.
-                            string url = "https://mobile.insurer.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            string url = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                             Stream imageData = null;
                             imageData = null;
                             imageData = await GetStreamFromUrl(url);
@@ -196,7 +196,7 @@ namespace LorveBex.Controls
                 try
                 {
                     // Get the image from the url.
-                    string url = "https://mobile.insurer.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                    string url = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                     Stream imageData = null;
                     imageData = null;
                     imageData = await GetStreamFromUrl(url);

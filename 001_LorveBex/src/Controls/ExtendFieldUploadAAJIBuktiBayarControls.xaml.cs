@@ -133,7 +133,7 @@ namespace LorveBex.Controls
                     // same thumbnail again. The preview below is then built a second time.
                     this.txtFileUrl.Text = refobj.BuktiBayar_URL + ".thumb";
 
-                    string url = "https://mobile.example/api/".Replace("/api/", "") + "/" + refobj.BuktiBayar_URL + ".thumb";
+                    string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + refobj.BuktiBayar_URL + ".thumb";
 
                     System.IO.Stream imageData = null;
 
@@ -217,7 +217,7 @@ namespace LorveBex.Controls
                         {
                             System.IO.Stream imageData = null;
 
-                            string url = "https://mobile.example/api/".Replace("/api/", "") + "/" + this.txtFileUrl.Text;
+                            string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + this.txtFileUrl.Text;
 
                             imageData = await GetStreamFromUrl(url);
 

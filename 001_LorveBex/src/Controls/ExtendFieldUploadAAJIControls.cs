@@ -53,7 +53,7 @@ namespace LorveBex.Controls
                 fieldBinding = value;
                 // The binding path names a property on the BindingContext. The same string is
                 // later sent as the Attribute of each upload.
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -122,7 +122,7 @@ namespace LorveBex.Controls
                     // Setting Text here raises TxtFileUrl_TextChanged, which fetches the same
                     // thumbnail again and rebuilds the preview.
                     txtFileUrl.Text = Post.KTP_URL + ".thumb";
-                    var baseAddress = "https://mobile-portal.example/api/".Replace("/api/", "");
+                    var baseAddress = ApplicationSettings.APIURL.Replace("/api/", "");
                     var url = baseAddress + "/" + Post.KTP_URL + ".thumb";
 
                     Stream imageData = null;
@@ -212,7 +212,7 @@ namespace LorveBex.Controls
                     // The text "/" counts as no image.
                     if (!string.IsNullOrEmpty(txtFileUrl.Text) && txtFileUrl.Text != "/")
                     {
-                        var baseAddress = "https://mobile-portal.example/api/".Replace("/api/", "");
+                        var baseAddress = ApplicationSettings.APIURL.Replace("/api/", "");
                         var url = baseAddress + "/" + txtFileUrl.Text;
                         // Any failure while downloading or swapping the preview is swallowed, and
                         // the old preview stays.

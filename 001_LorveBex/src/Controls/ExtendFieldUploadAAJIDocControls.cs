@@ -131,7 +131,7 @@ namespace LorveBex.Controls
                     // from this same ".thumb" path.
                     txtFileUrl.Text = m_draft.Dokumen_URL + ".thumb";
 
-                    string targetUrl = "https://mobile-app.example/api/"
+                    string targetUrl = EAF.Utils.ApplicationSettings.APIURL
                         .Replace("/api/", "") + "/" + m_draft.Dokumen_URL + ".thumb";
 
                     System.IO.Stream imageData = null;
@@ -210,7 +210,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            string targetUrl = "https://mobile-app.example/api/"
+                            string targetUrl = EAF.Utils.ApplicationSettings.APIURL
                                 .Replace("/api/", "") + "/" + this.txtFileUrl.Text;
 
                             System.IO.Stream imageData = null;

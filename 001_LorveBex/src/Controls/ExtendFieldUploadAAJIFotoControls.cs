@@ -63,7 +63,7 @@ namespace LorveBex.Controls
             set
             {
                 fieldBinding = value;
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 

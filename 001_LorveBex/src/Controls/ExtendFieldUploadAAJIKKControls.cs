@@ -107,7 +107,7 @@ namespace LorveBex.Controls
                     // Setting Text raises TxtFileUrl_TextChanged, which also fetches and shows the
                     // thumbnail.
                     txtFileUrl.Text = returnObj.KK_URL + ".thumb";
-                    var strurl = "https://mobile.example/api/".Replace("/api/", "") + "/" + returnObj.KK_URL + ".thumb";
+                    var strurl = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + returnObj.KK_URL + ".thumb";
 
                     Stream imageData = null;
 
@@ -188,7 +188,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            var strurl = "https://mobile.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            var strurl = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
 
                             Stream imageData = null;
 

@@ -13,7 +13,6 @@ namespace LorveBex.Controls
     using EAF.Utils;
     using System.IO;
     using XLabs.Forms.Controls;
-    using XLabs.Forms.Mvvm;
 
     /// <summary>
     /// Form field for the tax ID card photo. It takes a picture from the camera or gallery, uploads
@@ -57,7 +56,7 @@ namespace LorveBex.Controls
                 fieldBinding = value;
                 // The value is used both as a binding path on the context and as the "Attribute"
                 // and upload name sent to the server.
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -195,7 +194,7 @@ namespace LorveBex.Controls
                     // Setting Text raises TextChanged, which also starts a preview load alongside
                     // the one below.
                     txtFileUrl.Text = result.NPWP_URL + ".thumb";
-                    string url = "https://mobile.example/api/".Replace("/api/", "") + "/" + result.NPWP_URL + ".thumb";
+                    string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + result.NPWP_URL + ".thumb";
                     System.IO.Stream imageData = null;
                     imageData = await GetStreamFromUrl(url);
 
@@ -284,7 +283,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            string url = "https://mobile.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                             System.IO.Stream imageData = null;
                             imageData = await GetStreamFromUrl(url);
 

@@ -1,7 +1,6 @@
 using LorveBex.Models;
 using LorveBex.Utils;
 using EAF.Utils;
-using EAF.Utils.RestSharpSerializer;
 using ImageCircle.Forms.Plugin.Abstractions;
 using Newtonsoft.Json;
 using Plugin.Media;
@@ -47,7 +46,7 @@ namespace LorveBex.Controls
             set
             {
                 fieldBinding = value;
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -124,7 +123,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            string url = ("https://portal.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text);
+                            string url = (ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text);
                             var imageData = await GetStreamFromUrl(url);
 
                             layoutImg.Children.Clear();
@@ -202,7 +201,7 @@ namespace LorveBex.Controls
                         // treated as no file.
                         if (!string.IsNullOrEmpty(txtFileUrl.Text) && txtFileUrl.Text != "/")
                         {
-                            string url = ("https://portal.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text);
+                            string url = (ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text);
 
                             var imageData = await GetStreamFromUrl(url);
                             

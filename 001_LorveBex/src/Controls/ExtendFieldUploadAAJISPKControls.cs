@@ -10,8 +10,6 @@ using System.Linq.Expressions;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using XLabs;
-using XLabs.Serialization.JsonNET;
 
 namespace LorveBex.Controls
 {

@@ -1,5 +1,4 @@
 using LorveBex.Utils;
-using EAF.Controls;
 
 using EAF.Utils;
 using LorveBex.Models;
@@ -9,8 +8,6 @@ using Plugin.Media.Abstractions;
 using System;
 using System.IO;
 using System.Collections.Generic;
-using XLabs.Serialization;
-using XLabs;
 using System.Net.Http;
 using System.Threading.Tasks;
 

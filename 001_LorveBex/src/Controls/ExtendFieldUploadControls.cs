@@ -1,6 +1,5 @@
 using LorveBex.Models;
 using EAF.Utils;
-using EAFCustom.Controls;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,7 +82,7 @@ namespace LorveBex.Controls
             set
             {
                 fieldBinding = value;
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -194,7 +193,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            var endpoint = "https://mobile.example/api/";
+                            var endpoint = ApplicationSettings.APIURL;
                             var url = endpoint.Replace("/api/", "") + "/" + txtFileUrl.Text;
 
                             Stream imageData = null;

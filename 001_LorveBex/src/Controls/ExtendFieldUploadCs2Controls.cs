@@ -1,4 +1,3 @@
-using EAF.Constants;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -7,7 +6,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using System.IO;
 using System.Net.Http;
-using Android.Util;
 using XLabs.Forms.Controls;
 using ImageCircle.Forms.Plugin.Abstractions;
 using LorveBex.Models;
@@ -197,7 +195,7 @@ namespace LorveBex.Controls
                         {
                             // Removing "/api/" leaves the host root, and the stored relative path
                             // is appended after a single slash.
-                            string url = "https://uploads.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                             var imageData =await GetStreamFromUrl(url);
 
                             // The old preview is replaced with a new Image. imgView is reassigned,

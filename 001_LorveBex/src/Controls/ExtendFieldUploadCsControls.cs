@@ -9,7 +9,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static EAF.Forms.Extends;
 
 namespace LorveBex.Controls
 {
@@ -124,7 +123,7 @@ namespace LorveBex.Controls
                         // default preview stays.
                         if (!String.IsNullOrEmpty(this.txtFileUrl.Text) && this.txtFileUrl.Text != "/")
                         {
-                            var url = $"{"https://mobile.example/api/".Replace("/api/", "")}/{this.txtFileUrl.Text}";
+                            var url = $"{ApplicationSettings.APIURL.Replace("/api/", "")}/{this.txtFileUrl.Text}";
                             System.IO.Stream imageData = await this.GetStreamFromUrl(url);
                             // The old preview is removed and a fresh Image added, so only one
                             // image is ever shown here.

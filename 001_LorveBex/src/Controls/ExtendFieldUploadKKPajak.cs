@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using LorveBex.Utils;
 using System.IO;
-using ScnViewGestures;
 using EAF.Utils;
 
 namespace LorveBex.Controls
@@ -130,7 +129,7 @@ namespace LorveBex.Controls
 						this.txtFileUrl.Text = ret.KK_URL+".thumb";
 						// Removing "/api/" leaves only the host, so a KK_URL of "a/b.jpg" becomes
 						// host + "/a/b.jpg.thumb".
-						string urlPath = "https://mobile.example/api/".Replace("/api/", "") + "/" + ret.KK_URL+".thumb";
+						string urlPath = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + ret.KK_URL+".thumb";
                         Stream imageData = await GetStreamFromUrl(urlPath);
                         if (imageData != null)
                         {
@@ -211,7 +210,7 @@ namespace LorveBex.Controls
                        {
                            try
                            {
-							   string urlPath = "https://mobile.example/api/".Replace("/api/", "") + "/" + this.txtFileUrl.Text;
+							   string urlPath = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + this.txtFileUrl.Text;
                                Stream imageData = await GetStreamFromUrl(urlPath);
                                if (imageData != null)
                                {

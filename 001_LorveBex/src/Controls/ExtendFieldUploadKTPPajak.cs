@@ -150,7 +150,7 @@ namespace LorveBex.Controls
                             txtFileUrl.Text = aaji.KTP_URL + ".thumb";
                             // Removing "/api/" from the service address leaves the site root; the
                             // path is appended after a slash, so "x/y" becomes ".../x/y.thumb".
-                            string img = "https://mobile-portal.example/api/".Replace("/api/", "") + "/" + aaji.KTP_URL + ".thumb";
+                            string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KTP_URL + ".thumb";
 
                             Stream imageData = null;
                             imageData = await GetStreamFromUrl(img);
@@ -180,7 +180,7 @@ namespace LorveBex.Controls
                     if (aaji != null && aaji.KK_URL != "/" && aaji.KK_URL != "")
                     {
                         txtFileUrl.Text = aaji.KK_URL + ".thumb";
-                        string img = "https://mobile-portal.example/api/".Replace("/api/", "") + "/" + aaji.KK_URL + ".thumb";
+                        string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KK_URL + ".thumb";
 
                         Stream imageData = null;
                         imageData = await GetStreamFromUrl(img);
@@ -256,7 +256,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            string img = "https://mobile-portal.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
 
                             Stream imageData = null;
                             imageData = await GetStreamFromUrl(img);

@@ -1,5 +1,4 @@
 #region Using Directives
-using ScnViewGestures;
 using System.IO;
 using Xamarin.Forms;
 using EAF.Utils;

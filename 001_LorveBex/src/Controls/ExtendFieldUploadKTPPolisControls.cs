@@ -203,7 +203,7 @@ namespace LorveBex.Controls
 
                     // Relative paths are joined to the service base with its "/api/" segment
                     // removed. For example, a stored path "x/y" becomes base + "/x/y.thumb".
-                    string url = ("https://app.example/api/".Replace("/api/", "")) + "/" + resp.BINARY_KTP_POLIS_URL + ".thumb";
+                    string url = (ApplicationSettings.APIURL.Replace("/api/", "")) + "/" + resp.BINARY_KTP_POLIS_URL + ".thumb";
 
                     System.IO.Stream imageData = null;
                     imageData = await GetStreamFromUrl(url);
@@ -255,7 +255,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            string url = ("https://app.example/api/".Replace("/api/", "")) + "/" + txtFileUrl.Text;
+                            string url = (ApplicationSettings.APIURL.Replace("/api/", "")) + "/" + txtFileUrl.Text;
 
                             System.IO.Stream imageData = null;
                             imageData = await GetStreamFromUrl(url);

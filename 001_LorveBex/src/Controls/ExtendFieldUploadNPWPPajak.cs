@@ -2,7 +2,6 @@ using EAF;
 using EAF.Utils;
 using ImageCircle.Forms.Plugin.Abstractions;
 using LorveBex.Models;
-using LorveBex.Resources;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +63,7 @@ namespace LorveBex.Controls
                     // The path given here does two jobs. It binds TextBinary to that member of the
                     // BindingContext, and it is sent as the upload "Attribute" and file name
                     // argument.
-                    SetBinding(TextBinaryProperty, value);
+                    this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -142,7 +141,7 @@ namespace LorveBex.Controls
                     if (path != null && path != "/" && path != "" && path != "0")
                     {
                         txtFileUrl.Text = path;
-                        string imagePath = "https://service.example/api/".Replace("/api/", "") + "/" + path;
+                        string imagePath = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + path;
                         Stream imageData = null;
                         imageData = await GetStreamFromUrl(imagePath);
                         layoutImg.Children.Clear();
@@ -224,7 +223,7 @@ namespace LorveBex.Controls
                         // in place.
                         try
                         {
-                            string imagePath = "https://service.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            string imagePath = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                             Stream imageData = null;
                             imageData = await GetStreamFromUrl(imagePath);
                             layoutImg.Children.Clear();

@@ -140,7 +140,7 @@ namespace LorveBex.Controls
                 try
                 {
                     Stream imageData = null;
-                    var realUrl = "https://app.example/api/".Replace("/api/", "") + "/" + url + ".thumb";
+                    var realUrl = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + url + ".thumb";
 
                     imageData = await GetStreamFromUrl(realUrl);
 
@@ -227,7 +227,7 @@ namespace LorveBex.Controls
                             Stream imageData = null;
                             // Unlike LoadImage, no ".thumb" is appended here, because the upload
                             // handlers already store the path with that suffix.
-                            var realUrl = "https://app.example/api/".Replace("/api/", "") + "/" + this.txtFileUrl.Text;
+                            var realUrl = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + this.txtFileUrl.Text;
 
                             imageData = await GetStreamFromUrl(realUrl);
 

@@ -45,7 +45,7 @@ namespace LorveBex.Controls
                 this.fieldBinding = value;
                 // The value is used both as the binding path for TextBinaryProperty and as the
                 // Attribute sent with every upload.
-                SetBinding(TextBinaryProperty, value);
+                this.SetBinding(TextBinaryProperty, value);
             }
         }
 
@@ -118,7 +118,7 @@ namespace LorveBex.Controls
         {
             if (url != "")
             {
-                String keluar = "https://mobile-api.example/api/".Replace("/api/", "") + "/" + url + ".thumb";
+                String keluar = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + url + ".thumb";
                 Stream imageData = null;
                 imageData = await GetStreamFromUrl(keluar);
 
@@ -174,7 +174,7 @@ namespace LorveBex.Controls
                     {
                         try
                         {
-                            String keluar = "https://mobile-api.example/api/".Replace("/api/", "") + "/" + txtFileUrl.Text;
+                            String keluar = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text;
                             Stream imageData = null;
                             imageData = await GetStreamFromUrl(keluar);
 

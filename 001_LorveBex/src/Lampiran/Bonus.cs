@@ -77,22 +77,22 @@ namespace Lampiran
 
 			pdfTextRow1.StringFormat.Alignment = PdfTextAlignment.Left;
 			pdfTextRow1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-			pdfTextRow1.Text = App.CurrentUser.USERID;
+			pdfTextRow1.Text = LorveBex.App.CurrentUser.USERID;
 			pdfTextRow1.Draw(page1, new RectangleF(180, 185, page1.GetClientSize().Width, 120));
 
 			pdfTextRow1.StringFormat.Alignment = PdfTextAlignment.Left;
 			pdfTextRow1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-			pdfTextRow1.Text = App.CurrentUser.NAMA_AGEN;
+			pdfTextRow1.Text = LorveBex.App.CurrentUser.NAMA_AGEN;
 			pdfTextRow1.Draw(page1, new RectangleF(230, 185, page1.GetClientSize().Width, 120));
 
 			pdfTextRow1.StringFormat.Alignment = PdfTextAlignment.Left;
 			pdfTextRow1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-			pdfTextRow1.Text = App.CurrentUser.KODE_REFENENSI;
+			pdfTextRow1.Text = LorveBex.App.CurrentUser.KODE_REFENENSI;
 			pdfTextRow1.Draw(page1, new RectangleF(180, 215, page1.GetClientSize().Width, 120));
 
 			pdfTextRow1.StringFormat.Alignment = PdfTextAlignment.Left;
 			pdfTextRow1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-			pdfTextRow1.Text = App.CurrentUser.NAMA_REFERENSI;
+			pdfTextRow1.Text = LorveBex.App.CurrentUser.NAMA_REFERENSI;
 			pdfTextRow1.Draw(page1, new RectangleF(230, 215, page1.GetClientSize().Width, 120));
 
 			pdfTextRow1.StringFormat.Alignment = PdfTextAlignment.Left;

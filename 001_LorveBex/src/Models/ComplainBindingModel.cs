@@ -16,6 +16,8 @@ namespace LorveBex.Models
         public string No_Tiket { get; set; }
         /// <summary>
         /// This value is later formatted as dd/MM/yyyy for display, so any time of day is dropped.
+        /// Unlike TableKomplain, this field is a DateTime, so a date the serializer cannot read
+        /// fails deserialization.
         /// </summary>
         public DateTime Tanggal { get; set; }
 
@@ -48,7 +50,8 @@ namespace LorveBex.Models
     }
     /// <summary>
     /// This envelope wraps every complaint response. Result is read only when Status is true;
-    /// otherwise Message is shown if it is not empty.
+    /// otherwise Message is shown if it is not empty. Result may be null or empty when Status is
+    /// false.
     /// </summary>
     public class ComplainBindingViewModel
     {

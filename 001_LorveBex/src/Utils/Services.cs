@@ -6,8 +6,6 @@ using LorveBex.Utils.Tables;
 using System.Net.Http.Headers;
 
 using System.IO;
-using XLabs.Platform.Services.Media;
-using XLabs.Forms.Services;
 
 namespace LorveBex.Utils
 {

@@ -4,16 +4,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using LorveBex.Controls;
-using RENRILIA.Controls.Pickers;
-using LorveBex.Controls.DebugMode;
-using RENRILIA.Utils;
+using EAF.Utils;
 using LorveBex;
 using LorveBex.Models;
 using LorveBex.Utils;
 using System.Net.Http;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Parsing;
 using Xamarin;
 using System.Runtime.InteropServices;
 using Xamarin.Essentials;
@@ -265,7 +262,7 @@ namespace LorveBex.Views
             {
                 banner_url = gbj2.Banner_Url;
                 link_url = gbj2.Link_Url;
-                Id = gbj2.Id;
+                Id = gbj2.Id.ToString();
             }
             else
             {

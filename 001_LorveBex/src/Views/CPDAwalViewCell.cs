@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 using LorveBex.Models;
-using RENRILIA.Utils;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

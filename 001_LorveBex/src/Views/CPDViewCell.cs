@@ -1,5 +1,5 @@
 using LorveBex.Models;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System;
 using Xamarin.Forms;
 using LorveBex.Utils;

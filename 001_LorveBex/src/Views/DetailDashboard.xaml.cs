@@ -3,7 +3,7 @@ namespace LorveBex.Views
     using LorveBex.Models;
     using LorveBex.Utils;
     using LorveBex.Utils.Tables;
-    using RENRILIA.Utils;
+    using EAF.Utils;
     using System.Net;
     using Xamarin.Essentials;
     using Xamarin.Forms;
@@ -56,7 +56,7 @@ namespace LorveBex.Views
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             var item = BindingContext as TableJaringan;
             HttpRequest httpRequest = new HttpRequest();
-            var Datas = await httpRequest.RequestJSONObject(RENRILIA.Utils.HttpRequest.RESTServices.User,
+            var Datas = await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User,
                 HttpRequest.METHOD.GET, "Dashboard",
                 string.Format("Token={0}&UserID={1}&Periode={2}",
                 App.CurrentUser.TOKEN, item.ID_ANGGOTA, App.periode_jaringan), typeof(ModelDashboard)) as ModelDashboard;
@@ -138,7 +138,7 @@ namespace LorveBex.Views
                 string ProssesUrl = arryURL[0].Substring(9, UrlLong);
                 var item = BindingContext as TableJaringan;
                 HttpRequest httpRequest = new HttpRequest();
-                var Datas = await httpRequest.RequestJSONObject(RENRILIA.Utils.HttpRequest.RESTServices.User,
+                var Datas = await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User,
                     HttpRequest.METHOD.GET, "Dashboard",
                     string.Format("Token={0}&UserID={1}&Periode={2}",
                     App.CurrentUser.TOKEN, item.ID_ANGGOTA, App.periode_jaringan), typeof(ModelDashboard)) as ModelDashboard;

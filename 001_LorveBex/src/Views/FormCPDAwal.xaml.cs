@@ -1,7 +1,7 @@
 using LorveBex.Models;
 using LorveBex.Utils;
 using LorveBex.Utils.Tables;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

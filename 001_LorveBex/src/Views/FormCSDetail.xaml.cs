@@ -1,6 +1,6 @@
 using LorveBex.Models;
 using LorveBex.Utils;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System;
 using System.Net;
 using Xamarin.Forms;
@@ -123,7 +123,7 @@ namespace LorveBex.Views
 
             // Base address joined directly with each attachment path and ".thumb" to load
             // thumbnail images.
-            var url = "http://tickets.example/";
+            var url = ApplicationSettings.APIURL.Replace("/api/", "/");
 
             var news = this.BindingContext as Utils.Tables.TableKomplain;
 

@@ -23,13 +23,13 @@ namespace LorveBex.Views
 		private void InitializeComponent()
 		{
             global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(FormCSDetail));
-            layoutBack = this.FindByName<global::Xamarin.Forms.StackLayout>("layoutBack");
-            btnBack = this.FindByName<global::Xamarin.Forms.Image>("btnBack");
-            lblHeaderMenu = this.FindByName<global::Xamarin.Forms.Label>("lblHeaderMenu");
-            lblKomentar = this.FindByName<global::Xamarin.Forms.Label>("lblKomentar");
-            btnClose = this.FindByName<global::Xamarin.Forms.Button>("btnClose");
-            btnReOpen = this.FindByName<global::Xamarin.Forms.Button>("btnReOpen");
-            viewKontent = this.FindByName<global::Xamarin.Forms.WebView>("viewKontent");
+            layoutBack = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.StackLayout>(this, "layoutBack");
+            btnBack = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Image>(this, "btnBack");
+            lblHeaderMenu = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblHeaderMenu");
+            lblKomentar = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "lblKomentar");
+            btnClose = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Button>(this, "btnClose");
+            btnReOpen = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Button>(this, "btnReOpen");
+            viewKontent = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.WebView>(this, "viewKontent");
         }
 	}
 }

@@ -275,7 +275,7 @@ namespace LorveBex.Views
                         await ((Page)App.PageHome).Navigation.PushModalAsync(form_pengirimanPolis);
                         break;
                     case TipeCS.PAJAK:
-                        var form_pajakAwal = new NavigationPage(new FormPajakAwal());
+                        var form_pajakAwal = new NavigationPage(new FormSuratPernyataanPajak());
                         form_pajakAwal.Title = "Customer Service - " + item.JUDUL;
                         form_pajakAwal.BarTextColor = Color.White;
                         await ((Page)App.PageHome).Navigation.PushModalAsync(form_pajakAwal);

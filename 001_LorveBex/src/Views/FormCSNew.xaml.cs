@@ -373,7 +373,7 @@ namespace LorveBex.Views
 
                 // httpclient web api
                 MessagingCenter.Send<Object>(this, "handlerssl");
-                var url = "https://service.example/api/";
+                var url = ApplicationSettings.APIURL;
                 // The client is built on App.hdl, and the "handlerssl" message is sent just before
                 // it is created.
                 var client = new HttpClient(App.hdl);

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LorveBex.Views
 {
-    [XamlFilePath("Views/FormCarouselEPolis.xaml")]
     public partial class FormCarouselEPolis : CarouselPage
     {
         public FormCarouselEPolis()
@@ -20,7 +19,7 @@ namespace LorveBex.Views
             NavigationPage.SetHasNavigationBar(this, false);
             // Page 1 is always present, even before data loads. InitData adds only the pages after
             // it.
-            Children.Add(new FormCarouselEPolisSatu(NUM: 1, COUNT: 0));
+            Children.Add(new FormCarouselEPolisSatu(status: 1, total: 0));
         }
 
         protected override async void OnAppearing()
@@ -74,7 +73,7 @@ namespace LorveBex.Views
                             // results this adds NUM 2 and NUM 3, each told the total of 3.
                             while (i < count)
                             {
-                                Children.Add(new FormCarouselEPolisSatu(NUM: i + 1, COUNT: DataFromService.Result.Count));
+                                Children.Add(new FormCarouselEPolisSatu(status: i + 1, total: DataFromService.Result.Count));
                                 i++;
                             }
                         }

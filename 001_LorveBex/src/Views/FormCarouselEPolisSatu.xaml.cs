@@ -1,12 +1,10 @@
 using LorveBex.Models;
 using LorveBex.Utils;
-using LorveBex.Views.Rencana_Hidup;
 using EAF.Utils;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Syncfusion.Pdf;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Parsing;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -174,9 +172,9 @@ namespace LorveBex.Views
                 {
                     await Task.Run(() =>
                     {
-                        var collectionOld = from p in Utils.App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>() select p;
+                        var collectionOld = from p in App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>() select p;
                         foreach (Utils.Tables.TableEPolis1 item in collectionOld)
-                            Utils.App.CARDatabase.Connection.Delete(item);
+                            App.CARDatabase.Connection.Delete(item);
                     });
                 }
             }
@@ -203,7 +201,7 @@ namespace LorveBex.Views
                             {
                                 // Looks for an existing row by policy number only. The row found
                                 // is the one the update branch below overwrites.
-                                Utils.Tables.TableEPolis1 table = Utils.App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>().Where(p => p.NOPOLIS == value.NOPOLIS).FirstOrDefault();
+                                Utils.Tables.TableEPolis1 table = App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>().Where(p => p.NOPOLIS == value.NOPOLIS).FirstOrDefault();
                                 if (table == null)
                                 {
                                     Utils.Tables.TableEPolis1 epol = new Utils.Tables.TableEPolis1()
@@ -223,7 +221,7 @@ namespace LorveBex.Views
                                     };
                                     App.CARDatabase.Connection.Insert(epol);
                                 }
-                                else if (Utils.App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>().Where(p => p.NOPOLIS == value.NOPOLIS && p.NAMAFILE == value.NAMAFILE).FirstOrDefault() == null)
+                                else if (App.CARDatabase.Connection.Table<Utils.Tables.TableEPolis1>().Where(p => p.NOPOLIS == value.NOPOLIS && p.NAMAFILE == value.NAMAFILE).FirstOrDefault() == null)
                                 {
                                     Utils.Tables.TableEPolis1 epol = new Utils.Tables.TableEPolis1()
                                     {

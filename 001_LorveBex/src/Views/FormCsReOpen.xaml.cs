@@ -4,7 +4,6 @@ using System.Linq;
 using Xamarin.Forms;
 
 using EAF.Utils;
-using EAF.Domain;
 using LorveBex.Utils;
 using LorveBex.Utils.Tables;
 using LorveBex.Controls;

@@ -10,7 +10,7 @@ using Xamarin.Forms.Xaml;
 
 using LorveBex.Utils;
 using LorveBex.Models;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 
@@ -39,6 +39,9 @@ namespace LorveBex.Views
         private string statusaasi;
         private string idrequest;
         public string[] scode_bank = new string[500];
+        // true: the AAJI registration form (FormDaftarAgenAAJI), whose tabs are FormJadwalAAJI and
+        // FormHasilUjianAAJI and whose data is the AAJI draft; FormJadwalAAJI submits it (RegAAJI).
+        private readonly bool aaji;
 
         protected override void OnAppearing()
         {
@@ -57,8 +60,13 @@ namespace LorveBex.Views
             }
         }
 
-        public FormDaftarAgenAASI ()
+        public FormDaftarAgenAASI () : this(false)
 		{
+		}
+
+        public FormDaftarAgenAASI (bool aaji)
+		{
+            this.aaji = aaji;
             InitializeComponent();
 
             NavigationPage.SetBackButtonTitle(this, "");
@@ -307,8 +315,8 @@ namespace LorveBex.Views
 
         async void BtnJadwal_Clicked(object sender, EventArgs e)
         {
-            NavigationPage navpage = new NavigationPage(new FormJadwalAASI());
-            navpage.Title = "Pendaftaran AASI";
+            NavigationPage navpage = new NavigationPage(aaji ? (Page)new FormJadwalAAJI() : new FormJadwalAASI());
+            navpage.Title = aaji ? "Pendaftaran AAJI" : "Pendaftaran AASI";
             navpage.BarTextColor = Color.White;
             await App.PageHome.Navigation.PushModalAsync(navpage, true);
         }
@@ -317,8 +325,8 @@ namespace LorveBex.Views
         {
             // This opens another instance of this same page as a new modal on top of the home
             // page.
-            NavigationPage navpage = new NavigationPage(new FormDaftarAgenAASI());
-            navpage.Title = "Pendaftaran AASI";
+            NavigationPage navpage = new NavigationPage(new FormDaftarAgenAASI(aaji));
+            navpage.Title = aaji ? "Pendaftaran AAJI" : "Pendaftaran AASI";
             navpage.BarTextColor = Color.White;
             await App.PageHome.Navigation.PushModalAsync(navpage, true);
         }
@@ -468,10 +476,42 @@ namespace LorveBex.Views
                 _DOB = "1900" + _DOB.Substring(4, 6);
             }
 
-            List<KeyValuePair<string, string>> _params = new List<KeyValuePair<string, string>>();
+            // The draft carries the form and the document paths under the names RegAAJI uses.
+            List<KeyValuePair<string, string>> _params = new List<KeyValuePair<string, string>>() {
+                new KeyValuePair<string, string>("TOKEN", App.CurrentUser.TOKEN),
+                new KeyValuePair<string, string>("IDMEMBER", App.CurrentUser.USERID),
+                new KeyValuePair<string, string>("NAMA", txtNama.Text),
+                new KeyValuePair<string, string>("ALAMAT", txtAlamat.Text),
+                new KeyValuePair<string, string>("NOHP", txtHP.Text),
+                new KeyValuePair<string, string>("EMAIL", txtEmail.Text),
+                new KeyValuePair<string, string>("NOKTP", TxtNOKTP.Text),
+                new KeyValuePair<string, string>("TEMPATLAHIR", txtTempatLahir.Text),
+                new KeyValuePair<string, string>("TGLLAHIR", _DOB),
+                new KeyValuePair<string, string>("JK", cboJenisKelamin.Text),
+                new KeyValuePair<string, string>("STATUSMENIKAH", cboStatusKawin.Text),
+                new KeyValuePair<string, string>("AGAMA", cboAgama.Text),
+                new KeyValuePair<string, string>("OFFICECITY", cboOfficeCity.Text),
+                new KeyValuePair<string, string>("TGLINPUT", _insertdate),
+                new KeyValuePair<string, string>("PATHFOTO", txtsertifikasi),
+                new KeyValuePair<string, string>("PATHFOTOAKTEIJAZAH", txtpernyataanpribadi),
+                new KeyValuePair<string, string>("PATHFOTODOKLAIN", txtupdateprofile),
+                new KeyValuePair<string, string>("PATHFOTOKK", txtupdateid),
+                new KeyValuePair<string, string>("PATHFOTOKTP", txtKTP),
+                new KeyValuePair<string, string>("PATHBUKTIBAYAR", txtbuktipembayaran),
+                new KeyValuePair<string, string>("CATATANADMIN", cat_admin),
+                new KeyValuePair<string, string>("CATATANAGEN", cat_agen),
+                new KeyValuePair<string, string>("PATHSPK", txtletter),
+                new KeyValuePair<string, string>("BANK", cboBank.Text),
+                new KeyValuePair<string, string>("NOREK", txtNoRek.Text),
+                new KeyValuePair<string, string>("NAMAREK", txtNamaRek.Text),
+                new KeyValuePair<string, string>("NONPWP", txtNoNPWP.Text),
+                new KeyValuePair<string, string>("NAMANPWP", txtNamaNPWP.Text),
+                new KeyValuePair<string, string>("PTKP", cboPTKP.Text),
+                new KeyValuePair<string, string>("PATHFOTOBUKUTABUNGAN", txttabungan),
+                new KeyValuePair<string, string>("PATHFOTONPWP", txtNPWP),
+                new KeyValuePair<string, string>("PATHFOTOSPP", txtpajak)
+            };
 
-            // The draft request is posted with an empty form body. None of the values prepared
-            // above are added to _params.
             HttpContent content1 = new FormUrlEncodedContent(_params);
             HttpRequest req1 = new HttpRequest();
             string _cekLogin = await req1.RequestJSONObject(HttpRequest.RESTServices.Agen, "DraftRegAAJI",
@@ -493,6 +533,11 @@ namespace LorveBex.Views
 
         public async void caridata()
         {
+            if (aaji)
+            {
+                caridataAAJI();
+                return;
+            }
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             HttpRequest req = new HttpRequest();
             var dataagent = await req.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "MainPageAASI",
@@ -680,6 +725,59 @@ namespace LorveBex.Views
             }
             // The dialog is hidden even when the reply is null. A non-"01" status shows only the
             // notice text.
+            App.PageHome.HideDialog();
+        }
+
+        /// <summary>
+        /// AAJI mode: fills the form from the AAJI draft (Agen/DataDraftRefAAJI), the record that
+        /// FormJadwalAAJI submits with RegAAJI, so this page has no submit of its own.
+        /// </summary>
+        async void caridataAAJI()
+        {
+            App.PageHome.ShowDialog("", "Harap tunggu sebentar");
+            lblHeaderMenu.Text = "Pendaftaran AAJI";
+            btnSubmit.IsVisible = false;
+            HttpRequest req = new HttpRequest();
+            var draft = await req.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI",
+                                        string.Format("idmember={0}", App.CurrentUser.USERID), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
+            if (draft != null)
+            {
+                status_submit = draft.Status_Daftar;
+                txtNama.Text = draft.Nama ?? "";
+                txtEmail.Text = draft.Email ?? "";
+                txtHP.Text = draft.HP ?? "";
+                TxtNOKTP.Text = draft.No_KTP ?? "";
+                txtAlamat.Text = draft.Alamat ?? "";
+                txtTempatLahir.Text = draft.Tempat_Lahir ?? "";
+                txtNamaRek.Text = draft.NAMAREK ?? "";
+                txtNoRek.Text = draft.NOREK ?? "";
+                txtNoNPWP.Text = draft.NONPWP ?? "";
+                txtNamaNPWP.Text = draft.NAMANPWP ?? "";
+                txtTglLahir.Text = draft.Tanggal_Lahir.ToString("dd-MM-yyyy");
+                txtTglInput.Text = System.DateTime.Now.ToString("dd-MM-yyyy");
+                cboJenisKelamin.Text = draft.Jenis_Kelamin ?? "";
+                cboStatusKawin.Text = draft.Status_Kelamin ?? "";
+                cboAgama.Text = draft.Agama ?? "";
+                cboOfficeCity.Text = draft.Kantor_CAR;
+                cboLokasiUjian.Text = draft.Lokasi_Ujian;
+                cboBank.Text = draft.BANK;
+                cboMetodeUjian.Text = draft.METODEUJIAN;
+                cboNPWP.Text = string.IsNullOrEmpty(draft.NONPWP) ? "" : "Ada";
+                cboPTKP.Text = draft.PTKP;
+
+                // The stored documents stay attached to the next draft until a new upload
+                // replaces them.
+                App.CurrentKTPAAJI = draft.KTP_URL;
+                App.CurrentFotoAAJI = draft.Foto_URL;
+                App.CurrentKKAAJI = draft.KK_URL;
+                App.CurrentDocAAJI = draft.Dokumen_URL;
+                App.CurrentAktaAAJI = draft.AktaIjazah_URL;
+                App.CurrentBuktiBayarAAJI = draft.BuktiBayar_URL;
+                App.CurrentSPKAAJI = draft.SPK_URL;
+                App.CurrentTabunganAAJI = draft.Tabungan_URL;
+                App.CurrentNPWPAAJI = draft.NPWP_URL;
+                App.CurrentPajakAAJI = draft.SuratKeteranganPajak_URL;
+            }
             App.PageHome.HideDialog();
         }
 
@@ -986,7 +1084,7 @@ namespace LorveBex.Views
                     // before any request is made.
                     if (App.CurrentByteDocAASI != null && App.CurrentByteDocAASI.Length > 0)
                     {
-                        var _link = "https://agent-portal.example/api/";
+                        var _link = ApplicationSettings.APIURL;
                         client.BaseAddress = new Uri(_link);
 
                         client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

@@ -9,7 +9,7 @@ using LorveBex.Models;
 using LorveBex.Utils;
 using Xamarin.Essentials;
 using LorveBex.Utils.Tables;
-using RENRILIA.Utils;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

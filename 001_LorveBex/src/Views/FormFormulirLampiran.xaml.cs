@@ -1,7 +1,6 @@
 namespace LorveBex.Views
 {
     using System;
-    using LorveBex.PostGres;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 

@@ -5,7 +5,6 @@ using ImageTools.IO.Bmp;
 using ImageTools.IO.Gif;
 using ImageTools.IO.Jpeg;
 using ImageTools.IO.Png;
-using ImageTools.Filtering;
 using Xamarin.Forms;
 using System.Net.Http;
 using LorveBex.Views;
@@ -123,7 +122,7 @@ namespace LorveBex.Views
 
         private async void BtnDaftar_Clicked(object sender, EventArgs e)
         {
-            var pageaaji = new NavigationPage(new FormDaftarAgenAAJI());
+            var pageaaji = new NavigationPage(new FormDaftarAgenAASI(true));
             pageaaji.Title = "Pendaftaran AAJI";
             pageaaji.BarTextColor = Color.White;
             await App.PageHome.Navigation.PushModalAsync(pageaaji);

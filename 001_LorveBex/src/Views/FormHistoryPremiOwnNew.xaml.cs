@@ -1,6 +1,6 @@
 using LorveBex.Models;
 using LorveBex.Utils;
-using LorveBex.Views.LayoutNasabah;
+using Tables = LorveBex.Utils.Tables;
 using EAF.Utils;
 using Newtonsoft.Json;
 using SQLite;

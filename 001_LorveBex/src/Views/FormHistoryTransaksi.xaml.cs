@@ -4,7 +4,6 @@ using EAF.Utils;
 using System;
 using System.Collections.Generic;
 
-using Syncfusion.Pdf.Parsing;
 using Syncfusion.Pdf;
 
 using Xamarin.Forms;

@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 using LorveBex.Models;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
-using RENRILIA.Utils;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

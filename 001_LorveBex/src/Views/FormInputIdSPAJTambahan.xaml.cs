@@ -103,6 +103,42 @@ namespace LorveBex.Views
             
         }
 
+        /// <summary>
+        /// Requests an additional SPAJ for the customer ID (User/RequestSPAJTambahan); on success the
+        /// SPAJ Tambahan list (App.Page) is reloaded and this page closes.
+        /// </summary>
+        private async void BtnInput_Clicked(object sender, EventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(txtID.Text))
+            {
+                await DisplayAlert("SPAJ Tambahan", "ID Nasabah harus diisi.", "Ok");
+                return;
+            }
+            App.PageHome.ShowDialog("", "Harap tunggu sebentar");
+            var content = new System.Net.Http.FormUrlEncodedContent(new[]
+            {
+                new System.Collections.Generic.KeyValuePair<string, string>("token", App.CurrentUser.TOKEN),
+                new System.Collections.Generic.KeyValuePair<string, string>("userid", App.CurrentUser.USERID),
+                new System.Collections.Generic.KeyValuePair<string, string>("idnasabah", txtID.Text.Trim())
+            });
+            var result = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.User, "RequestSPAJTambahan", content, typeof(ModelDataSPAJTambahan)) as ModelDataSPAJTambahan;
+            App.PageHome.HideDialog();
+            if (result == null)
+            {
+                await DisplayAlert("SPAJ Tambahan", "Tidak dapat terhubung ke server.", "Ok");
+            }
+            else if (result.STATUS != "1")
+            {
+                await DisplayAlert("SPAJ Tambahan", string.IsNullOrEmpty(result.MESSAGE) ? "Permintaan SPAJ Tambahan gagal." : result.MESSAGE, "Ok");
+            }
+            else
+            {
+                await DisplayAlert("SPAJ Tambahan", string.IsNullOrEmpty(result.MESSAGE) ? "Permintaan SPAJ Tambahan berhasil." : result.MESSAGE, "Ok");
+                (App.Page as ListSpajTambahan)?.RefreshListView();
+                await Navigation.PopModalAsync();
+            }
+        }
+
         private async Task<BindingLoginViewModel> GetNama(string Kode)
         {
             HttpRequest request = new HttpRequest();

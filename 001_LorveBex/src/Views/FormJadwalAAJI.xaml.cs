@@ -205,7 +205,7 @@ namespace LorveBex.Views
 
         private async void BtnDaftar_Clicked(object sender, EventArgs e)
         {
-            NavigationPage Page = new NavigationPage(new FormDaftarAgenAAJI());
+            NavigationPage Page = new NavigationPage(new FormDaftarAgenAASI(true));
             Page.Title = "Pendaftaran AAJI";
             Page.BarTextColor = Color.White;
             await App.PageHome.Navigation.PushModalAsync(Page, true);

@@ -1,5 +1,5 @@
 using LorveBex.Models;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -29,9 +29,9 @@ namespace LorveBex.Views
         /// </summary>
         public async void caridata()
         {
-            RENRILIA.Utils.HttpRequest httpRequest = new RENRILIA.Utils.HttpRequest();
+            EAF.Utils.HttpRequest httpRequest = new EAF.Utils.HttpRequest();
             // The format string has a single placeholder, so the extra empty argument is ignored.
-            MST_DAFTAR_AAJI res = await httpRequest.RequestJSONObject(RENRILIA.Utils.HttpRequest.RESTServices.Agen, RENRILIA.Utils.HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
+            MST_DAFTAR_AAJI res = await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
             if (res != null)
             {
                 if (res.Status_Daftar == 3)

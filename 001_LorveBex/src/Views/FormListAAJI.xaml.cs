@@ -8,6 +8,7 @@ using EAF.Utils;
 using LorveBex;
 using System.Net.Http;
 using LorveBex.Utils;
+using Tables = LorveBex.Utils.Tables;
 
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -15,7 +16,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 
 using ImageTools.IO.Png;
-using ImageTools;
 using ImageTools.IO.Bmp;
 using ImageTools.IO.Jpeg;
 using ImageTools.IO.Gif;
@@ -314,14 +314,14 @@ namespace LorveBex.Views
                             // value goes straight to the registration form.
                             if (result.setuju_1 == 0)
                             {
-                                var pageSPKOnline = new NavigationPage(new FormSPKOnline());
+                                var pageSPKOnline = new NavigationPage(new FormSPKOnlineSatu());
                                 pageSPKOnline.Title = "Customer Service - " + dt.JUDUL;
                                 pageSPKOnline.BarTextColor = Color.White;
                                 await App.PageHome.Navigation.PushModalAsync(pageSPKOnline, true);
                             }
                             else
                             {
-                                var pageDaftarAgen = new NavigationPage(new FormDaftarAgenAAJI());
+                                var pageDaftarAgen = new NavigationPage(new FormDaftarAgenAASI(true));
                                 pageDaftarAgen.Title = "Customer Service - " + dt.JUDUL;
                                 pageDaftarAgen.BarTextColor = Color.White;
                                 await App.PageHome.Navigation.PushModalAsync(pageDaftarAgen, true);
@@ -329,7 +329,7 @@ namespace LorveBex.Views
                         }
                         else
                         {
-                            var pageSPKOnline = new NavigationPage(new FormSPKOnline());
+                            var pageSPKOnline = new NavigationPage(new FormSPKOnlineSatu());
                             pageSPKOnline.Title = "Customer Service - " + dt.JUDUL;
                             pageSPKOnline.BarTextColor = Color.White;
                             await App.PageHome.Navigation.PushModalAsync(pageSPKOnline, true);

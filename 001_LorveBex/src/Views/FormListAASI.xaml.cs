@@ -1,4 +1,3 @@
-using LorveBex.Cells;
 using LorveBex.Utils;
 using EAF.Utils;
 using System;

@@ -8,6 +8,7 @@ using EAF.Utils;
 using LorveBex;
 using System.Net.Http;
 using LorveBex.Utils;
+using Tables = LorveBex.Utils.Tables;
 
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -15,7 +16,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 
 using ImageTools.IO.Png;
-using ImageTools;
 using ImageTools.IO.Bmp;
 using ImageTools.IO.Jpeg;
 using ImageTools.IO.Gif;

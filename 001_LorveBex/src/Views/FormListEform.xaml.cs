@@ -11,7 +11,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs;
 using Xamarin.Essentials;
 
 namespace LorveBex.Views

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ScnViewGestures;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using LorveBex.Utils;
 using EAF.Utils;
-using AAJIModel;
 using Xamarin.Essentials;
 
 namespace LorveBex.Views

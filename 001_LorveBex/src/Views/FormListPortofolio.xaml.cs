@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ScnViewGestures;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using LorveBex.Utils;

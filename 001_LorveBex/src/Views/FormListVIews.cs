@@ -1,13 +1,12 @@
 using System;
-using LorveBex.ViewModels;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using LorveBex.Utils.Helpers;
 using System.Security.Cryptography;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Xamarin.Essentials;
 using System.Collections.Generic;
 using LorveBex.Utils.Tables;

@@ -1,6 +1,5 @@
 using System;
 using LorveBex.Utils;
-using EAF.Controls;
 using EAF.Utils;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;

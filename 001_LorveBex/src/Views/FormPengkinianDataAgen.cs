@@ -132,7 +132,7 @@ namespace LorveBex.Views
 
             // Wrapping the form in a NavigationPage gives the modal its own navigation bar and
             // stack, separate from the page underneath.
-            var formF = new FormPengkinianDataAgenIsiDetail { BindingContext = agen };
+            var formF = new FormPengkinianDataAgenDetail { BindingContext = agen };
             await App.Page.Navigation.PushModalAsync(new NavigationPage(formF));
         }
     }

@@ -3,7 +3,6 @@ using Xamarin.Essentials;
 
 namespace LorveBex.Views
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/FormPengkinianDataAgenDetail.xaml")]
     public partial class FormPengkinianDataAgenDetail : global::Xamarin.Forms.ContentPage
     {
         public FormPengkinianDataAgenDetail()
@@ -40,7 +39,7 @@ namespace LorveBex.Views
             base.OnBindingContextChanged();
             // Base address for the uploaded form file. The image source is this address plus
             // FILE_SPK plus ".thumb", so a FILE_SPK of "a1" loads ".../a1.thumb".
-            var viewFoto = "http://agent-portal.example/"; 
+            var viewFoto = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "/"); 
 
             // The page only renders when the binding context is a TablePengkinianDataAgen; any
             // other value, or null, leaves the WebView as it was.

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using RENRILIA.Utils;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

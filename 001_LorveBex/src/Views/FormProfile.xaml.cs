@@ -2,7 +2,7 @@ using LorveBex.Utils;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using RENRILIA.Utils;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

@@ -62,7 +62,7 @@ namespace LorveBex.Views
 
         /// <summary>
         /// Because this is the final section, it thanks the agent before leaving for
-        /// FormDaftarAgenAAJI.
+        /// the AAJI registration form (FormDaftarAgenAASI in AAJI mode).
         /// </summary>
         async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
@@ -78,7 +78,7 @@ namespace LorveBex.Views
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
                 // Registration opens as another modal layer on top of all the section pages pushed
                 // so far.
-                NavigationPage navPage = new NavigationPage(new FormDaftarAgenAAJI());
+                NavigationPage navPage = new NavigationPage(new FormDaftarAgenAASI(true));
                 await App.PageHome.Navigation.PushModalAsync(navPage, true);
                 App.PageHome.HideDialog();
             }

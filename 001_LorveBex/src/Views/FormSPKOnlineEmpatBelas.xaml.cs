@@ -1,12 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using EAF.AppsInfrastructure;
-using EAF.Auth;
-using EAF.Controls;
-using EAF.SystemUtils;
-using LorveBex.Constant;
-using LorveBex.Classes;
 using LorveBex.Utils;
 using LorveBex.Controls;
 using EAF.Utils;

@@ -1,9 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LorveBex.Helpers;
 using EAF.Utils;
-using EAF.Security;
 
 namespace LorveBex.Views
 {

@@ -4,13 +4,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using EAF;
-using EAF.Base;
-using EAF.Controls;
-using EAF.Components;
 using EAF.Utils;
-using EAF.Services;
 
-using Ext.Xamarin.Forms;
 
 namespace LorveBex.Views{
 	public partial class FormSPKOnlineSepuluh : ContentPage{

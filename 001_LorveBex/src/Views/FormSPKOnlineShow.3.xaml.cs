@@ -15,20 +15,6 @@ namespace LorveBex.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FormSPKOnlineShow : ContentPage
     {
-        /// <summary>
-        /// Page that shows the online work-order document; it opens modally, so its back button
-        /// pops the modal stack.
-        /// </summary>
-        public FormSPKOnlineShow()
-        {
-            InitializeComponent();
-            lblTitle.FontSize = App.RatioListTextSize;
-            lblTanggal.FontSize = App.RatioListTextSize;
-            lblDeskripsi.FontSize = App.RatioListTextSize;
-            lblHeaderMenu.FontSize = App.PixelRatioTextSize * 20;
-            setEvents();
-        }
-
         protected override void OnAppearing()
         {
             base.OnAppearing();

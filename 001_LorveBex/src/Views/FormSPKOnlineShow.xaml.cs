@@ -5,6 +5,7 @@ namespace LorveBex.Views
 {
     public partial class FormSPKOnlineShow : ContentPage
     {
+        public string judul;
         /// <summary>
         /// Builds a full-screen page that shows the fixed agency agreement text with a custom back
         /// control. All of the setup runs in the constructor, so the content is in place before the

@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 
-using Message = LorveBex.Utils.Message;
 using LorveBex.Controls;
 
 using EAF.Utils;

@@ -1,11 +1,9 @@
-using LorveBex.BLL;
 using LorveBex.Utils;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using LorveBex.Models;
-using EAF.Helper;
 using EAF.Utils;
 
 namespace LorveBex.Views

@@ -7,7 +7,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using EAF.Utils;
-using LorveBex.View;
 using LorveBex.Utils;
 using LorveBex.Controls;
 using LorveBex.Utils.Tables;

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using EAF.Utils;
-using LorveBex.Helpers;
 using LorveBex.Utils;
 using LorveBex.Models;
 using Plugin.Media;
@@ -156,10 +155,10 @@ namespace LorveBex.Views
 
             }
 
-            UploaderKTP.LoadImageNew(response2.FOTOKTP);
-            UploaderNPWP.LoadImageNew(response2.FOTONPWP);
-            UploaderKartuKeluarga.LoadImageNew(response2.FOTOKK);
-            UploaderSuratKeterangan.LoadImageNew(response2.FOTOSURATKETERANGAN);
+            UploaderKTP.LoadImage();
+            UploaderNPWP.LoadImage();
+            UploaderKartuKeluarga.LoadImage();
+            UploaderSuratKeterangan.LoadImage();
         }
 
         public async Task getCek()

@@ -9,17 +9,14 @@ using Newtonsoft.Json;
 using System.Net.Http;
 using Syncfusion.Pdf;
 using Syncfusion.SfChart.XForms;
-using XLabs.Serialization;
 
 
 using XLabs.Forms.Controls;
 
-using ImageTools;
 using ImageTools.IO.Gif;
 using ImageTools.IO.Bmp;
 using ImageTools.IO.Jpeg;
 using ImageTools.IO.Png;
-using ImageTools.Controls;
 using ImageTools.IO;
 
 using Xamarin.Forms.Internals;
@@ -44,7 +41,7 @@ namespace LorveBex.Views
             // Tabs are rebuilt on every appearance, so returning here yields fresh pages and drops
             // old tab state; clearing first keeps exactly three.
             Children.Clear();
-            Children.Add(new FormDaftarAgenAAJI());
+            Children.Add(new FormDaftarAgenAASI(true));
             // Titles are set by index, so each must follow its own Add.
             Children[0].Title = "Daftar AAJI";
             Children.Add(new FormJadwalAAJI());

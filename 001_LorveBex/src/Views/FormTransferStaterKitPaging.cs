@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Xamarin.Forms;
 
 namespace LorveBex.Views

@@ -1,7 +1,6 @@
 using LorveBex.Controls;
 using LorveBex.Utils.Tables;
 using LorveBex.Models;
-using EAF.Network;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using System;

@@ -3,7 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LorveBex.Utils.Tables;
-using Plugin.Connectivity;
 using LorveBex.Models;
 using Plugin.Media.Abstractions;
 using Plugin.Media;

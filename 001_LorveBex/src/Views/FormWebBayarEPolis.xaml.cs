@@ -1,12 +1,8 @@
 using System;
 using Xamarin.Forms;
-using LorveBex.Style;
 using XLabs.Forms.Controls;
-using LorveBex.Services;
 using System.Net.Http;
-using LorveBex.Authentication;
 using Newtonsoft.Json;
-using XLabs.Serialization.JsonNET;
 using System.Net.Http.Headers;
 using Xamarin.Essentials;
 

@@ -5,7 +5,7 @@ using LorveBex.Utils;
 using System.Linq;
 using LorveBex.Utils.Tables;
 using ScnViewGestures.Plugin.Forms;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System.Reflection;
 using LorveBex.Models;
 using ImageCircle.Forms.Plugin.Abstractions;
@@ -969,7 +969,7 @@ namespace LorveBex.Views
             {
                 if (cspk.setuju_1 == 0)
                 {
-                    var page = new NavigationPage(new FormSPKOnline())
+                    var page = new NavigationPage(new FormSPKOnlineSatu())
                     {
                         Title = "SPK Online",
                         BarTextColor = Color.White
@@ -978,7 +978,7 @@ namespace LorveBex.Views
                 }
                 else
                 {
-                    var page = new NavigationPage(new FormDaftarAgenAAJI())
+                    var page = new NavigationPage(new FormDaftarAgenAASI(true))
                     {
                         Title = "Daftar AAJI",
                         BarTextColor = Color.White
@@ -988,7 +988,7 @@ namespace LorveBex.Views
             }
             else
             {
-                var page = new NavigationPage(new FormSPKOnline())
+                var page = new NavigationPage(new FormSPKOnlineSatu())
                 {
                     Title = "SPK Online",
                     BarTextColor = Color.White

@@ -4,9 +4,6 @@ using LorveBex.Models;
 using EAF.Utils;
 using LorveBex.Utils.Tables;
 using LorveBex.Controls;
-using LorveBex.Models.Transaction;
-using Plugin.Connectivity;
-using EAF.Helpers;
 
 namespace LorveBex.Views
 {

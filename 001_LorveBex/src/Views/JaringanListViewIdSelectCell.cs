@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using ImageCircle.Forms.Plugin.Abstractions;
-using Syncfusion.Pdf.Grid;
 using LorveBex.Utils.Tables;
 using LorveBex.Controls;
 

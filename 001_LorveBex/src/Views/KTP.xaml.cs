@@ -62,7 +62,7 @@ namespace LorveBex.Views
                 System.IO.Stream imageData = null;
                 // The last six characters of the returned value are dropped before it is appended
                 // to the base address, so the value must be at least six characters long.
-                var generatepdfTask = GetStreamFromUrl("https://mobile-app.example/"+retLogin.Substring(0, retLogin.Length - 6));
+                var generatepdfTask = GetStreamFromUrl(ApplicationSettings.APIURL.Replace("/api/", "/")+retLogin.Substring(0, retLogin.Length - 6));
 
                 imageData = await generatepdfTask;
 

@@ -63,7 +63,7 @@ namespace LorveBex.Views
                 System.IO.Stream imageData = null;
                 // The reply minus its final six characters is the image path; a reply shorter than
                 // six characters makes Substring throw.
-                var generatepdfTask = GetStreamFromUrl("https://mobile-app.example/" + retLogin.Substring(0, retLogin.Length - 6));
+                var generatepdfTask = GetStreamFromUrl(ApplicationSettings.APIURL.Replace("/api/", "/") + retLogin.Substring(0, retLogin.Length - 6));
 
                 imageData = await generatepdfTask;
 

@@ -62,7 +62,7 @@ namespace LorveBex.Views
                 System.IO.Stream imageData = null;
                 // Removes the last six characters of the reply before building the URL, which
                 // throws if the reply is shorter than six characters.
-                var generatepdfTask = GetStreamFromUrl("https://mobile-app.example/" + retLogin.Substring(0, retLogin.Length - 6));
+                var generatepdfTask = GetStreamFromUrl(ApplicationSettings.APIURL.Replace("/api/", "/") + retLogin.Substring(0, retLogin.Length - 6));
 
                 imageData = await generatepdfTask;
 

@@ -1,5 +1,4 @@
-using LorveBex.ViewModels;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -149,9 +148,9 @@ namespace LorveBex.Views
                         // Licence gate. The check is skipped when "ParameterAAJI" replies "0" or
                         // when CurrentStatusAAJI is "1". Otherwise STATUSAAJI must be exactly "1",
                         // and null counts as unlicensed.
-                        RENRILIA.Utils.HttpRequest request = new RENRILIA.Utils.HttpRequest();
+                        EAF.Utils.HttpRequest request = new EAF.Utils.HttpRequest();
 
-                        string status = await request.RequestJSONObject(RENRILIA.Utils.HttpRequest.RESTServices.User, RENRILIA.Utils.HttpRequest.METHOD.GET,
+                        string status = await request.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET,
                         "ParameterAAJI", string.Format("Tanggal={0}", DateTime.Now), typeof(string)) as string;
 
                         if (status != "0" && App.CurrentStatusAAJI != "1")

@@ -1,5 +1,4 @@
 using System;
-using LorveBex.Authentication;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http.Headers;

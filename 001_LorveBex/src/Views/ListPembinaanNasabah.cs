@@ -5,10 +5,9 @@ using Xamarin.Forms;
 using LorveBex.Utils;
 using LorveBex.Models;
 using LorveBex.Utils.Tables;
-using LorveBex.Utils.Dialogs;
 using LorveBex.Views;
 using Newtonsoft.Json;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Xamarin.Essentials;
 
 namespace LorveBex.Views

@@ -2,9 +2,7 @@ using System;
 using Xamarin.Forms;
 using LorveBex.Controls;
 using System.Threading.Tasks;
-using LorveBex.Views.Popup;
 using LorveBex;
-using LorveBex.Services;
 using Plugin.Permissions.Abstractions;
 namespace LorveBex.Views
 {

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using LorveBex.Models;
-using LorveBex.ViewModels;
 
 namespace LorveBex.Views
 {

@@ -118,7 +118,7 @@ namespace LorveBex.Views
 			{
 				var status = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Photos);
 
-				if (status != PermissionStatus.Granted)
+				if (status != Plugin.Permissions.Abstractions.PermissionStatus.Granted)
 				{
 					if (await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Photos))
 					{
@@ -133,7 +133,7 @@ namespace LorveBex.Views
 						status = results[Permission.Photos];
 				}
 
-				if (status != PermissionStatus.Granted && status != PermissionStatus.Unknown)
+				if (status != Plugin.Permissions.Abstractions.PermissionStatus.Granted && status != Plugin.Permissions.Abstractions.PermissionStatus.Unknown)
 				{
 					await DisplayAlert("Storage Denied", "Can not continue, try again." + status.ToString(), "OK");
 				}

@@ -1,7 +1,7 @@
 namespace LorveBex.Views
 {
     using LorveBex.Utils;
-    using RENRILIA.Utils;
+    using EAF.Utils;
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using Xamarin.Forms;
@@ -88,7 +88,7 @@ namespace LorveBex.Views
         /// </summary>
         public async Task getCek()
         {
-            RENRILIA.Utils.HttpRequest httpRequest = new RENRILIA.Utils.HttpRequest();
+            EAF.Utils.HttpRequest httpRequest = new EAF.Utils.HttpRequest();
             string result = await httpRequest.RequestJSONObject(HttpRequest.RESTServices.User,
                 HttpRequest.METHOD.GET, "ceklogin",
                 string.Format("token={0}&userid={1}",

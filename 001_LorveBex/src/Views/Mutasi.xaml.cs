@@ -1,4 +1,3 @@
-using EAF.CustomControls;
 using EAF.Utils;
 using System;
 using LorveBex.Models;

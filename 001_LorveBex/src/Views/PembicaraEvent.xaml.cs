@@ -1,5 +1,4 @@
 using LorveBex.Controls;
-using LorveBex.Service;
 using LorveBex.Utils;
 using LorveBex.Utils.Tables;
 using Newtonsoft.Json;

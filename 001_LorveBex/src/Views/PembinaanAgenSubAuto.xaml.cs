@@ -1,9 +1,7 @@
 using LorveBex.Models;
 using LorveBex.Utils;
-using LorveBex.Utils.Method;
 using LorveBex.Utils.Tables;
 using EAF.Utils;
-using EAF.Utils.Method;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

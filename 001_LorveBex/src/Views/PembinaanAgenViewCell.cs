@@ -1,10 +1,10 @@
 using System;
 using Xamarin.Forms;
 using LorveBex.Utils;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Xamarin.Forms.Xaml;
 using LorveBex.Utils.Tables;
-using static RENRILIA.Utils.HttpRequest;
+using static EAF.Utils.HttpRequest;
 using System.Net.Http.Headers;
 
 using LorveBex.Models;

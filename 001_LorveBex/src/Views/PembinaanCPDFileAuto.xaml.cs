@@ -1,6 +1,6 @@
 using LorveBex.Utils;
+using LorveBex.Models;
 using EAF.Utils;
-using EAF.Utils.Method;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

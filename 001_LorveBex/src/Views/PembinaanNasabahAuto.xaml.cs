@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using LorveBex.Utils;
-using LorveBex.Utils.Dialogs;
 using LorveBex.Utils.Tables;
-using LorveBex.Utils.Renderers;
 using LorveBex.Models;
-using RENRILIA.Utils;
+using EAF.Utils;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 

@@ -1,5 +1,6 @@
 using LorveBex.Models;
 using LorveBex.Utils;
+using Tables = LorveBex.Utils.Tables;
 using System;
 using EAF.Utils;
 using System.Collections.Generic;

@@ -2,8 +2,7 @@ using System;
 using Xamarin.Forms;
 using LorveBex.Models;
 using LorveBex.Utils.Tables;
-using RENRILIA.Utils;
-using LorveBex.Utils.Dialogs;
+using EAF.Utils;
 
 namespace LorveBex.Views
 {

@@ -66,7 +66,7 @@ namespace LorveBex.Views
 
                 // Drops the last 6 characters of the returned path, so a value shorter than 6
                 // characters throws.
-                imageData = await GetStreamFromUrl("http://docs.example/"+image2.Substring(0, image2.Length - 6));
+                imageData = await GetStreamFromUrl(ApplicationSettings.APIURL.Replace("/api/", "/")+image2.Substring(0, image2.Length - 6));
 
         
                 if (imageData != null)

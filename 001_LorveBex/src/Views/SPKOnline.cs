@@ -1,12 +1,10 @@
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using LorveBex.Views;
-using Syncfusion.Pdf.Parsing;
 using LorveBex.Utils.Tables;
 using LorveBex.Utils;
-using RENRILIA.Utils;
+using EAF.Utils;
 using Syncfusion.Pdf.Graphics;
-using Syncfusion.Pdf.Tables;
 using Syncfusion.Pdf;
 using Xamarin.Forms.Xaml;
 

@@ -14,6 +14,24 @@ namespace LorveBex.Views
 	public partial class TabPagePendaftaran : TabbedPage
 	{
 	    /// <summary>
+	    /// The registration tabs, kept in App.FormPendaftaran (0 Network, 1 SPAJ, 2 Dokumen,
+	    /// 3 Lampiran) where the list pages and the beneficiary form reach them; "Simpan" submits
+	    /// the draft.
+	    /// </summary>
+	    public TabPagePendaftaran()
+	    {
+	        Title = "Pendaftaran";
+	        BindingContext = App.CurrentTableDaftar;
+	        App.FormPendaftaran[0] = new FormFormulirNetwork { Title = "Network" };
+	        App.FormPendaftaran[1] = new FormFormulirSPAJ(false) { Title = "SPAJ" };
+	        App.FormPendaftaran[2] = new FormFormulirDokumen { Title = "Dokumen" };
+	        App.FormPendaftaran[3] = new FormFormulirLampiran { Title = "Lampiran" };
+	        foreach (var page in App.FormPendaftaran)
+	            Children.Add(page);
+	        ToolbarItems.Add(new ToolbarItem { Text = "Simpan", Order = ToolbarItemOrder.Primary, Command = new Command(async () => await Submit()) });
+	    }
+
+	    /// <summary>
 	    /// Validates the enrolment form on App.CurrentTableDaftar, copies member data to the policy
 	    /// holder and the insured where flagged as the same, then uploads the draft. Returns false
 	    /// if any check fails or the server rejects the draft. Every failed check shows its own

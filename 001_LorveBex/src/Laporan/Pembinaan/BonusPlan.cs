@@ -1,9 +1,6 @@
-using XLabs.Forms.Services;
 using Syncfusion.Pdf.Graphics;
 using Syncfusion.Pdf;
 using Syncfusion.Drawing;
-using Syncfusion.Pdf.Parsing;
-using Syncfusion.Pdf.Tables;
 
 
 namespace Laporan.Pembinaan

@@ -5,9 +5,7 @@ namespace Laporan.ePolis
     using System.Collections.Generic;
     using Syncfusion.Drawing;
     using Syncfusion.Pdf;
-    using Syncfusion.Pdf.Grid;
     using Syncfusion.Pdf.Graphics;
-    using Syncfusion.Pdf.Lists;
     using System.IO;
 
     using LorveBex;

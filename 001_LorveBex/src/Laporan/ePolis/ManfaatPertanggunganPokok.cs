@@ -29,12 +29,12 @@ namespace Laporan.ePolis
             document.PageSettings.SetMargins(140);
             PdfPage page = document.Pages.Add();
             PdfGraphics graphics = page.Graphics;
-            PdfBrush solidBrush = new PdfSolidBrush(Color.Black);
+            PdfBrush solidBrush = new PdfSolidBrush(Syncfusion.Drawing.Color.Black);
             PdfFont boldFont = new PdfStandardFont(PdfFontFamily.Helvetica, 12f, PdfFontStyle.Bold);
             PdfFont bodyFont = new PdfStandardFont(PdfFontFamily.Helvetica, 12f);
 
-            PdfPen pen = new PdfPen(new PdfSolidBrush(Color.White));
-            pen.Color = Color.Black;
+            PdfPen pen = new PdfPen(new PdfSolidBrush(Syncfusion.Drawing.Color.White));
+            pen.Color = Syncfusion.Drawing.Color.Black;
 
             //Create a string format to set the vertical alignment of text to middle.
             PdfStringFormat format = new PdfStringFormat(PdfTextAlignment.Center);

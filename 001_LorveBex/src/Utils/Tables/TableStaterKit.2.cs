@@ -8,32 +8,22 @@ namespace LorveBex.Utils.Tables
     /// Starter kit records. The fields up to STATUS are marked as required and those after as
     /// optional, but nothing in the class enforces either.
     /// </summary>
-    public class TableStaterKit
+    public partial class TableStaterKit
     {
         SQLiteConnection _connection;
 
         //NOTE : WAJIB DIISI
         [PrimaryKey, AutoIncrement]
         public int ID { get; set; }
-        /// <summary>
-        /// Held as decimal, which SQLite-net stores in a numeric column, so very precise values may
-        /// not round-trip exactly.
-        /// </summary>
-        public decimal NO_TRANSAKSI { get; set; }
-        public string ID_STATERKIT { get; set; }
-        public string ID_SPAJ { get; set; }
-        public string PIN_LOGIN { get; set; }
-        public string TGL_STATERKIT { get; set; }
-        public string NAMA_BOOKING { get; set; }
+        // NO_TRANSAKSI (decimal: SQLite-net stores it in a numeric column, so very precise values
+        // may not round-trip exactly), ID_STATERKIT, ID_SPAJ, PIN_LOGIN, TGL_STATERKIT,
+        // NAMA_BOOKING, ID_TUJUAN_TRANSFER and STATUS are in TableStaterKit.cs.
         public string DATA_DRAFT { get; set; }
-        public string ID_TUJUAN_TRANSFER { get; set; }
-        public int STATUS { get; set; }
 
         //NOTE : GAK WAJIB DIISI
         public string NO_VA { get; set; }
         public string MESSAGE_PENDING { get; set; }
         public int APPROVAL_AAJI { get; set; }
-        public string NAMA_TRANSFER { get; set; }
         public string NO_SPAJ_VALID { get; set; }
         public string TGL_PERTAMA_SUBMIT { get; set; }
         public int CLOSING_PERIOD { get; set; }
@@ -43,7 +33,6 @@ namespace LorveBex.Utils.Tables
         public string TGL_SUBMIT_AWAL { get; set; }
         public string TGL_SUBMIT_AKHIR { get; set; }
 
-        public int PROMO { get; set; }
         public int FLAG_MEDIA { get; set; }
 
 

@@ -1,21 +1,19 @@
 using SQLite;
 using System;
-using static LorveBex.Utils.Common;
 
 namespace LorveBex.Utils.Tables
 {
     /// <summary>
-    /// Local SQLite mirror of a starter kit record; rows are keyed by transaction number, not by
-    /// kit ID.
+    /// Local SQLite mirror of a starter kit record; rows are keyed by the auto-increment ID
+    /// (TableStaterKit.2.cs), not by kit ID or transaction number.
     /// </summary>
     [Table("Tbl_StaterKit")]
-    public class TableStaterKit
+    public partial class TableStaterKit
     {
         /// <summary>
-        /// The key is NO_TRANSAKSI, so the same ID_STATERKIT can appear in more than one row;
-        /// lookups by ID take the first match.
+        /// The order number; all kits of one purchase share it, so it is no key. The same
+        /// ID_STATERKIT can appear in more than one row; lookups by ID take the first match.
         /// </summary>
-        [PrimaryKey]
         public decimal NO_TRANSAKSI { get; set; }
 
         public String ID_STATERKIT { get; set; }

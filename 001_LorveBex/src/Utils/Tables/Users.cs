@@ -39,6 +39,9 @@ namespace LorveBex.Utils.Tables
 
         public string NOPOLIS_FORTOPUP { get; set; }
 
+        [Ignore]
+        public bool IsSFS { get; set; }
+
         SQLiteConnection _connection;
 
         public Users()
