@@ -107,8 +107,3 @@ namespace Syncfusion.Pdf
     }
 }
 
-// 001 imports these namespaces without naming any of their types; each holds only this marker so the import resolves.
-namespace Syncfusion.Pdf.Grid { internal static class NamespaceMarker { } }
-namespace Syncfusion.Pdf.Tables { internal static class NamespaceMarker { } }
-namespace Syncfusion.Pdf.Parsing { internal static class NamespaceMarker { } }
-namespace Syncfusion.Pdf.Lists { internal static class NamespaceMarker { } }

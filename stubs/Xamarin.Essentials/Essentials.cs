@@ -40,9 +40,4 @@ namespace Xamarin.Essentials
             return Task.CompletedTask;
         }
     }
-
-    /// <summary>Named only by `using static Xamarin.Essentials.Permissions;` (PembinaanSertifikatSebelumFile.xaml.cs); no member is used.</summary>
-    public static class Permissions
-    {
-    }
 }

@@ -1,4 +1,3 @@
-using EAF;
 using EAF.Utils;
 using ImageCircle.Forms.Plugin.Abstractions;
 using LorveBex.Models;

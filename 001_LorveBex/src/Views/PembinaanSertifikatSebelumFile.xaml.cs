@@ -7,7 +7,6 @@ using LorveBex.Utils;
 using LorveBex.Utils.Tables;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Xamarin.Essentials.Permissions;
 
 namespace LorveBex.Views
 {
