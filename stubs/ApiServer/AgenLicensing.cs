@@ -155,7 +155,7 @@ namespace ApiServer
                 ["agent"] = (string)a["UserId"], ["IDREQUEST"] = id, ["STATUSPENGAJUAN"] = "submit", ["TANGGAPENGAJUAN"] = DateTime.Today.ToString("yyyy-MM-dd"),
                 ["TGLUJIAN"] = "", ["STATUSUJIAN"] = "", ["KETERANGAN"] = "", ["IDTAGIHAN"] = "TG" + (string)a["UserId"] + id, ["STATUSBAYAR"] = "UNPAID", ["NOMORVA"] = "", ["seen"] = false
             });
-            return "00,Pendaftaran AASI berhasil dikirim, nomor pengajuan " + id;
+            return "00,Pendaftaran AASI berhasil dikirim dengan nomor pengajuan " + id;
         }
 
         /// <summary>Resubmits a rejected AASI registration with a corrected document (JSON body).</summary>
@@ -203,15 +203,15 @@ namespace ApiServer
             return new { Jadwal = dates.Select(d => new { HARIUJIAN = DayName(d), TGLUJIAN = d }).ToList(), MESSAGE = "OK", STATUS = 1 };
         }
 
-        /// <summary>Submits the AAJI registration with the exam choice; "sukses" or the reason.</summary>
+        /// <summary>Submits the AAJI registration with the exam choice: "1,message" when accepted, "2,reason" when refused.</summary>
         object RegAaji(Req r)
         {
             var a = Me(r);
-            if (a == null) return "Token tidak valid.";
-            if (UserEndpoints.Licensed(a)) return "Anda sudah memiliki lisensi AAJI yang aktif.";
-            if (st.Mine("aajiRequests", (string)a["UserId"]).Any(x => (string)x["STATUS"] == "SUBMIT" || (string)x["STATUS"] == "APPROVE")) return "Pendaftaran AAJI anda sedang diproses.";
+            if (a == null) return "2,Token tidak valid.";
+            if (UserEndpoints.Licensed(a)) return "2,Anda sudah memiliki lisensi AAJI yang aktif.";
+            if (st.Mine("aajiRequests", (string)a["UserId"]).Any(x => (string)x["STATUS"] == "SUBMIT" || (string)x["STATUS"] == "APPROVE")) return "2,Pendaftaran AAJI anda sedang diproses.";
             foreach (var k in new[] { "NAMA", "NOKTP", "TGLLAHIR", "KOTAUJIAN", "LOKASIUJIAN", "TGLUJIAN", "PATHFOTOKTP", "PATHFOTO" })
-                if (string.IsNullOrWhiteSpace(r[k]) || r[k] == "/") return k + " harus diisi.";
+                if (string.IsNullOrWhiteSpace(r[k]) || r[k] == "/") return "2," + k + " harus diisi.";
             var row = st.Mine("aajiRequests", (string)a["UserId"]).LastOrDefault(x => (string)x["STATUS"] == "DRAFT");
             if (row == null)
             {
@@ -224,7 +224,7 @@ namespace ApiServer
             row["STATUS"] = "SUBMIT";
             row["TANGGAL"] = DateTime.Today.ToString("yyyy-MM-dd");
             row["seen"] = false;
-            return "sukses";
+            return "1,Pendaftaran AAJI berhasil dikirim. Jadwal ujian akan dikonfirmasi.";
         }
 
         object DataDraftRef(Req r)
@@ -233,7 +233,11 @@ namespace ApiServer
             if (a == null) return null;
             var q = st.Mine("aajiRequests", (string)a["UserId"]).OrderByDescending(x => (int?)x["IDREQUEST"] ?? 0).FirstOrDefault() ?? new JObject();
             string S(string k) => (string)q[k] ?? "";
-            int status = (string)q["STATUS"] switch { "DRAFT" => 0, "SUBMIT" => 1, "APPROVE" => 2, "REJECT" => 3, "PASS" => 4, _ => 0 };
+            // The app's codes: 88 draft (nothing saved yet), 4 data saved and the exam place and date to confirm, 2 submitted,
+            // 1 pending data (sent back with the admin's note), 3 approved (fixed exam date, result), 5 failed or absent.
+            string reg = (string)q["STATUS"];
+            int status = reg switch { "DRAFT" => 4, "SUBMIT" => 2, "REJECT" => 1, "APPROVE" => 3, "PASS" => 3, "FAIL" => 5, "ABSENT" => 5, _ => 88 };
+            string ujian = reg == "PASS" || status == 5 ? reg : S("STATUSUJIAN");
             return new
             {
                 Agama = S("AGAMA"), AktaIjazah_URL = S("PATHFOTOAKTEIJAZAH"), Alamat = (string)q["ALAMAT"] ?? (string)a["Alamat"], BuktiBayar_URL = S("PATHBUKTIBAYAR") != "" ? S("PATHBUKTIBAYAR") : S("PATHFOTOBUKTIBAYAR"),
@@ -242,10 +246,10 @@ namespace ApiServer
                 Kantor_CAR = S("OFFICECITY"), KK_URL = S("PATHFOTOKK"), Kode_Agen = (string)a["KodeAgen"], Kota = S("KOTA"), Kota_Ujian = S("KOTAUJIAN"),
                 KTP_URL = S("PATHFOTOKTP"), Lokasi_Ujian = S("LOKASIUJIAN"), Nama = (string)q["NAMA"] ?? (string)a["NamaAgen"], No_KTP = (string)q["NOKTP"] ?? (string)a["NIK"],
                 No_Lisensi = (string)a["KodeLisensiAAJI"], Pendidikan_Terakhir = S("PENDIDIKAN"), Status_Daftar = status,
-                Status_Jadwal = status >= 2 ? "TERJADWAL" : "", Status_Kelamin = S("STATUSMENIKAH"), Status_LKU = status >= 2 ? 1 : 0,
-                Status_Ujian = status == 4 ? "LULUS" : "", Tanggal_Input = ServerState.Date(q["TANGGAL"]), Tanggal_Lahir = ServerState.ParseClientDate((string)q["TGLLAHIR"] ?? (string)a["TglLahir"]),
-                Tempat_Lahir = (string)q["TEMPATLAHIR"] ?? (string)a["TempatLahir"], Tgl_Expired = ServerState.Date(a["ExpiredLisensi"]), Tgl_Ujian_Request = S("TGLUJIAN"),
-                Tgl_Ujian_Tetap = status >= 2 ? ServerState.ParseClientDate(S("TGLUJIAN")) : DateTime.MinValue, SPK_URL = S("PATHSPK"),
+                Status_Jadwal = status == 3 ? "TERJADWAL" : "", Status_Kelamin = S("STATUSMENIKAH"), Status_LKU = status == 3 ? 1 : 0,
+                Status_Ujian = ujian, Tanggal_Input = ServerState.Date(q["TANGGAL"]), Tanggal_Lahir = ServerState.ParseClientDate((string)q["TGLLAHIR"] ?? (string)a["TglLahir"]),
+                Tempat_Lahir = (string)q["TEMPATLAHIR"] ?? (string)a["TempatLahir"], Tgl_Expired = ServerState.Date(a["ExpiredLisensi"]), Tgl_Ujian_Request = S("TGLUJIAN") == "" ? "" : S("HARIUJIAN") + ", " + S("TGLUJIAN"),
+                Tgl_Ujian_Tetap = status == 3 ? ServerState.ParseClientDate(S("TGLUJIAN")) : DateTime.MinValue, SPK_URL = S("PATHSPK"),
                 BANK = S("BANK"), NAMABANK = S("NAMABANK"), NOREK = S("NOREK"), NAMAREK = S("NAMAREK"), NONPWP = S("NONPWP"), NAMANPWP = S("NAMANPWP"), PTKP = S("PTKP"),
                 Tabungan_URL = S("PATHFOTOBUKUTABUNGAN"), NPWP_URL = S("PATHFOTONPWP"), SuratKeteranganPajak_URL = S("PATHFOTOSPP"),
                 METODEUJIAN = S("METODEUJIAN"), METODEUJIANID = int.TryParse(S("METODEUJIANID"), out var mid) ? mid : 0,
@@ -254,13 +258,13 @@ namespace ApiServer
             };
         }
 
-        /// <summary>The exam confirmation letter (LKU) as a PDF in base64, once the AAJI registration is approved; "" before.</summary>
+        /// <summary>The exam confirmation letter (LKU) as a PDF in base64, once the AAJI registration is approved; none (not found) before.</summary>
         object FileLku(Req r)
         {
             var a = Me(r);
-            if (a == null) return "";
+            if (a == null) return null;
             var q = st.Mine("aajiRequests", (string)a["UserId"]).Where(x => (string)x["STATUS"] == "APPROVE" || (string)x["STATUS"] == "PASS").LastOrDefault();
-            if (q == null) return "";
+            if (q == null) return null;
             return Convert.ToBase64String(PdfMaker.Document("Lembar Konfirmasi Ujian AAJI", new List<(string, string)>
             {
                 ("Nama", (string)q["NAMA"] ?? (string)a["NamaAgen"]), ("No. KTP", (string)q["NOKTP"] ?? (string)a["NIK"]),

@@ -64,6 +64,7 @@ namespace ApiServer
         object DownloadKartuNama(Req r)
         {
             var a = Me(r);
+            if (a == null && st.Issued(r["Token"])) return new { STATUS = 1, MESSAGE = ElsewhereMessage, TEMPLATE = "" };
             if (a == null) return new { STATUS = 0, MESSAGE = "Token tidak valid.", TEMPLATE = "" };
             if (string.IsNullOrEmpty((string)a["KodeAgen"])) return new { STATUS = 0, MESSAGE = "Kartu Nama belum tersedia", TEMPLATE = "" };
             var pdf = PdfMaker.Document("Kartu Nama", new List<(string, string)>
@@ -72,7 +73,7 @@ namespace ApiServer
                 ("Telepon", (string)a["NoHP"]), ("Email", (string)a["Email"]),
                 ("Foto", a["FotoKartuNama"] == null ? "-" : (string)a["FotoKartuNama"])
             });
-            return new { STATUS = 1, MESSAGE = "OK", TEMPLATE = Convert.ToBase64String(pdf) };
+            return new { STATUS = 1, MESSAGE = "Sukses", TEMPLATE = Convert.ToBase64String(pdf) };
         }
 
         /// <summary>Sets the card photo to a file this agent uploaded; "True" or "False".</summary>
@@ -163,7 +164,7 @@ namespace ApiServer
         {
             var a = Me(r);
             if (a == null) return new { STATUS = 2, MESSAGE = "Token Not Valid.", TITLE = "", DESCRIPTION = "", LAMPIRAN = new object[0] };
-            if (!UserEndpoints.Licensed(a)) return new { STATUS = 0, MESSAGE = "CPD hanya untuk agen yang memiliki lisensi AAJI aktif.", TITLE = "", DESCRIPTION = "", LAMPIRAN = new object[0] };
+            if (!UserEndpoints.Licensed(a)) return new { STATUS = 2, MESSAGE = "CPD hanya untuk agen yang memiliki lisensi AAJI aktif.", TITLE = "", DESCRIPTION = "", LAMPIRAN = new object[0] };
             var files = st.Rows("materials").Where(m => (string)m["JENIS"] == "CPD" && (string)m["JENISFILE"] != null).ToList();
             var exp = ServerState.Date(a["ExpiredLisensi"]);
             return new
@@ -176,25 +177,32 @@ namespace ApiServer
             };
         }
 
-        /// <summary>The agent's data-update requests (newest first), or for DataProfileAgen the current data as one row.</summary>
+        /// <summary>The agent's data-update requests in the order filed (the app lists the last first), or for DataProfileAgen the current data as one row.
+        /// STATUS_PENGAJUAN: "0" new, "1" approved, "2" rejected. The row's FLAG_TYPE says which request the agent may file next:
+        /// "1" a data update (none filed yet, or the last approved one renewed the agreement), "0" the agreement renewal that
+        /// follows an approved data update (its SPK is drawn from the new data); a rejected request may be filed again;
+        /// nothing while a request is open.</summary>
         object Updates(Req r, bool current)
         {
             var a = Me(r);
             if (a == null) return new { STATUS = "2", MESSAGE = "Token Not Valid.", DATA = new object[0] };
             if (current)
             {
-                var last = st.Mine("agentUpdates", (string)a["UserId"]).Where(u => (string)u["STATUS_PENGAJUAN"] == "Approve").LastOrDefault();
+                var last = st.Mine("agentUpdates", (string)a["UserId"]).Where(u => (string)u["STATUS_PENGAJUAN"] == "1").LastOrDefault();
+                var latest = st.Mine("agentUpdates", (string)a["UserId"]).LastOrDefault();
                 var row = new JObject
                 {
                     ["IDMEMBER"] = (string)a["UserId"], ["KODEAGEN"] = (string)a["KodeAgen"], ["NAMAAGEN"] = (string)a["NamaAgen"], ["NIK"] = (string)a["NIK"],
-                    ["ALAMAT"] = (string)a["Alamat"], ["HP"] = (string)a["NoHP"], ["EMAIL"] = (string)a["Email"], ["FILE_FOTO"] = (string)a["FotoKartuNama"] ?? ""
+                    ["ALAMAT"] = (string)a["Alamat"], ["HP"] = (string)a["NoHP"], ["EMAIL"] = (string)a["Email"], ["FILE_FOTO"] = (string)a["FotoKartuNama"] ?? "",
+                    ["FLAG_TYPE"] = latest == null ? "1" : (string)latest["STATUS_PENGAJUAN"] == "1" ? (string)latest["FLAG_TYPE"]
+                        : (string)latest["STATUS_PENGAJUAN"] == "2" ? ((string)latest["FLAG_TYPE"] == "0" ? "1" : "0") : ""
                 };
                 if (last != null)
                     foreach (var k in new[] { "PROVINSI", "PROVINSI_CODE", "KAB_KOTA", "KECAMATAN", "KELURAHAN", "RT", "RW", "KODEPOS", "MOTIVASI", "TWITTER", "INSTAGRAM", "FACEBOOK", "LAINNYA", "FILE_SPK" })
                         row[k] = last[k];
                 return new { STATUS = "00", MESSAGE = "OK", DATA = new[] { row } };
             }
-            var list = st.Mine("agentUpdates", (string)a["UserId"]).Reverse().ToList();
+            var list = st.Mine("agentUpdates", (string)a["UserId"]).ToList();
             return new { STATUS = "00", MESSAGE = list.Count == 0 ? "Belum ada pengajuan." : "OK", DATA = list };
         }
 
@@ -204,7 +212,7 @@ namespace ApiServer
             var a = Me(r);
             if (a == null) return new { STATUS = "02", MESSAGE = "Token tidak valid." };
             var jenis = r["JENIS_PENGAJUAN"] ?? "0";
-            if (st.Mine("agentUpdates", (string)a["UserId"]).Any(u => (string)u["STATUS_PENGAJUAN"] == "New" && (string)u["FLAG_TYPE"] == jenis))
+            if (st.Mine("agentUpdates", (string)a["UserId"]).Any(u => (string)u["STATUS_PENGAJUAN"] == "0" && (string)u["FLAG_TYPE"] == jenis))
                 return new { STATUS = "01", MESSAGE = "Masih ada pengajuan yang sedang diproses." };
             if (string.IsNullOrWhiteSpace(r["NAMAAGEN"]) || string.IsNullOrWhiteSpace(r["ALAMAT"]) || string.IsNullOrWhiteSpace(r["HP"]))
                 return new { STATUS = "01", MESSAGE = "Nama, alamat dan No. HP harus diisi." };
@@ -217,7 +225,7 @@ namespace ApiServer
             row["IDMEMBER"] = (string)a["UserId"];
             row["NOPENGAJUAN"] = "PD" + DateTime.Today.ToString("yyyyMMdd") + n.ToString("000");
             row["TGLPENGAJUAN"] = DateTime.Today.ToString("dd/MM/yyyy");
-            row["STATUS_PENGAJUAN"] = "New";
+            row["STATUS_PENGAJUAN"] = "0";
             row["KETERANGAN"] = jenis == "1" ? "Pengkinian Surat Perjanjian Keagenan" : "Pengkinian Data Agen";
             row["FLAG_TYPE"] = jenis;
             st.List("agentUpdates").Add(row);

@@ -104,7 +104,7 @@ namespace ApiServer
                 ["clult2amt"] = "0", ["clult2prcnt"] = "0", ["clult3amt"] = "0", ["clult3prcnt"] = "0",
                 ["createddt"] = ServerState.Date(t["createddt"]).ToString("yyyy-MM-ddTHH:mm:ss"),
                 ["dpaymentdate"] = (string)t["dpaymentdate"] ?? "", ["ftotftuamt"] = (string)t["ftotftuamt"],
-                ["holdernationalcode"] = (string)a["NIK"], ["holname"] = (string)pol?["NAMAPEMEGANG"], ["id"] = (string)t["id"],
+                ["holdernationalcode"] = ((t["negarapajak"] as JArray)?.Count ?? 0) > 0 ? "WNA" : "WNI", ["holname"] = (string)pol?["NAMAPEMEGANG"], ["id"] = (string)t["id"],
                 ["insname"] = (string)pol?["NAMATERTANGGUNG"], ["no"] = (string)t["id"],
                 ["saddr1"] = (string)a["Alamat"], ["saddr2"] = "", ["saddr3"] = "", ["salttype"] = "TOPUP", ["sformtype"] = "EFORM",
                 ["spaymentstat"] = (string)t["spaymentstat"] ?? "UNPAID", ["splannarrative"] = (string)pol?["PRODUK"], ["splname"] = (string)pol?["PRODUK"],

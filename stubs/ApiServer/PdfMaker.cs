@@ -15,12 +15,16 @@ namespace ApiServer
         static readonly string[] Dirs = { "/usr/share/fonts/truetype/dejavu", "/usr/share/fonts/TTF", "/usr/share/fonts/dejavu", "C:\\Windows\\Fonts" };
         public string DefaultFontName => "DejaVu Sans";
 
+        // Helvetica (the phone's PDFs, drawn by the Syncfusion stand-in) as that stand-in draws it: Liberation Sans where
+        // installed. In a test the phone and this server share PdfSharpCore's one resolver.
         public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic) =>
-            new FontResolverInfo(isBold ? "DejaVuSans-Bold" : "DejaVuSans");
+            familyName == "Helvetica" && File.Exists("/usr/share/fonts/truetype/liberation/LiberationSans-Regular.ttf")
+                ? new FontResolverInfo(isBold ? "LiberationSans-Bold" : "LiberationSans-Regular")
+                : new FontResolverInfo(isBold ? "DejaVuSans-Bold" : "DejaVuSans");
 
         public byte[] GetFont(string faceName)
         {
-            foreach (var d in Dirs)
+            foreach (var d in Dirs.Append("/usr/share/fonts/truetype/liberation"))
             {
                 var p = Path.Combine(d, faceName + ".ttf");
                 if (File.Exists(p)) return File.ReadAllBytes(p);

@@ -95,6 +95,8 @@ namespace ApiServer
 
             app.MapMethods("/api/{service}/{action}", new[] { "GET", "POST" }, async (HttpContext ctx, string service, string action) =>
             {
+                // The server's own culture, not the phone's (in a test both share one process, where the device sets id-ID).
+                System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.CurrentUICulture = System.Globalization.CultureInfo.InvariantCulture;
                 if (!routes.TryGetValue(service + "/" + action, out var handler))
                 {
                     ctx.Response.StatusCode = 404;
@@ -117,6 +119,12 @@ namespace ApiServer
                 {
                     Console.Error.WriteLine("[error] " + service + "/" + action + ": " + ex);
                     ctx.Response.StatusCode = 500;
+                    return;
+                }
+                // Nothing to give (e.g. a letter not issued yet): not found, which the app reads as null.
+                if (result == null)
+                {
+                    ctx.Response.StatusCode = 404;
                     return;
                 }
                 // The app reads a typeof(string) reply as the raw body, so strings go out as plain text.

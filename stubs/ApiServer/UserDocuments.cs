@@ -49,10 +49,13 @@ namespace ApiServer
                 var title = kv.Value;
                 routes["User/" + kv.Key] = r => PolicyDocument(title, r);
             }
-            routes["User/FormIlustrasiIstikmal"] = r => Illustration("Ilustrasi Manfaat Asuransi Istikmal", r, 0.05m);
-            routes["User/FormIlustrasiProteksiDelapan"] = r => Illustration("Ilustrasi Manfaat Asuransi Proteksi Delapan", r, 0.04m);
-            routes["User/FormIlustrasiRensazo"] = r => Illustration("Ilustrasi Manfaat Asuransi RensaZo", r, 0.05m);
-            routes["User/FormIlustrasiTempB"] = r => Illustration("Ilustrasi Manfaat Galridor Pro", r, 0.07m);
+            // These forms send Premi as the position of the chosen premium in their list.
+            var fivePremiums = new[] { 350000m, 500000m, 700000m, 1000000m, 2000000m };
+            var threePremiums = new[] { 350000m, 700000m, 1000000m };
+            routes["User/FormIlustrasiIstikmal"] = r => Illustration("Ilustrasi Manfaat Asuransi Istikmal", r, 0.05m, fivePremiums);
+            routes["User/FormIlustrasiProteksiDelapan"] = r => Illustration("Ilustrasi Manfaat Asuransi Proteksi Delapan", r, 0.04m, fivePremiums);
+            routes["User/FormIlustrasiRensazo"] = r => Illustration("Ilustrasi Manfaat Asuransi RensaZo", r, 0.05m, threePremiums);
+            routes["User/FormIlustrasiTempB"] = r => Illustration("Ilustrasi Manfaat Galridor Pro", r, 0.07m, threePremiums);
             routes["User/FormIlustrasiAsuransiMapan"] = r => Illustration("Ilustrasi Manfaat Asuransi Mapan", r, 0.05m);
             routes["User/IlustrasiGainShow"] = r => Illustration("Ilustrasi Manfaat Gain Protection", r, 0.06m);
             routes["User/FormSPKAAJI"] = SpkForm;
@@ -101,10 +104,12 @@ namespace ApiServer
 
         /// <summary>A benefit illustration: yearly premium paid and the projected fund at the product's assumed return,
         /// to age 70 (at most 30 years).</summary>
-        object Illustration(string title, Req r, decimal rate)
+        object Illustration(string title, Req r, decimal rate, decimal[] premiums = null)
         {
             var nama = r["Nama"] ?? r["UserID"] ?? r["UserId"];
             var premiText = (r["Premi"] ?? r["premi"] ?? "").Replace(".", "").Replace(",", "");
+            if (premiums != null && int.TryParse(premiText, out var pos))
+                premiText = pos >= 0 && pos < premiums.Length ? premiums[pos].ToString(CultureInfo.InvariantCulture) : "";
             if (string.IsNullOrWhiteSpace(nama) || !decimal.TryParse(premiText, NumberStyles.Number, CultureInfo.InvariantCulture, out var premi) || premi <= 0)
                 return NoFile(0, "Nama dan premi harus diisi.");
             int.TryParse(r["Umur"] ?? r["umur"], out var umur);
@@ -126,7 +131,7 @@ namespace ApiServer
             }
             var rows = new List<(string, string)>
             {
-                ("Nama", nama), ("Jenis Kelamin", (r["JK"] ?? "") == "F" || (r["JK"] ?? "").StartsWith("W") || (r["JK"] ?? "").StartsWith("P") ? "Wanita" : "Laki-Laki"),
+                ("Nama", nama), ("Jenis Kelamin", (r["JK"] ?? "") == "F" || (r["JK"] ?? "") == "2" || (r["JK"] ?? "").StartsWith("W") || (r["JK"] ?? "").StartsWith("P") ? "Wanita" : "Laki-Laki"),
                 ("Usia", umur.ToString()), ("Premi", Rp(premi) + " x " + perYear + " per tahun"),
                 ("Asumsi hasil investasi", (rate * 100).ToString("0.#", CultureInfo.InvariantCulture) + "% per tahun"),
                 ("Agen", ((r["NamaAgen"] ?? r["nama_agen"]) + " (" + (r["KodeAgen"] ?? r["kode_agen"]) + ")").Trim())
@@ -209,7 +214,8 @@ namespace ApiServer
                 ("Nama", (string)who["NamaAgen"]), ("NPWP", (string)who["NPWP"]), ("NIK", (string)who["NIK"]),
                 ("Penghasilan Bruto", Rp(bruto)), ("Dasar Pengenaan (50%)", Rp(bruto / 2)), ("PPh 21 Dipotong (5%)", Rp(Math.Round(bruto / 2 * 0.05m)))
             });
-            return new { FILE = Convert.ToBase64String(pdf), MESSAGE = "OK", PERIODE = r["periode"], STATUS = 1 };
+            // The app opens the file only when MESSAGE is "Sukses".
+            return new { FILE = Convert.ToBase64String(pdf), MESSAGE = "Sukses", PERIODE = r["periode"], STATUS = 1 };
         }
 
         /// <summary>Bonus mutation statement over a range of months: every bonus paid between PeriodeAwal and PeriodeAkhir.</summary>

@@ -181,17 +181,17 @@ namespace ApiServer
             return ServerState.ParseClientDate(when).Date >= from.Date ? "1" : "0";
         }
 
-        /// <summary>Type=polis: "true" while an ePolis of the agent awaits approval; Type=notconfirm: "true" once
-        /// such an ePolis is past its approval period (then the menus are blocked).</summary>
+        /// <summary>Type=polis: "true" while a new ePolis of the agent awaits approval within its approval period
+        /// ("Epolis sudah tersedia"); Type=notconfirm: "true" once such an ePolis is past that period (then the menus
+        /// are blocked).</summary>
         object CekEpolis(Req r)
         {
             var a = st.AgentOfToken(r["Token"]);
             if (a == null) return "false";
             int days = int.TryParse(st.Setting("epolisApprovalDays"), out var d) ? d : 30;
             var pending = st.Mine("policies", (string)a["UserId"]).Where(p => (bool?)p["EPOLIS"] == true && (string)p["FLAGCONFIRM"] != "1");
-            if (string.Equals(r["Type"], "notconfirm", StringComparison.OrdinalIgnoreCase))
-                pending = pending.Where(p => ServerState.Date(p["TGLEPOLIS"]).AddDays(days) < DateTime.Today);
-            return pending.Any() ? "true" : "false";
+            bool late = string.Equals(r["Type"], "notconfirm", StringComparison.OrdinalIgnoreCase);
+            return pending.Any(p => ServerState.Date(p["TGLEPOLIS"]).AddDays(days) < DateTime.Today == late) ? "true" : "false";
         }
 
         IEnumerable<JObject> UnreadNews(string userId)

@@ -14,9 +14,11 @@ namespace ApiServer
     {
         // Kit status: 0 Stok, 1 Booking, 2 Draft, 3 Submit, 4 Pending, 5 Approve, 6 Transfer, 7 In Progress, 9 Expired.
         // The registration list asks with 100 + its filter: 100 Booking+Draft, 101 Booking, 102 Draft, 103 Submit,
-        // 104 Pending, 105 In Progress, 106 Approve, 107 all registrations, 108 Expired.
+        // 104 Pending, 105 In Progress, 106 Approve, 107 all registrations, 108 Expired. The kit list's "Semua" asks with 7:
+        // Stok+Booking+Transfer.
         static readonly Dictionary<int, int[]> Filters = new Dictionary<int, int[]>
         {
+            [7] = new[] { 0, 1, 6 },
             [100] = new[] { 1, 2 }, [101] = new[] { 1 }, [102] = new[] { 2 }, [103] = new[] { 3 }, [104] = new[] { 4 },
             [105] = new[] { 7 }, [106] = new[] { 5 }, [107] = new[] { 1, 2, 3, 4, 5, 7, 9 }, [108] = new[] { 9 }
         };
@@ -97,7 +99,7 @@ namespace ApiServer
                     tgl_submit_awal = ServerState.Date(k["TglPertamaSubmit"]),
                     tgl_submit_akhir = ServerState.Date(k["TglPertamaSubmit"]) == DateTime.MinValue ? DateTime.MinValue : ServerState.Date(k["TglPertamaSubmit"]).AddDays(30),
                     promo = 0,
-                    flag_media = 0
+                    flag_media = (int?)k["FlagMedia"] ?? 0
                 }).ToList()
             };
         }
@@ -199,12 +201,19 @@ namespace ApiServer
             return o;
         }
 
+        // The app reads an additional SPAJ's status as a code (0 Stok, 2 Draft, 3 Submit, 4 Pending, 5 Approve, 9 In Progress)
+        // and filters with the same code ("" = all).
+        static readonly Dictionary<string, string> SpajStatusCodes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        { ["Stok"] = "0", ["Draft"] = "2", ["Submit"] = "3", ["Pending"] = "4", ["Approve"] = "5", ["In Progress"] = "9" };
+
+        static string SpajStatusCode(JObject s) => SpajStatusCodes.TryGetValue((string)s["STATUS_SPAJ"] ?? "", out var c) ? c : (string)s["STATUS_SPAJ"];
+
         object ListSpajTambahan(Req r)
         {
             var a = st.AgentOfToken(r["token"]);
             if (a == null || (string)a["UserId"] != (r["userid"] ?? "").Trim()) return new { STATUS = "2", MESSAGE = "Token Not Valid.", DATASPAJTAMBAHAN = new object[0] };
             var rows = st.Mine("spajTambahan", (string)a["UserId"])
-                .Where(s => string.IsNullOrEmpty(r["status"]) || r["status"] == "0" || string.Equals((string)s["STATUS_SPAJ"], r["status"], StringComparison.OrdinalIgnoreCase)).ToList();
+                .Where(s => string.IsNullOrEmpty(r["status"]) || SpajStatusCode(s) == r["status"].Trim()).ToList();
             return new
             {
                 STATUS = "1",
@@ -212,10 +221,10 @@ namespace ApiServer
                 DATASPAJTAMBAHAN = rows.Select(s => new
                 {
                     ID = (string)s["ID"], KDAKSES = (string)s["KDAKSES"], LEADERID = (string)a["UserId"], MESSAGE_SPAJ = (string)s["MESSAGE_SPAJ"] ?? "",
-                    NOPOLIS = (string)s["NOPOLIS"], NOSPAJ = (string)s["NOSPAJ"], NOVA = (string)s["NOVA"] ?? "", STATUS_SPAJ = (string)s["STATUS_SPAJ"],
+                    NOPOLIS = (string)s["NOPOLIS"], NOSPAJ = (string)s["NOSPAJ"], NOVA = (string)s["NOVA"] ?? "", STATUS_SPAJ = SpajStatusCode(s),
                     TGLAPPROVE = ServerState.Date(s["TGLAPPROVE"]), TGLREQUEST = ServerState.Date(s["TGLREQUEST"]),
                     TGL_SUBMIT_AKHIR = ServerState.Date(s["TGLREQUEST"]).AddDays(30), TGL_SUBMIT_AWAL = ServerState.Date(s["TGLREQUEST"]),
-                    FLAG_MEDIA = 0, METODESPAJ = (string)s["METODESPAJ"] ?? "Online"
+                    FLAG_MEDIA = (int?)s["FLAG_MEDIA"] ?? 0, METODESPAJ = (string)s["METODESPAJ"] ?? "Online"
                 }).ToList()
             };
         }

@@ -33,7 +33,7 @@ namespace ApiServer
             routes["User/receiveitem"] = ReceiveItem;
         }
 
-        static readonly string[] ProductCodes = { "", "Galridor Pro", "Gain Protection", "Istikmal", "Proteksi Delapan", "Rensazo" };
+        static readonly string[] ProductCodes = { "", "Galridor Pro", "Gain Protection", "Rensazo", "Istikmal", "Proteksi Delapan" };
 
         /// <summary>The agent's own policies that have an ePolis, each with its document (a PDF, base64, in PATHFILE).
         /// STATUS 2 in a single row = the token is not the user's latest (logged in elsewhere).</summary>
@@ -101,7 +101,8 @@ namespace ApiServer
             var total = Math.Round(units * nab, 2);
             var up = (decimal?)p["UP"] ?? ((decimal?)p["PREMI"] ?? 0) * 120;
             int flag = (string)p["PRODUK"] == "Istikmal" ? 1 : (string)p["PRODUK"] == "Proteksi Delapan" ? 8 : 0;
-            return new { NOPOLIS = (string)p["NOPOLIS"], JUMLAHUNIT = units, NAB = nab, TGLNAB = Fmt(when), STATUS = 1, TOTAL = total, UP = up * 2, MANFAAT = Math.Max(up, total), FLAGISTIKMAL = flag };
+            // TGLNAB as the server's date-time text (MM/dd/yyyy hh:mm:ss tt): the page cuts the time off and shows dd/MM/yyyy.
+            return new { NOPOLIS = (string)p["NOPOLIS"], JUMLAHUNIT = units, NAB = nab, TGLNAB = when.Date.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), STATUS = 1, TOTAL = total, UP = up * 2, MANFAAT = Math.Max(up, total), FLAGISTIKMAL = flag };
         }
 
         /// <summary>The fund price on a date: the latest seeded price on or before it.</summary>
@@ -116,7 +117,10 @@ namespace ApiServer
             if (p == null) return new { STATUS = "0" };
             var from = ServerState.ParseClientDate(r["FromDate"]); var to = ServerState.ParseClientDate(r["ToDate"]);
             var all = st.Rows("transactions").Where(t => (string)t["NOPOLIS"] == (string)p["NOPOLIS"]).ToList();
+            // STATUS 4: a period of more than 6 months is refused; 3: no transaction in the period.
+            if ((to.Year * 12 + to.Month) - (from.Year * 12 + from.Month) + 1 > 6) return new { STATUS = "4" };
             var inRange = all.Where(t => ServerState.Date(t["TANGGAL"]) >= from && ServerState.Date(t["TANGGAL"]) <= to).OrderBy(t => ServerState.Date(t["TANGGAL"])).ToList();
+            if (inRange.Count == 0) return new { STATUS = "3" };
             var before = all.Where(t => ServerState.Date(t["TANGGAL"]) < from).Sum(t => (decimal?)t["JUMLAHUNIT"] ?? 0);
             var after = before + inRange.Sum(t => (decimal?)t["JUMLAHUNIT"] ?? 0);
             var up = (decimal?)p["UP"] ?? ((decimal?)p["PREMI"] ?? 0) * 120;
@@ -156,7 +160,8 @@ namespace ApiServer
             var rows = Premiums(p).Where(x => x.Due >= from && x.Due <= to).ToList();
             return new
             {
-                HISTORYPREMI = rows.Select(x => new { DUEDATE = x.Due, JUMLAH = x.Amount, NOPOLIS = (string)p["NOPOLIS"], TANGGAL = x.Paid ?? DateTime.MinValue, STATUSBAYAR = x.Paid == null ? "Belum Bayar" : "Lunas" }).ToList(),
+                // JUMLAH with two decimals, as a money column (500000.00): the pages format its text by its length.
+                HISTORYPREMI = rows.Select(x => new { DUEDATE = x.Due, JUMLAH = decimal.Round(x.Amount, 2) + 0.00m, NOPOLIS = (string)p["NOPOLIS"], TANGGAL = x.Paid ?? DateTime.MinValue, STATUSBAYAR = x.Paid == null ? "Belum Bayar" : "Lunas" }).ToList(),
                 MESSAGE = "OK",
                 STATUS = "1",
                 ALAMATPP = st.Agent((string)p["agent"])?["Alamat"]?.ToString(),
@@ -247,7 +252,9 @@ namespace ApiServer
             {
                 AWB = (string)d["AWB"],
                 AlamatPengiriman = st.Agent((string)p["agent"])?["Alamat"]?.ToString(),
-                DetailTandaTerima = new[] { new { PhotoLokasi = "", PhotoTandaTerima = "", Url = "" } }.Take(0).ToList(),
+                // The courier's proof of delivery: the receipt and location photos (seed media), when the delivery has them.
+                DetailTandaTerima = new[] { new { PhotoLokasi = Media(r, (string)d["PHOTOLOKASI"]), PhotoTandaTerima = Media(r, (string)d["PHOTOTANDATERIMA"]), Url = "" } }
+                    .Where(x => x.PhotoLokasi != "" || x.PhotoTandaTerima != "").ToList(),
                 ERR = "Sukses",
                 EXPEDISI = (string)d["EXPEDISI"],
                 History = history,
@@ -259,6 +266,8 @@ namespace ApiServer
                 TipeTandaTerima = ""
             };
         }
+
+        static string Media(Req r, string name) => string.IsNullOrEmpty(name) ? "" : r.Host + "/media/" + name + ".png";
 
         object ReceiveItem(Req r)
         {

@@ -15,7 +15,8 @@ namespace ApiServer
         {
             routes["User/Complain"] = r => Tickets(r["User_ID"], null);
             routes["User/ComplainStatus"] = r => Tickets(r["User_ID"], r["Status"]);
-            routes["User/JmlKomplain"] = r => Count(st.Mine("tickets", r["userid"]));
+            // The open tickets: the app refuses a new ticket at 4 ("sudah mempunyai 4 tiket dengan status open").
+            routes["User/JmlKomplain"] = r => Count(st.Mine("tickets", r["userid"]).Where(t => (string)t["Status"] == "Open"));
             routes["User/CSNew"] = CsNew;
             routes["User/NoTiket"] = NoTiket;
             routes["User/KomplainKeWellario"] = NewTicket;
@@ -54,8 +55,9 @@ namespace ApiServer
                     Email = (string)t["Email"], Nama = (string)t["Nama"], No_HP = (string)t["No_HP"],
                     Kategori = (string)t["Kategori"], Sub_Kategori = (string)t["Sub_Kategori"], Deskripsi = (string)t["Deskripsi"],
                     Jawaban = (string)t["Jawaban"] ?? "", User = (string)t["agent"],
-                    Lampiran1 = (string)t["Lampiran1"] ?? "", Lampiran1_Url = (string)t["Lampiran1_Url"] ?? "",
-                    Lampiran2 = (string)t["Lampiran2"] ?? "", Lampiran2_Url = (string)t["Lampiran2_Url"] ?? "",
+                    // "/" = no attachment, as the app sends it.
+                    Lampiran1 = (string)t["Lampiran1"] ?? "/", Lampiran1_Url = (string)t["Lampiran1_Url"] ?? "/",
+                    Lampiran2 = (string)t["Lampiran2"] ?? "/", Lampiran2_Url = (string)t["Lampiran2_Url"] ?? "/",
                     Status = (string)t["Status"], id_cms = (string)t["id_cms"], subject = (string)t["subject"], request_type = (string)t["request_type"]
                 }).ToList()
             };
@@ -76,15 +78,17 @@ namespace ApiServer
             };
         }
 
-        /// <summary>Reserves the next ticket number of a year: CS{year}{nnnnn}.</summary>
+        /// <summary>Reserves the next ticket number of a year: CS{yy}{nnnn}, 8 characters (the app cuts the number back out of
+        /// its stored "No Tiket : " text as 8 characters).</summary>
         object NoTiket(Req r)
         {
             var year = int.TryParse(r["thn"], out var y) ? y : DateTime.Today.Year;
+            var prefix = "CS" + (year % 100).ToString("00");
             var counters = (JObject)(st.Seed["ticketCounter"] ?? (st.Seed["ticketCounter"] = new JObject()));
-            var used = st.Rows("tickets").Where(t => ((string)t["No_Tiket"]).StartsWith("CS" + year)).Count();
+            var used = st.Rows("tickets").Where(t => ((string)t["No_Tiket"]).StartsWith(prefix)).Count();
             var n = Math.Max((int?)counters[year.ToString()] ?? 0, used) + 1;
             counters[year.ToString()] = n;
-            return "CS" + year + n.ToString("00000");
+            return prefix + n.ToString("0000");
         }
 
         /// <summary>Opens a ticket under a reserved number; "sukses", or the reason it was refused.</summary>
@@ -108,22 +112,22 @@ namespace ApiServer
             return "sukses";
         }
 
+        /// <summary>The ticket's re-openings (the thread after the first question), which the detail page shows under "Tanggal ReOpen".</summary>
         object CsDetail(Req r)
         {
             var t = Ticket(r["NoTiket"]);
             if (t == null) return new { Status = false, Result = new object[0] };
-            var thread = (t["thread"] as JArray)?.OfType<JObject>().ToList()
-                         ?? new List<JObject> { new JObject { ["Tanggal"] = t["Tanggal"], ["Tanya"] = t["Deskripsi"], ["Jawab"] = t["Jawaban"] } };
+            var thread = (t["thread"] as JArray)?.OfType<JObject>().Skip(1).ToList() ?? new List<JObject>();
             return new { Status = true, Result = thread.Select(x => new { Tanggal = ServerState.Date(x["Tanggal"]), NoTiket = (string)t["No_Tiket"], Tanya = (string)x["Tanya"], Jawab = (string)x["Jawab"] ?? "" }).ToList() };
         }
 
-        /// <summary>Closes a completed ticket with a rating (0..4); "sukses" or the reason.</summary>
+        /// <summary>Closes a completed ticket with a rating (1 Tidak Puas .. 5 Sangat Puas); "sukses" or the reason.</summary>
         object CloseTicket(Req r)
         {
             var t = Ticket(r["No_Tiket"]);
             if (t == null) return "Tiket tidak ditemukan.";
             if ((string)t["Status"] != "Completed" && (string)t["Status"] != "Complete") return "Tiket belum selesai.";
-            if (!int.TryParse(r["Rating"], out var rating) || rating < 0 || rating > 4) return "Rating tidak valid.";
+            if (!int.TryParse(r["Rating"], out var rating) || rating < 1 || rating > 5) return "Rating tidak valid.";
             t["Status"] = "Closed";
             t["Rating"] = rating;
             return "sukses";
@@ -152,7 +156,7 @@ namespace ApiServer
             return new
             {
                 ALAMAT = (string)s?["ALAMAT"] ?? (string)a["Alamat"],
-                GENDER = (string)s?["GENDER"] ?? ((string)a["JK"] == "F" ? "Wanita" : "Laki-Laki"),
+                GENDER = (string)s?["GENDER"] ?? ((string)a["JK"] == "F" ? "Wanita" : "Pria"),
                 IDMEMBER = (string)a["UserId"],
                 KODEAGEN = (string)a["KodeAgen"],
                 MESSAGE = s == null ? "Belum ada surat pernyataan pajak." : "OK",

@@ -76,6 +76,8 @@ namespace Stubs.Device
             var sb = new StringBuilder();
             var items = new List<ScreenItem>();
             var chain = ShownChain();
+            foreach (var page in chain)
+                Walk(page, false, (e, depth) => RenderTextBox(e), new NameRegistry());
             if (chain.Count == 0)
                 sb.AppendLine("=== (no page)");
             else
@@ -332,6 +334,10 @@ namespace Stubs.Device
                 case ListView listView:
                     value = "(" + Rows(listView).Count + " rows)";
                     break;
+                case Layout drawn when DrawnText(drawn) != null:
+                    text = (string)DrawnText(drawn).GetValue(drawn);
+                    value = PendingDialog.Quote(text);
+                    break;
                 case Layout _:
                 case BoxView _:
                     if (name == null && !tappable)
@@ -348,6 +354,37 @@ namespace Stubs.Device
             var flags = (tappable ? " [tap]" : "") + (element is VisualElement ve && !ve.IsEnabled ? " (disabled)" : "");
             return element.GetType().Name + (name != null ? " " + name : "") + (value != null ? ": " + value : "") + flags;
         }
+
+        /// <summary>The Text of an app's layout that its renderer draws as a text box (it holds no views of its own, only empty layouts), else null.</summary>
+        static PropertyInfo DrawnText(Element e)
+        {
+            if (!(e is Layout) || e.GetType().Assembly == typeof(View).Assembly || HoldsViews(e))
+                return null;
+            var p = e.GetType().GetProperty("Text", BindingFlags.Public | BindingFlags.Instance);
+            if (p == null || p.PropertyType != typeof(string) || !p.CanWrite)
+                return null;
+            // A control that builds its views later (off the UI thread) may not read its Text yet: nothing is drawn then.
+            try { p.GetValue(e); return p; } catch (TargetInvocationException) { return null; }
+        }
+
+        /// <summary>As the renderer of a text box the app draws itself: text the app sets from code goes into the native box,
+        /// whose change listener runs the box's Validate (which raises its TextChanged), as typing does.</summary>
+        void RenderTextBox(Element e)
+        {
+            var validate = e.GetType().GetMethod("Validate", System.Type.EmptyTypes);
+            if (validate == null || DrawnText(e) == null || !_renderedTextBoxes.Add(e))
+                return;
+            e.PropertyChanged += (s, a) =>
+            {
+                if (a.PropertyName != "Text" || _inTextBox)
+                    return;
+                _inTextBox = true;
+                try { validate.Invoke(e, null); }
+                finally { _inTextBox = false; }
+            };
+        }
+
+        static bool HoldsViews(Element e) => Children(e).Any(c => !(c is Layout) || HoldsViews(c));
 
         /// <summary>A stand-in library control: its Text, check state, date or image.</summary>
         static string ReflectedValue(View view)

@@ -77,6 +77,8 @@ namespace Stubs.Device
         readonly List<string> _lines = new List<string>();
         readonly List<PendingDialog> _dialogs = new List<PendingDialog>();
         readonly HashSet<Cell> _appearedCells = new HashSet<Cell>();
+        readonly HashSet<Element> _renderedTextBoxes = new HashSet<Element>();
+        bool _inTextBox;
         List<Page> _shown = new List<Page>();
         List<ScreenItem> _items = new List<ScreenItem>();
         Action<string> _previousPrint;
@@ -186,8 +188,7 @@ namespace Stubs.Device
                     return null;
             }
             catch (DeviceException e) { error = "[device] " + e.Message; }
-            WaitIdle(since);
-            var screen = Screen();
+            var screen = AfterCommand(since);
             return error == null ? screen : error + Environment.NewLine + screen;
         }
 
@@ -258,8 +259,19 @@ namespace Stubs.Device
                 case "photo":
                     DeviceOutput.NextPhoto = string.IsNullOrWhiteSpace(line) ? null : Path.GetFullPath(Unquote(line));
                     return false;
+                case "link":
+                    {
+                        // link WEBVIEW TEXT [N]: tap the (N-th, from 0) link showing TEXT in a web view's HTML.
+                        var target = FirstWord(ref line);
+                        var last = line.TrimEnd().LastIndexOf(' ');
+                        int n = 0;
+                        if (last > 0 && int.TryParse(line.TrimEnd().Substring(last + 1), out n))
+                            line = line.Substring(0, last);
+                        DoLink(target, Unquote(line.Trim()), n);
+                        return false;
+                    }
                 default:
-                    throw new DeviceException("unknown command '" + verb + "' (type, tap, pick, check, row, back, answer, photo, show, quit)");
+                    throw new DeviceException("unknown command '" + verb + "' (type, tap, pick, check, row, link, back, answer, photo, show, quit)");
             }
         }
 
@@ -275,6 +287,8 @@ namespace Stubs.Device
 
         public string Row(string list, int index, string name = null) { var since = DateTime.UtcNow; DoRow(list, index, name); return AfterCommand(since); }
 
+        public string Link(string webView, string text, int occurrence = 0) { var since = DateTime.UtcNow; DoLink(webView, text, occurrence); return AfterCommand(since); }
+
         public string Back() { var since = DateTime.UtcNow; DoBack(); return AfterCommand(since); }
 
         public string Answer(string answer) { var since = DateTime.UtcNow; DoAnswer(answer); return AfterCommand(since); }
@@ -284,6 +298,12 @@ namespace Stubs.Device
         string AfterCommand(DateTime since)
         {
             WaitIdle(since);
+            // List cells get Appearing when the screen first shows them; let what they start settle and show the screen again.
+            int cells = Invoke(() => _appearedCells.Count);
+            var screen = Screen();
+            if (Invoke(() => _appearedCells.Count) == cells)
+                return screen;
+            WaitIdle(DateTime.UtcNow);
             return Screen();
         }
 
@@ -386,7 +406,7 @@ namespace Stubs.Device
             {
                 NoDialogOpen();
                 var element = Resolve(target).Element ?? throw new DeviceException(target + " takes no text");
-                var input = FirstOf(element, e => e is InputView || e is SearchBar || e is DatePicker || e is TimePicker || e is Picker)
+                var input = FirstOf(element, e => e is InputView || e is SearchBar || e is DatePicker || e is TimePicker || e is Picker || DrawnText(e) != null)
                             ?? throw new DeviceException(target + " takes no text");
                 CheckEnabled(input);
                 if (input is InputView readOnly && readOnly.IsReadOnly)
@@ -413,6 +433,13 @@ namespace Stubs.Device
                             if (iv.Keyboard == Keyboard.Numeric && text.Any(c => !char.IsDigit(c) && c != '-' && c != '.' && c != ','))
                                 throw new DeviceException(target + " has a numeric keyboard");
                             iv.Text = text.Length > iv.MaxLength ? text.Substring(0, iv.MaxLength) : text;
+                            break;
+                        default:
+                            // A text box drawn by the app's renderer: as that renderer does on each keystroke, set the text, then run its Validate.
+                            _inTextBox = true;
+                            try { DrawnText(input).SetValue(input, text); }
+                            finally { _inTextBox = false; }
+                            input.GetType().GetMethod("Validate", System.Type.EmptyTypes)?.Invoke(input, null);
                             break;
                     }
                 }
@@ -515,6 +542,36 @@ namespace Stubs.Device
                 if (found == null)
                     throw new DeviceException("row " + index + " of " + list + " shows no " + name);
                 TapElement(found);
+            });
+        }
+
+        /// <summary>Taps a link of a web view's HTML as the phone's web view does: the link resolves against the page's base URL
+        /// (the app's assets when none is given), the page gets Navigating and, unless it cancels, loads the link and gets Navigated.</summary>
+        void DoLink(string target, string text, int occurrence)
+        {
+            Touch(() =>
+            {
+                NoDialogOpen();
+                var element = Resolve(target).Element ?? throw new DeviceException(target + " is no web view");
+                var web = FirstOf(element, e => e is WebView) as WebView ?? throw new DeviceException(target + " is no web view");
+                var html = web.Source as HtmlWebViewSource ?? throw new DeviceException(target + " shows no HTML");
+                var links = System.Text.RegularExpressions.Regex.Matches(html.Html ?? "", @"<a\s[^>]*href\s*=\s*(?:[""']([^""']*)[""']|([^\s>""']+))[^>]*>(.*?)</a>",
+                        System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase)
+                    .Where(m => System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(m.Groups[3].Value, "<[^>]+>", " ")), @"\s+", " ").Trim()
+                        .Equals(text, StringComparison.OrdinalIgnoreCase))
+                    .ToList();
+                if (occurrence < 0 || occurrence >= links.Count)
+                    throw new DeviceException(target + " has no link " + PendingDialog.Quote(text) + (occurrence > 0 ? " #" + occurrence : "") + " (" + links.Count + " found)");
+                var href = System.Net.WebUtility.HtmlDecode(links[occurrence].Groups[1].Success ? links[occurrence].Groups[1].Value : links[occurrence].Groups[2].Value);
+                var url = Uri.TryCreate(new Uri(html.BaseUrl ?? "file:///android_asset/"), href, out var resolved) ? resolved.ToString() : href;
+                var source = new UrlWebViewSource { Url = url };
+                var controller = (IWebViewController)web;
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+                controller.SendNavigating(navigating);
+                if (navigating.Cancel)
+                    return;
+                ((IElementController)web).SetValueFromRenderer(WebView.SourceProperty, source);
+                controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
             });
         }
 
@@ -744,6 +801,8 @@ namespace Stubs.Device
                 foreach (var page in chain)
                     if (!old.Contains(page))
                         ((IPageController)page).SendAppearing();
+                // As a phone lays out a new screen at once: its list cells are made (and bound) before the replies it awaits.
+                BuildScreen();
             }
         }
 

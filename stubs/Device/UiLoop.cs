@@ -45,6 +45,7 @@ namespace Stubs.Device
             _context = new UiSynchronizationContext(this);
             _thread = new Thread(Run) { IsBackground = true, Name = "stand-in UI thread" };
             _thread.Start();
+            HttpWatch.Watch(this);
         }
 
         public SynchronizationContext Context => _context;

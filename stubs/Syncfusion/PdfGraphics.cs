@@ -197,7 +197,12 @@ namespace Syncfusion.Pdf.Graphics
         public PdfStandardFont(PdfFontFamily fontFamily, float size, PdfFontStyle style)
         {
             if (!(GlobalFontSettings.FontResolver is SystemFontResolver))
-                GlobalFontSettings.FontResolver = new SystemFontResolver();
+            {
+                // PdfSharpCore's resolver is process-wide and fixed once used: where another one has drawn already (the
+                // server stand-in in the same test process), that one stays.
+                try { GlobalFontSettings.FontResolver = new SystemFontResolver(); }
+                catch (InvalidOperationException) { }
+            }
             var xstyle = XFontStyle.Regular;
             if (style.HasFlag(PdfFontStyle.Bold))
                 xstyle |= XFontStyle.Bold;
@@ -217,12 +222,15 @@ namespace Syncfusion.Pdf.Graphics
 
         public string DefaultFontName => "Helvetica";
 
+        // DejaVu Sans, which the server stand-in draws with, stays itself: in a test both share PdfSharpCore's one resolver.
         public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic) =>
-            new FontResolverInfo(isBold ? "Helvetica-Bold" : "Helvetica");
+            familyName.StartsWith("DejaVu") ? new FontResolverInfo(isBold ? "DejaVuSans-Bold" : "DejaVuSans")
+                : new FontResolverInfo(isBold ? "Helvetica-Bold" : "Helvetica");
 
         public byte[] GetFont(string faceName)
         {
-            var files = faceName == "Helvetica-Bold"
+            var files = faceName.StartsWith("DejaVu") ? new[] { faceName + ".ttf" }
+                : faceName == "Helvetica-Bold"
                 ? new[] { "LiberationSans-Bold.ttf", "DejaVuSans-Bold.ttf", "arialbd.ttf" }
                 : new[] { "LiberationSans-Regular.ttf", "DejaVuSans.ttf", "arial.ttf" };
             foreach (var file in files)

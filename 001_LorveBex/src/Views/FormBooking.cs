@@ -480,9 +480,10 @@ namespace LorveBex.Views
                                     FormStaterKit frmStaterKit = (FormStaterKit)App.Page;
                                     if (frmStaterKit != null)
                                     {
-                                        // The stock counter goes up by one to match the kit that
-                                        // was freed, before the lists are reloaded.
+                                        // The freed kit moves from the booking counter to the stock
+                                        // counter, before the lists are reloaded.
                                         frmStaterKit.StaterKitStatus[0] = frmStaterKit.StaterKitStatus[0] + 1;
+                                        frmStaterKit.StaterKitStatus[1] = frmStaterKit.StaterKitStatus[1] - 1;
                                         await frmStaterKit.InitData();
                                         frmStaterKit.UpdateStokByDatabase();
                                     }

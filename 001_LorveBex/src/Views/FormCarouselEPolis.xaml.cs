@@ -47,7 +47,7 @@ namespace LorveBex.Views
 
         public async Task InitData()
         {
-            int i = 1;
+            int i = Children.Count;
             var RequestService = new HttpRequest();
             var DataFromService = await RequestService.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "EPolis", string.Format("Token={0}", App.CurrentUser.TOKEN, ""), typeof(BindingGetPortofolio)) as BindingGetPortofolio;
             if (DataFromService != null)
@@ -69,8 +69,9 @@ namespace LorveBex.Views
                         else if (DataFromService.Result.Count > 1)
                         {
                             int count = DataFromService.Result.Count;
-                            // i starts at 1 because page 1 already exists. For example, with 3
-                            // results this adds NUM 2 and NUM 3, each told the total of 3.
+                            // i starts at the pages already there (page 1, and those added when the
+                            // page appeared before). For example, with 3 results the first
+                            // appearance adds NUM 2 and NUM 3, each told the total of 3.
                             while (i < count)
                             {
                                 Children.Add(new FormCarouselEPolisSatu(status: i + 1, total: DataFromService.Result.Count));

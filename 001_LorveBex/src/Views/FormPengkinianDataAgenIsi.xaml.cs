@@ -193,7 +193,7 @@ namespace LorveBex.Views {
                             this.btnSubmit.IsVisible = false;
                             await DisplayAlert("Pengkinian Data Agen", res.MESSAGE, "Ok");
                             var page = new FormPengkinianDataAgen();
-                            await App.Page.Navigation.PushModalAsync(new NavigationPage(page));
+                            await Navigation.PushModalAsync(new NavigationPage(page));
                         }
                         else
                         {
@@ -671,7 +671,7 @@ namespace LorveBex.Views {
                             this.btnSubmit.IsVisible = false;
                             await DisplayAlert("Pengkinian Data Agen", res.MESSAGE, "Ok");
                             var page = new FormPengkinianDataAgen();
-                            await App.Page.Navigation.PushModalAsync(new NavigationPage(page));
+                            await Navigation.PushModalAsync(new NavigationPage(page));
                         }
                         else
                         {

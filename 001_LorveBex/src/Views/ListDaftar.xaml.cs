@@ -816,6 +816,7 @@ namespace LorveBex.Views
             var firstData = TABLE_STATERKIT.Where(p => p.STATUS == 0 || p.STATUS == 1).FirstOrDefault();
 			if (firstData != null)
 			{
+				App.CurrentIDStaterKit = firstData.ID_STATERKIT;
 				NavigationPage fr1 = new NavigationPage(new TabPagePendaftaran());
 				fr1.BarTextColor = Color.White;
 				await Navigation.PushModalAsync(fr1);

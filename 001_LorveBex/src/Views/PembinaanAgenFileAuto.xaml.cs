@@ -120,8 +120,9 @@ namespace LorveBex.Views
                 }
 
                 App.PageHome.HideDialog();
-                // Closes this page once every file has been handled.
-                this.Navigation.PopModalAsync();
+                // Closes this page once every file has been handled, unless a web material opened on top of it.
+                if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
+                    this.Navigation.PopModalAsync();
             }
         }
     }

@@ -131,6 +131,8 @@ namespace LorveBex.Views
                 // Reached only when the request returned an object; on a null result the wait
                 // dialog stays shown and the page stays open.
                 App.PageHome.HideDialog();
+                // Unless a web material opened on top of this page.
+                if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
                     Navigation.PopModalAsync();
             }
         }

@@ -21,6 +21,10 @@ namespace LorveBex.Views
 	    public TabPagePendaftaran()
 	    {
 	        Title = "Pendaftaran";
+	        // The registration of the kit the caller chose (App.CurrentIDStaterKit); a kit without one gets a new row.
+	        App.CurrentTableDaftar = App.CARDatabase.Connection.Table<TableDaftar>().Where(p => p.IDSTATERKIT == App.CurrentIDStaterKit).FirstOrDefault();
+	        if (App.CurrentTableDaftar == null)
+	            App.CARDatabase.Connection.Insert(App.CurrentTableDaftar = new TableDaftar { IDSTATERKIT = App.CurrentIDStaterKit, NOSPAJ = App.CurrentIDStaterKit, NOKTP = "", EMAIL = "", NPWP = "", TGLINPUT = DateTime.Now });
 	        BindingContext = App.CurrentTableDaftar;
 	        App.FormPendaftaran[0] = new FormFormulirNetwork { Title = "Network" };
 	        App.FormPendaftaran[1] = new FormFormulirSPAJ(false) { Title = "SPAJ" };

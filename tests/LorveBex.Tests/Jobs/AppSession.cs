@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using ApiServer;
 using Stubs.Device;
@@ -37,8 +40,28 @@ namespace LorveBex.Tests.Jobs
         protected string StartApp()
         {
             Device?.Stop();
+            ResetAppState();
             Device = LorveBex.Host.Program.Start(Server.BaseUrl, DataFolder, echo: false, splashMilliseconds: 0);
             return Device.Screen();
+        }
+
+        static Dictionary<FieldInfo, object> initialAppState;
+
+        /// <summary>
+        /// A phone starts the app in a new process; the tests share one, so App's static state is set back to what a
+        /// new process has: the values App's initialisers gave (read before the first start), new empty collections.
+        /// </summary>
+        static void ResetAppState()
+        {
+            var fields = typeof(App).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && !f.IsLiteral);
+            initialAppState ??= fields.ToDictionary(f => f, f => f.GetValue(null));
+            foreach (var field in initialAppState)
+                field.Key.SetValue(null, field.Value switch
+                {
+                    null or string or ValueType => field.Value,
+                    Array array => Array.CreateInstance(array.GetType().GetElementType(), array.Length),
+                    _ => Activator.CreateInstance(field.Value.GetType()),
+                });
         }
 
         /// <summary>Starts the app and logs in on LogIn with the terms accepted; returns the screen after the login.</summary>
@@ -58,6 +81,18 @@ namespace LorveBex.Tests.Jobs
             var screen = LogIn(userId, password);
             while (Device.Dialog != null)
                 screen = Device.Answer("cancel");
+            return screen;
+        }
+
+        /// <summary>Logs the agent in to Home with his ePolis approved already, as after job E2: while a new one waits,
+        /// Home sends him to it on every return.</summary>
+        protected string LogInApprovedToHome(string userId, string password)
+        {
+            lock (Server.State.Lock)
+                foreach (var p in Server.State.Mine("policies", userId))
+                    p["FLAGCONFIRM"] = "1";
+            var screen = LogInToHome(userId, password);
+            Assert.Equal("Home", Shown);
             return screen;
         }
 

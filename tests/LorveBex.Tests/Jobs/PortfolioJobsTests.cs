@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace LorveBex.Tests.Jobs
+{
+    /// <summary>F1–F4: fund value (NAB), investment transaction history, premium payment history by policy number and
+    /// for the agent's own policies.</summary>
+    public class PortfolioJobsTests : AppSession
+    {
+        /// <summary>1001 (his new ePolis counts as approved already: while one waits, Home asks for it on every return)
+        /// on Portofolio, opening the given row.</summary>
+        string OpenPortfolio(int row)
+        {
+            LogInApprovedToHome("1001", "123456");
+            Device.Tap("btnPortofolio");
+            Assert.Equal("FormListPortofolio", Shown);
+            return Device.Row("listPortofolio", row, "\"View\"");
+        }
+
+        [Fact]
+        public void F1_FundValue_OfTheFirstPolicy_ThenOfAnIstikmalPolicy()
+        {
+            var screen = OpenPortfolio(0);
+            Assert.Equal("FormNAB", Shown);
+            Assert.Empty(Device.Errors);
+            Assert.Contains("lblNoPolisView: \"No Polis : PL1001001\"", screen);
+            Assert.Contains("lblTglNAB: \"Tanggal NAB : " + DateTime.Today.ToString("dd/MM/yyyy") + "\"", screen);
+            Assert.Contains("lblJumlahUnit: \"Jumlah Unit : 5.680,8542\"", screen);
+            Assert.Contains("lblNAB: \"NAB : 1.265,5000\"", screen);
+            Assert.Contains("lblTotal: \"Nilai Saldo Investasi: Rp. 7.189.120,99\"", screen);
+
+            screen = Device.Pick("cboNoPolis", 2);
+            Assert.Contains("lblNoPolisView: \"No Polis : PL1001002\"", screen);
+            Assert.Contains("Dana Investasi Peserta : Rp. 712.499,99", screen);
+        }
+
+        [Fact]
+        public void F2_TransactionHistory_ListsTheMonthsTransactions_AndOpensThemAsPdf()
+        {
+            OpenPortfolio(1);
+            Assert.Equal("FormHistoryTransaksi", Shown);
+            while (Device.Dialog != null)
+                Device.Answer("accept");
+
+            Device.Pick("cboTahun", 2023 - 2014);
+            Device.Pick("cboBulan", 0);
+            Device.Pick("cboBulanTo", 0);
+            var screen = Device.Tap("btnSubmit");
+            Assert.Null(Device.Dialog);
+            Assert.Contains("listViewTransaksi: (1 rows)", screen);
+            Assert.Contains("Jenis Transaksi : Premi Lanjutan | Tanggal : 12/01/2023", screen);
+            Assert.Contains("lblStatusBayar: \"Premi Bulan Januari 2023 sudah diterima.\"", screen);
+
+            Device.ClearLines();
+            Device.Tap("btnDw");
+            var opened = Device.Lines.Single(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
+            Assert.Equal("%PDF", new string(File.ReadAllBytes(opened).Take(4).Select(b => (char)b).ToArray()));
+        }
+
+        [Fact]
+        public void F2_TransactionHistory_OverMoreThanSixMonths_OrAnEmptyPeriod_IsRefused()
+        {
+            OpenPortfolio(1);
+            while (Device.Dialog != null)
+                Device.Answer("accept");
+
+            Device.Pick("cboTahun", 2023 - 2014);
+            Device.Pick("cboBulan", 0);
+            Device.Pick("cboBulanTo", 6);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Cannot Processed more than 6 month.", Device.Dialog.Message);
+            Device.Answer("accept");
+
+            Device.Pick("cboBulan", 2);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Data tidak ada.", Device.Dialog.Message);
+        }
+
+        [Fact]
+        public void F3_PremiumHistory_ByPolicyNumber_FollowsTheTypedNumber()
+        {
+            var screen = OpenPortfolio(3);
+            Assert.Equal("FormHistoryPremiNew", Shown);
+            Assert.Contains("txtEntry: \"PL1001001\"", screen);
+            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 30.000.000\"", screen);
+
+            screen = Device.Type("txtNoPolis", "PL2001001");
+            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 6.300.000\"", screen);
+            Assert.Contains("lblHalaman: \"Halaman 1 dari 3 halaman\"", screen);
+            Assert.Contains("21 1 Mei 2022 3 Mei 2022 Rp 300.000,00 Lunas", screen);
+        }
+
+        [Fact]
+        public void F4_PremiumHistory_OfMyOwnPolicy()
+        {
+            var screen = OpenPortfolio(2);
+            Assert.Equal("FormHistoryPremiOwnNew", Shown);
+            Assert.Contains("lblCaption: \"PL1001001\"", screen);
+            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 30.000.000\"", screen);
+            Assert.Contains("lblHalaman: \"Halaman 1 dari 6 halaman\"", screen);
+            Assert.Contains("60 10 Jan 2019 12 Jan 2019 Rp 500.000,00 Lunas", screen);
+
+            screen = Device.Tap("btnTestNext");
+            Assert.Contains("50 10 Nov 2019 12 Nov 2019 Rp 500.000,00 Lunas", screen);
+        }
+    }
+}

@@ -1,0 +1,338 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using LorveBex.Utils.Tables;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace LorveBex.Tests.Jobs
+{
+    /// <summary>R1–R10 (Pendaftaran): registrations on eStarterKits, their SPAJ data, beneficiaries, documents,
+    /// attachments, pending details, video recording and additional SPAJ requests.</summary>
+    public class RegistrationJobsTests : AppSession
+    {
+        /// <summary>Agent 1001 with his ePolis approved (else Home sends him to it on every return), on the Pendaftaran menu.</summary>
+        string OpenPendaftaran()
+        {
+            LogInApprovedToHome("1001", "123456");
+            var screen = Device.Tap("btnDaftarAgen");
+            Assert.Equal("FormListDaftar", Shown);
+            return screen;
+        }
+
+        /// <summary>The registration list (FormListDaftar's first row).</summary>
+        string OpenListDaftar()
+        {
+            OpenPendaftaran();
+            var screen = Device.Row("listFormDaftar", 0, "\"View\"");
+            Assert.Equal("ListDaftar", Shown);
+            return screen;
+        }
+
+        /// <summary>"Input Baru" on the registration list: the tabs of the booked kit's new registration.</summary>
+        void OpenNewRegistration()
+        {
+            OpenListDaftar();
+            Device.Tap("btnInputBaru");
+            Assert.Equal("FormFormulirNetwork", Shown);
+        }
+
+        void FillNetwork(string nama)
+        {
+            Device.Type("txtNama", nama);
+            Device.Type("txtTempatLahir", "Bogor");
+            Device.Type("txtEmail", "hendra@mail.example");
+            Device.Type("txtEmailKonfirm", "hendra@mail.example");
+            Device.Type("txtAhliWaris", "Rina Wijaya");
+            Device.Type("TxtNOKTP1", "3271010101900001");
+            Device.Type("txtNoRek", "1234567890");
+            Device.Type("txtNamaRek", nama);
+            Device.Check("chkPemegangPolisSama");
+        }
+
+        JObject Kit(string id) => Server.State.Rows("kits").Single(k => (string)k["IdStaterkit"] == id);
+
+        static JObject Draft(JObject kit) => JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String((string)kit["DataDraft"])));
+
+        /// <summary>Taps the view NAME shown inside the view CONTAINER (by its number on the screen).</summary>
+        string TapIn(string container, string name)
+        {
+            var lines = Device.Screen().Split('\n');
+            int start = Array.FindIndex(lines, l => l.TrimEnd().EndsWith(" " + container));
+            var line = lines.Skip(start + 1).First(l => l.Contains(" " + name + ":") || l.TrimEnd().EndsWith(" " + name));
+            return Device.Tap("#" + line.Trim().Split(' ')[0]);
+        }
+
+        /// <summary>The file the phone last opened (its [open-file] line).</summary>
+        string OpenedFile() => Device.Lines.Last(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
+
+        static string PdfText(string path)
+        {
+            var psi = new ProcessStartInfo("pdftotext", "\"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
+            using (var p = Process.Start(psi))
+            {
+                var text = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return text;
+            }
+        }
+
+        [Fact]
+        public void R1_RegistrationList_ShowsKitsByStatus_AndCopiesTheAccessCode()
+        {
+            var screen = OpenListDaftar();
+            Assert.Contains("\"Booking dan Draft (1)\"", screen);
+            Assert.Contains("[0] No. ID : SK1001004 | No. SPAJ : - | No. VA BCA / Mandiri / BRI: - | Nama : Hendra Wijaya | Kode Akses : 318845 | Copy Kode Akses | Status : Booking | Edit", screen);
+
+            screen = Device.Pick("cboStatus", 4);
+            Assert.Contains("\"Pending (1)\"", screen);
+            Assert.Contains("No. ID : SK1001005", screen);
+            Assert.DoesNotContain("SK1001004", screen);
+
+            Device.Row("listViewDaftar", 0, "\"Copy Kode Akses\"");
+            Assert.Contains("[clipboard] 224917", Device.Lines);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
+        public void R2_NewRegistration_IsSavedAsDraft_AndOpensAgainForEditing()
+        {
+            OpenNewRegistration();
+            FillNetwork("Hendra Wijaya");
+            Device.Tap("\"Simpan\"");
+            Assert.Equal("Update Draft Successfully.", Device.Dialog.Message);
+            Device.Answer("Ok");
+
+            var kit = Kit("SK1001004");
+            Assert.Equal(2, (int)kit["Status"]);
+            var draft = Draft(kit);
+            Assert.Equal("Hendra Wijaya", (string)draft["NAMA"]);
+            Assert.Equal("SK1001004", (string)draft["IDSTATERKIT"]);
+            Assert.Equal("Hendra Wijaya", (string)draft["POLISNAMA"]);
+            Assert.Equal("3271010101900001", (string)draft["POLISNOIDENTITAS"]);
+
+            var screen = Device.Back();
+            Assert.Equal("ListDaftar", Shown);
+            Assert.Contains("Nama : Hendra Wijaya | Kode Akses : 318845 | Copy Kode Akses | Status : Draft | Edit", screen);
+
+            Device.Row("listViewDaftar", 0, "\"Edit\"");
+            Assert.Equal("FormFormulirNetwork", Shown);
+            Assert.Equal("SK1001004", App.CurrentTableDaftar.IDSTATERKIT);
+            Assert.Equal("Bogor", App.CurrentTableDaftar.TEMPATLAHIR);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
+        public void R3_Beneficiary_IsAddedToTheSpajTab_ShareAbove100IsRefused()
+        {
+            OpenNewRegistration();
+            Device.Tap("\"SPAJ\"");
+            Device.Tap("btnTambahPenerimaManfaat");
+            Assert.Equal("FormFormulirPenerimaManfaat", Shown);
+            Device.Type("txtNama", "Rina Wijaya");
+            Device.Type("txtTmptLahir", "Bogor");
+            Device.Type("txtHubungan", "Istri");
+            Device.Type("txtBesarBagian", "120");
+            Device.Tap("btnSimpan");
+            Assert.Equal("Besar Bagian (%) tidak boleh melebihi 100%", Device.Dialog.Message);
+            Device.Answer("Ok");
+
+            Device.Type("txtBesarBagian", "100");
+            var screen = Device.Tap("btnSimpan");
+            Assert.Equal("FormFormulirSPAJ", Shown);
+            Assert.Contains("Nama : Rina Wijaya |", screen);
+            Assert.Contains("| Hubungan : Istri | Bagian : 100% | Edit | Hapus", screen);
+            Assert.Single(App.CurrentTableDaftar.PENERIMA_MANFAAT);
+        }
+
+        [Fact]
+        public void R4_KtpPhoto_IsUploadedForTheKit()
+        {
+            OpenNewRegistration();
+            Device.Tap("\"Dokumen\"");
+            TapIn("UploaderKTP", "btnCamera");
+
+            var upload = Server.State.Rows("uploads").Last();
+            Assert.Equal("SK1001004", (string)upload["IDSTATERKIT"]);
+            Assert.Equal("BINARY_KTP", (string)upload["ATTRIBUTE"]);
+            Assert.Equal((string)upload["PATH"] + ".thumb", App.CurrentTableDaftar.BINARY_KTP_URL);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
+        public void R5_TaxStatement_IsDrawnByTheServer_AndOpened()
+        {
+            OpenNewRegistration();
+            Device.Type("txtNama", "Hendra Wijaya");
+            Device.Tap("\"Dokumen\"");
+            Device.Tap("btnDownload");
+
+            var text = PdfText(OpenedFile());
+            Assert.Contains("Surat Pernyataan Pajak", text);
+            Assert.Contains("SK1001004", text);
+            Assert.Contains("Hendra Wijaya", text);
+        }
+
+        [Fact]
+        public void R6_Attachments_AreDrawnOnThePhone_AndNeedThePolicyholderName()
+        {
+            OpenNewRegistration();
+            Device.Tap("\"Lampiran\"");
+            Device.Tap("btnView5");
+            Assert.Equal("Nama Lengkap Calon Polis harus diisi.", Device.Dialog.Message);
+            Device.Answer("Ok");
+
+            Device.Tap("\"SPAJ\"");
+            Device.Type("txtPolisNama", "Hendra Wijaya");
+            Device.Type("txtTertanggungNama", "Rina Wijaya");
+            Device.Tap("\"Lampiran\"");
+
+            Device.Tap("btnView1");
+            Assert.EndsWith("Premi350.pdf", OpenedFile());
+            Assert.Contains("Rp. 350.000", PdfText(OpenedFile()));
+            Device.Tap("btnView2");
+            Assert.Contains("SURAT PERNYATAAN", PdfText(OpenedFile()));
+            Device.Tap("btnView3");
+            Assert.EndsWith("Lampiran Grafik.pdf", OpenedFile());
+            Assert.StartsWith("%PDF", File.ReadAllText(OpenedFile()));
+            Device.Tap("btnView4");
+            var text = PdfText(OpenedFile());
+            Assert.Contains("DATA NASABAH", text);
+            Assert.Contains("Hendra Wijaya", text);
+            Assert.Contains("Rina Wijaya", text);
+            Device.Tap("btnView5");
+            Assert.Contains("Catatan :", PdfText(OpenedFile()));
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
+        public void R7_PendingRegistration_ShowsWhyItIsPending()
+        {
+            OpenListDaftar();
+            Device.Pick("cboStatus", 4);
+            var screen = Device.Row("listViewDaftar", 0, "\"Lihat Detail ...\"");
+            Assert.Equal("FormViewDetailError", Shown);
+            Assert.Contains("lblNoID: \"SK1001005 / 880810010001\"", screen);
+            Assert.Contains("lblNamaLengkap: \"Maya Sari\"", screen);
+            Assert.Contains("lblDetailError: \"Foto KTP tidak terbaca, mohon unggah ulang.\"", screen);
+
+            Device.Tap("\"Tutup\"");
+            Assert.Equal("ListDaftar", Shown);
+        }
+
+        [Fact]
+        public void R8_VideoRecording_OpensTheRecordingSiteForTheSpaj()
+        {
+            OpenListDaftar();
+            var screen = Device.Pick("cboStatus", 3);
+            Assert.Contains("No. ID : SK1001007", screen);
+            Device.Row("listViewDaftar", 0, "\"Link Recording\"");
+            Assert.Contains("[open-url] https://linkrecording.example/video_agent/?spaj=SP3001002", Device.Lines);
+
+            Device.Back();
+            Device.Row("listFormDaftar", 1, "\"View\"");
+            screen = Device.Pick("cboStatusAndroid", 2);
+            Assert.Contains("No SPAJ : SP1001001A", screen);
+            Device.Row("listViewSPAJ", 0, "\"Link Recording\"");
+            Assert.Contains("[open-url] https://recording.example/video_agent/?spaj=SP1001001A", Device.Lines);
+        }
+
+        [Fact]
+        public void R9_AdditionalSpajList_FiltersByStatus_AndCopiesTheAccessCode()
+        {
+            OpenPendaftaran();
+            Device.Row("listFormDaftar", 1, "\"View\"");
+            Assert.Equal("ListSpajTambahan", Shown);
+
+            var screen = Device.Pick("cboStatusAndroid", 6);
+            Assert.Contains("\"Semua (2)\"", screen);
+            Assert.Contains("ID : ST2 | Kode Akses : 518420 |", screen);
+            Assert.Contains("ID : ST1 | Kode Akses : 735102 | Copy Kode Akses | No SPAJ : SP2001001A | No Polis : PL2001001 | No VA : 880810010009 | Status SPAJ : Pending", screen);
+
+            screen = Device.Pick("cboStatusAndroid", 3);
+            Assert.Contains("listViewSPAJ: (1 rows)", screen);
+            Assert.Contains("ID : ST1 |", screen);
+            Device.Row("listViewSPAJ", 0, "\"Copy Kode Akses\"");
+            Assert.Contains("[clipboard] 735102", Device.Lines);
+        }
+
+        [Fact]
+        public void R10_AdditionalSpajRequest_NamesTheCustomer_IsStored_AndNotRepeated()
+        {
+            OpenPendaftaran();
+            Device.Row("listFormDaftar", 1, "\"View\"");
+            Device.Tap("btnBukaTiketBaru");
+            Assert.Equal("FormInputIdSPAJTambahan", Shown);
+
+            Device.Tap("btnInput");
+            Assert.Equal("ID Nasabah harus diisi.", Device.Dialog.Message);
+            Device.Answer("Ok");
+
+            var screen = Device.Type("txtID", "1004");
+            Assert.Contains("lblNamaCaption: \"Nama Nasabah : Dewi Lestari\"", screen);
+            Device.Tap("btnInput");
+            Assert.StartsWith("Permintaan SPAJ tambahan SPT", Device.Dialog.Message);
+            Device.Answer("Ok");
+            Assert.Equal("ListSpajTambahan", Shown);
+            var request = Server.State.Rows("spajTambahan").Last();
+            Assert.Equal("1004", (string)request["NASABAH"]);
+            Assert.Equal("1001", (string)request["agent"]);
+
+            Device.Tap("btnBukaTiketBaru");
+            Device.Type("txtID", "1004");
+            Device.Tap("btnInput");
+            Assert.Equal("Masih ada permintaan SPAJ tambahan untuk nasabah ini.", Device.Dialog.Message);
+        }
+
+        [Fact]
+        public void Gate_UnlicensedAgentHasNoPendaftaran()
+        {
+            LogInToHome("1002", "234567");
+            Assert.False(Device.Invoke(() => Device.Find<Xamarin.Forms.Button>("btnDaftarAgen").IsVisible));
+            Assert.True(Device.Invoke(() => Device.Find<Xamarin.Forms.Button>("btnDaftarAAJI").IsVisible));
+        }
+
+        [Fact]
+        public void Gate_NoKitInStockOrBooked_InputBaruOffersAPurchase()
+        {
+            // 1001 whose only booked kit is already a draft: "Input Baru" has no kit to register on.
+            Kit("SK1001004")["Status"] = 2;
+            OpenListDaftar();
+            Device.Tap("btnInputBaru");
+            Assert.Equal("Anda belum memiliki stok eStaterKit.", Device.Dialog.Message);
+            Device.Answer("Beli eStaterKit");
+            Assert.Equal("FormBeliStaterKit", Shown);
+        }
+
+        [Fact]
+        public void Submit_EmptyFormIsRefusedFieldByField_AndAChangedDraftAsksBeforeOverwriting()
+        {
+            OpenNewRegistration();
+            Device.Tap("\"Simpan\"");
+            var messages = new System.Collections.Generic.List<string>();
+            while (Device.Dialog != null)
+            {
+                messages.Add(Device.Dialog.Message);
+                Device.Answer("Ok");
+            }
+            Assert.Equal(new[] { "Nama harus diisi", "Tempat Lahir harus diisi", "Nama Rekening harus diisi", "Email harus diisi!", "Ahli Waris harus diisi",
+                "No Identitas tidak boleh ada spasi", "No Identitas pemegang bisnis harus sama dengan no identitas pemegang polis" }, messages);
+            Assert.Null(Kit("SK1001004")["DataDraft"]);
+
+            FillNetwork("Hendra Wijaya");
+            Device.Tap("\"Simpan\"");
+            Device.Answer("Ok");
+            // The draft is saved again from another phone meanwhile.
+            Kit("SK1001004")["DraftToken"] = "other-phone";
+            Device.Type("txtNama", "Hendra W.");
+            Device.Tap("\"Simpan\"");
+            Assert.Equal("Data sudah berubah, apakah anda ingin simpan dengan data ini ?", Device.Dialog.Message);
+            Device.Answer("Simpan");
+            Assert.Equal("Update Draft Successfully.", Device.Dialog.Message);
+            Device.Answer("Ok");
+            Assert.Equal("Hendra W.", (string)Draft(Kit("SK1001004"))["NAMA"]);
+        }
+    }
+}

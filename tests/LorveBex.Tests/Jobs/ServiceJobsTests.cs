@@ -1,0 +1,320 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace LorveBex.Tests.Jobs
+{
+    /// <summary>C1–C8 (Layanan): customer-care tickets, delivery of the printed policy, the agent's tax statement.</summary>
+    public class ServiceJobsTests : AppSession
+    {
+        /// <summary>Agent 1001 with the ePolis he was sent already approved (else Home sends him to it on every return),
+        /// logged in and on the Layanan list.</summary>
+        string OpenLayanan(string user = "1001", string password = "123456")
+        {
+            LogInApprovedToHome(user, password);
+            var screen = Device.Tap("btnFAQ");
+            Assert.Equal("FormCSMaster", Shown);
+            return screen;
+        }
+
+        string OpenRow(int row)
+        {
+            OpenLayanan();
+            return Device.Row("listCS", row, "\"View\"");
+        }
+
+        JObject Ticket(string no) => Server.State.Rows("tickets").Single(t => (string)t["No_Tiket"] == no);
+
+        void AddTicket(string agent, string no, string status) =>
+            Server.State.List("tickets").Add(new JObject
+            {
+                ["agent"] = agent, ["ID"] = Server.State.NextId("tickets", "ID"), ["No_Tiket"] = no, ["Tanggal"] = "2025-07-01T10:00:00",
+                ["Kategori"] = "Aplikasi", ["Sub_Kategori"] = "Aplikasi", ["Deskripsi"] = "Tiket " + no, ["Jawaban"] = "", ["Status"] = status,
+                ["id_cms"] = "3", ["subject"] = "Aplikasi", ["request_type"] = "Saran"
+            });
+
+        /// <summary>Taps the view NAME shown inside the view CONTAINER (by its number on the screen).</summary>
+        string TapIn(string container, string name) => Device.Tap("#" + LineIn(container, name).Trim().Split(' ')[0]);
+
+        /// <summary>Takes a photo with the uploader's camera button and waits until the uploaded photo is shown in it.</summary>
+        void AttachPhoto(string uploader)
+        {
+            TapIn(uploader, "btnCamera");
+            for (int i = 0; i < 20 && !LineIn(uploader, "imgView").Contains("(image stream)"); i++)
+                Device.WaitIdle();
+            Assert.Contains("(image stream)", LineIn(uploader, "imgView"));
+        }
+
+        string LineIn(string container, string name)
+        {
+            var lines = Device.Screen().Split('\n');
+            int start = System.Array.FindIndex(lines, l => l.TrimEnd().EndsWith(" " + container));
+            return lines.Skip(start + 1).First(l => l.Contains(" " + name + ":") || l.TrimEnd().EndsWith(" " + name));
+        }
+
+        string WebHtml(string name) => Device.Invoke(() => (Device.Find<WebView>(name).Source as HtmlWebViewSource)?.Html);
+
+        [Fact]
+        public void C1_TicketList_ShowsMyTickets_AndFiltersByStatus()
+        {
+            var screen = OpenRow(0);
+            Assert.Equal("FormAwalCS", Shown);
+            Assert.Contains("[0] Tanggal : 10/06/2025 | No Tiket : CS250001 | Kategori : Komisi dan Bonus | Status Tiket : Completed | Detail", screen);
+
+            screen = Device.Pick("cboStatus", 1);
+            Assert.Contains("listViewStaterKit: (0 rows)", screen);
+            screen = Device.Pick("cboStatus", 2);
+            Assert.Contains("No Tiket : CS250001", screen);
+        }
+
+        [Fact]
+        public void C2_NewTicket_IsSentWithItsPhoto_AndListed()
+        {
+            OpenRow(0);
+            var screen = Device.Tap("btnBukaTiketBaru");
+            Assert.Equal("FormCS", Shown);
+            Assert.Contains("ExtendTextEdit txtEntry: \"budi@mail.example\"", screen);
+            Assert.Contains("ExtendTextEdit txtEntry: \"081200001001\"", screen);
+
+            // The first photo of the form: UploaderLampiran1's camera button.
+            AttachPhoto("UploaderLampiran1");
+            Device.Pick("cboKategori", 1);
+            Device.Pick("cboRequestType", 1);
+            Device.Type("txtDeskripsi", "Polis belum diterima");
+            Device.Tap("btnSubmit");
+            var message = Device.Dialog.Message;
+            Assert.Matches("^Terimakasih, Keluhan anda sedang di proses. Nomor tiket anda adalah CS" + System.DateTime.Now.ToString("yy") + @"\d{4}$", message);
+            var no = message.Substring(message.Length - 8);
+            screen = Device.Answer("accept");
+
+            Assert.Equal("FormAwalCS", Shown);
+            Assert.Contains("No Tiket : " + no + " | Kategori : Polis | Status Tiket : Open", screen);
+            var t = Ticket(no);
+            Assert.Equal(("1001", "Polis belum diterima", "Keluhan", "1", "PL1001001"), ((string)t["agent"], (string)t["Deskripsi"], (string)t["request_type"], (string)t["id_cms"], (string)t["NoPolis"]));
+            Assert.StartsWith("uploads/", ((string)t["Lampiran1_Url"]).TrimStart('/'));
+            Assert.Equal("/", (string)t["Lampiran2_Url"]);
+        }
+
+        [Fact]
+        public void C2_NewTicket_FormChecks_AndTheFourOpenTicketsGate()
+        {
+            OpenRow(0);
+            Device.Tap("btnBukaTiketBaru");
+            Device.Tap("btnSubmit");
+            Assert.Equal("Silahkan pilih kategori", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Pick("cboKategori", 2);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Silahkan pilih Request Type", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Pick("cboRequestType", 3);
+            Device.Type("txtEmail", "");
+            Device.Tap("btnSubmit");
+            Assert.Equal("Email tidak boleh kosong", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Type("txtEmail", "budi@mail.example");
+            Device.Tap("btnSubmit");
+            Assert.Equal("Deskripsi tidak boleh kosong", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Single(Server.State.Rows("tickets"));
+            Device.Tap("btnBack");
+
+            // Closed and completed tickets do not count; four open ones do.
+            AddTicket("1001", "CS250002", "Closed");
+            for (int i = 3; i <= 5; i++)
+                AddTicket("1001", "CS25000" + i, "Open");
+            Device.Tap("btnBukaTiketBaru");
+            Assert.Equal("FormCS", Shown);
+            Device.Tap("btnBack");
+            AddTicket("1001", "CS250006", "Open");
+            Device.Tap("btnBukaTiketBaru");
+            Assert.Equal("Maaf, Anda tidak bisa membuat tiket baru karena sudah mempunyai 4 tiket dengan status open.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal("FormAwalCS", Shown);
+        }
+
+        [Fact]
+        public void C3_TicketDetail_ShowsTheAnswer_AndTheLastReOpening()
+        {
+            var t = Ticket("CS250001");
+            t["thread"] = new JArray(
+                new JObject { ["Tanggal"] = "2025-06-10T09:00:00", ["Tanya"] = "Komisi bulan Mei belum masuk.", ["Jawab"] = "Komisi sudah ditransfer tanggal 12 Juni." },
+                new JObject { ["Tanggal"] = "2025-06-15T09:00:00", ["Tanya"] = "Belum masuk ke rekening.", ["Jawab"] = "Sudah kami cek, dana masuk 16 Juni." });
+            OpenRow(0);
+            var screen = Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            Assert.Equal("FormCSDetail", Shown);
+            Assert.Contains("No Tiket : CS250001 - Completed", screen);
+            Assert.Contains("Solusi : Komisi sudah ditransfer tanggal 12 Juni.", screen);
+            Assert.Contains("Tanggal ReOpen : 15 / 06 / 2025 / Deskripsi : Belum masuk ke rekening. / Solusi : Sudah kami cek, dana masuk 16 Juni.", screen);
+            Assert.True(Device.Find<Button>("btnClose").IsVisible);
+        }
+
+        [Fact]
+        public void C4_CloseCompletedTicket_WithRating()
+        {
+            OpenRow(0);
+            Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            var screen = Device.Tap("btnClose");
+            Assert.Equal("FormCsRating", Shown);
+            Assert.Contains("lblCaption: \"Cukup Puas\"", screen);
+            Device.Pick("cboKepuasan", 5);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Pertanyaan Anda dengan No Tiket : CS250001 sudah di Close. Silahkan membuka Pertanyaan dengan no tiket baru, bila ada yang ingin anda tanyakan.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal(("Closed", 5), ((string)Ticket("CS250001")["Status"], (int)Ticket("CS250001")["Rating"]));
+
+            // The rating page pops itself and then pushes a fresh list through its own, now detached, navigation, which
+            // Forms drops (as on a phone): the detail page is left open. Back on the list the ticket shows as closed.
+            Assert.Equal("FormCSDetail", Shown);
+            screen = Device.Tap("btnBack");
+            Assert.Equal("FormAwalCS", Shown);
+            Assert.Contains("No Tiket : CS250001 | Kategori : Komisi dan Bonus | Status Tiket : Closed", screen);
+        }
+
+        [Fact]
+        public void C4_RatingPlaceholder_IsRefused()
+        {
+            OpenRow(0);
+            Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            Device.Tap("btnClose");
+            Device.Pick("cboKepuasan", 0);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Silahkan pilih Rating", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal("Completed", (string)Ticket("CS250001")["Status"]);
+        }
+
+        [Fact]
+        public void C5_ReOpen_IsNotOfferedOnTheDetailPage()
+        {
+            // The detail page hides its Re-Open button for every status, so a user cannot reach FormCsReOpen.
+            OpenRow(0);
+            Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            Assert.Equal("FormCSDetail", Shown);
+            Assert.False(Device.Find<Button>("btnReOpen").IsVisible);
+        }
+
+        [Fact]
+        public void C6_TrackDelivery_FirstPolicy_Resi_Photo_AndAnotherPolicy()
+        {
+            var screen = OpenRow(3);
+            Assert.Equal("FormPengirimanPolis", Shown);
+            Assert.Contains("ExtendTextEdit txtEntry: \"PL1001001\"", screen);
+            Assert.Contains("lblKurirDesc: \"Kurir Kilat\"", screen);
+            Assert.Contains("lblResiDesc: \"JX1001001\"", screen);
+            Assert.Contains("lblStatusKirimDesc: \"DELIVERED\"", screen);
+            Assert.Contains("21 / 01 / 2019 / Polis dikirim / 23 / 01 / 2019 / Polis tiba di alamat tujuan / Foto Penerima / Foto Lokasi", screen);
+
+            Device.Tap("btnCopyResi");
+            Assert.Contains("[clipboard] JX1001001", Device.Lines);
+
+            Device.Link("viewKontent", "");
+            Assert.Equal("FormFotoPengirimanPolis", Shown);
+            Assert.Contains("/media/receipt1001001.png", WebHtml("viewKontent"));
+            Device.Back();
+            Assert.Equal("FormPengirimanPolis", Shown);
+
+            Device.Type("txtNoPolis", "PL1001002");
+            screen = Device.Tap("btnCari");
+            Assert.Contains("lblResiDesc: \"JX1001002\"", screen);
+            Assert.Contains("lblStatusKirimDesc: \"ON PROCESS\"", screen);
+            Assert.False(Device.Find<StackLayout>("tabterima1").IsVisible);
+
+            Device.Type("txtNoPolis", "");
+            Device.Tap("btnCari");
+            Assert.Equal("No Polis harus diisi.", Device.Dialog.Message);
+        }
+
+        [Fact]
+        public void C7_ConfirmReceipt_OfTheDeliveredPolicy()
+        {
+            OpenRow(3);
+            Assert.True(Device.Find<StackLayout>("tabterima1").IsVisible);
+            Device.Tap("btnTerima");
+            Assert.Equal("Apakah Polis yang Anda terima sudah sesuai dan benar?", Device.Dialog.Message);
+            Device.Answer("Tidak");
+            Assert.Null((string)Server.State.Rows("deliveries").First()["RECEIVED"]);
+
+            Device.Tap("btnTerima");
+            Device.Answer("Ya");
+            Assert.Equal("Terima kasih, penerimaan polis PL1001001 sudah dikonfirmasi.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.False(Device.Find<Button>("btnTerima").IsEnabled);
+            Assert.NotNull((string)Server.State.Rows("deliveries").First()["RECEIVED"]);
+
+            var screen = Device.Tap("btnCari");
+            Assert.Contains("Polis diterima dan dikonfirmasi oleh pemegang polis", screen);
+        }
+
+        [Fact]
+        public void C8_TaxStatement_Filled_PhotosAttached_Submitted_AndDownloaded()
+        {
+            var screen = OpenRow(5);
+            Assert.Equal("FormSuratPernyataanPajak", Shown);
+            Assert.Contains("ExtendTextEdit txtEntry: \"3171011503800001\"", screen);
+            Assert.Contains("ExtendTextEdit txtEntry: \"091234567011000\"", screen);
+            Assert.Contains("lblPekerjaanDetail: \"Pekerja Dinas Luar Asuransi\"", screen);
+            Assert.Equal(1, Device.Find<Controls.EntryFieldOption>("cboJenisKelamin").SelectedIndex);
+
+            Device.Pick("cboPTKP", 5);
+            Device.Pick("cboPeriode", 1);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Foto KTP harus dilampirkan", Device.Dialog.Message);
+            Device.Answer("accept");
+
+            foreach (var uploader in new[] { "UploaderKTP", "UploaderNPWP", "UploaderKartuKeluarga", "UploaderSuratKeterangan" })
+                AttachPhoto(uploader);
+            Device.Tap("btnSubmit");
+            var year = System.DateTime.Now.Year.ToString();
+            Assert.StartsWith("Submit Surat Pernyataan Pajak Berhasil, nomor 1 periode " + year + ".", Device.Dialog.Message);
+            Device.Answer("accept");
+            var saved = Server.State.Mine("taxStatements", "1001").Single();
+            Assert.Equal(("k0", year, "Pria", "3171011503800001"), ((string)saved["PTKP"], (string)saved["PERIODE"], (string)saved["GENDER"], (string)saved["NOKTP"]));
+            Assert.All(new[] { "FOTOKTP", "FOTONPWP", "FOTOKK", "FOTOSURATPERNYATAAN" }, k => Assert.NotEqual("/", (string)saved[k]));
+
+            Device.Tap("btnDownload");
+            var file = Device.Lines.Last(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
+            var text = PdfText(file);
+            Assert.Contains("Surat Pernyataan Pajak", text);
+            Assert.Contains("Budi Santoso", text);
+            Assert.Contains("091234567011000", text);
+        }
+
+        [Fact]
+        public void C8_TaxStatement_FieldChecks_AndServerRefusal()
+        {
+            OpenRow(5);
+            Device.Type("TxtNPWP", "");
+            Device.Tap("btnDownload");
+            Assert.Equal("No NPWP harus diisi.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Type("TxtNPWP", "0912345");
+            Device.Tap("btnDownload");
+            Assert.Equal("PTKP harus dipilih.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Pick("cboPTKP", 1);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Periode harus dipilih.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Pick("cboPeriode", 1);
+            foreach (var uploader in new[] { "UploaderKTP", "UploaderNPWP", "UploaderKartuKeluarga", "UploaderSuratKeterangan" })
+                AttachPhoto(uploader);
+            Device.Tap("btnSubmit");
+            Assert.Equal("Submit Surat Pernyataan Pajak gagal, NPWP tidak valid", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Empty(Server.State.Rows("taxStatements"));
+        }
+
+        static string PdfText(string path)
+        {
+            var psi = new ProcessStartInfo("pdftotext", "\"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
+            using var p = Process.Start(psi);
+            var text = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return text;
+        }
+    }
+}
