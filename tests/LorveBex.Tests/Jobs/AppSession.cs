@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -95,6 +96,28 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Home", Shown);
             return screen;
         }
+
+        /// <summary>The file the phone last opened (its [open-file] line).</summary>
+        protected string OpenedFile()
+        {
+            var path = Device.Lines.Last(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
+            Assert.True(File.Exists(path), path);
+            return path;
+        }
+
+        /// <summary>What a PDF tool of poppler-utils prints for the file (pdftotext: its text).</summary>
+        protected static string Pdf(string tool, string path)
+        {
+            var psi = new ProcessStartInfo(tool) { RedirectStandardOutput = true, UseShellExecute = false };
+            psi.ArgumentList.Add(path);
+            if (tool == "pdftotext") psi.ArgumentList.Add("-");
+            using var p = Process.Start(psi);
+            var text = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return text;
+        }
+
+        protected static string PdfText(string path) => Pdf("pdftotext", path);
 
         /// <summary>The shown page's type name.</summary>
         protected string Shown => Device.ShownPage?.GetType().Name;

@@ -41,17 +41,6 @@ namespace LorveBex.Tests.Jobs
             return messages.ToArray();
         }
 
-        static string PdfText(string path)
-        {
-            var psi = new ProcessStartInfo("pdftotext") { RedirectStandardOutput = true, UseShellExecute = false };
-            psi.ArgumentList.Add(path);
-            psi.ArgumentList.Add("-");
-            using var p = Process.Start(psi);
-            var text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return text;
-        }
-
         [Fact]
         public void T1_AgentCoaching_OpensAFoldersFiles_AndAWebMaterial()
         {

@@ -35,28 +35,6 @@ namespace LorveBex.Tests.Jobs
             return screen;
         }
 
-        /// <summary>The file the last command opened on the phone.</summary>
-        string OpenedFile()
-        {
-            var line = Device.Lines.Last(l => l.StartsWith("[open-file] "));
-            var path = line.Substring("[open-file] ".Length);
-            Assert.True(File.Exists(path), path);
-            return path;
-        }
-
-        static string Run(string tool, string path)
-        {
-            var psi = new ProcessStartInfo(tool) { RedirectStandardOutput = true, UseShellExecute = false };
-            psi.ArgumentList.Add(path);
-            if (tool == "pdftotext") psi.ArgumentList.Add("-");
-            using var p = Process.Start(psi);
-            var text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return text;
-        }
-
-        static string PdfText(string path) => Run("pdftotext", path);
-
         [Fact]
         public void E1_EPolisList_ShowsOnePagePerPolicy_AndOpensThePolicyDocument()
         {
@@ -139,7 +117,7 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("FormGrafik", Shown);
             var grafik = OpenedFile();
             Assert.Equal("Lampiran Grafik.pdf", Path.GetFileName(grafik));
-            Assert.Contains("1220 x 2100 pts", Run("pdfinfo", grafik));
+            Assert.Contains("1220 x 2100 pts", Pdf("pdfinfo", grafik));
             Device.Tap("btnBack");
 
             Device.Row("ListViewPortofolio", 0, "btnKup");

@@ -65,20 +65,6 @@ namespace LorveBex.Tests.Jobs
             return Device.Tap("#" + line.Trim().Split(' ')[0]);
         }
 
-        /// <summary>The file the phone last opened (its [open-file] line).</summary>
-        string OpenedFile() => Device.Lines.Last(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
-
-        static string PdfText(string path)
-        {
-            var psi = new ProcessStartInfo("pdftotext", "\"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
-            using (var p = Process.Start(psi))
-            {
-                var text = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return text;
-            }
-        }
-
         [Fact]
         public void R1_RegistrationList_ShowsKitsByStatus_AndCopiesTheAccessCode()
         {

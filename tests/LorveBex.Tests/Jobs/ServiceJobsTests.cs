@@ -276,7 +276,7 @@ namespace LorveBex.Tests.Jobs
             Assert.All(new[] { "FOTOKTP", "FOTONPWP", "FOTOKK", "FOTOSURATPERNYATAAN" }, k => Assert.NotEqual("/", (string)saved[k]));
 
             Device.Tap("btnDownload");
-            var file = Device.Lines.Last(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
+            var file = OpenedFile();
             var text = PdfText(file);
             Assert.Contains("Surat Pernyataan Pajak", text);
             Assert.Contains("Budi Santoso", text);
@@ -306,15 +306,6 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Submit Surat Pernyataan Pajak gagal, NPWP tidak valid", Device.Dialog.Message);
             Device.Answer("accept");
             Assert.Empty(Server.State.Rows("taxStatements"));
-        }
-
-        static string PdfText(string path)
-        {
-            var psi = new ProcessStartInfo("pdftotext", "\"" + path + "\" -") { RedirectStandardOutput = true, UseShellExecute = false };
-            using var p = Process.Start(psi);
-            var text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return text;
         }
     }
 }
