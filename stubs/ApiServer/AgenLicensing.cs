@@ -18,7 +18,8 @@ namespace ApiServer
             routes["Agen/BayarAAJI"] = BayarAaji;
             routes["Agen/DraftRegAAJI"] = DraftReg;
             routes["Agen/submitAASI"] = SubmitAasi;
-            routes["Agen/ReSubmitAasi"] = ReSubmitAasi;
+            // This answer comes as a JSON string holding the JSON (escaped quotes): the app cuts its message out of that text.
+            routes["Agen/ReSubmitAasi"] = r => Newtonsoft.Json.JsonConvert.SerializeObject(Newtonsoft.Json.JsonConvert.SerializeObject(ReSubmitAasi(r)));
             routes["Agen/UjianGenerateVA"] = GenerateVa;
             routes["Agen/kotaujian"] = r => Me(r) == null ? new List<object>() : ExamPlaces(r["metodeujian"]).Select(e => (string)e["KOTA"]).Distinct()
                 .Select(k => (object)new { BIAYAUJIAN = "", JENISUJIAN = r["metodeujian"], KOTAUJIAN = k, LOKASIUJIAN = "", MESSAGE = "OK", STATUS = 1 }).ToList();

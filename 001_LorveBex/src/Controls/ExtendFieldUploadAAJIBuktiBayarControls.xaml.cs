@@ -183,9 +183,9 @@ namespace LorveBex.Controls
 
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {            
-            // Reads the value back through Entry.TextProperty so that a value pushed in by a
+            // Reads the value back through the field's own TextProperty so that a value pushed in by a
             // binding is what the checks below see.
-            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // An empty URL falls back to the stored draft. Unlike LoadImage, a non-null draft is
             // used even when its URL is "/" or empty, which yields "/.thumb" or ".thumb".

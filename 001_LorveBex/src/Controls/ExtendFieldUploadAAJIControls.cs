@@ -184,7 +184,7 @@ namespace LorveBex.Controls
         {
             // Text is read back from the bindable property. Assigning an unchanged value to a
             // bindable property raises no change, so this line does not call the handler again.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 // With an empty URL the draft is fetched from the server. Unlike LoadImage, any

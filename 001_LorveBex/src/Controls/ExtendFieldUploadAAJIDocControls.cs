@@ -176,7 +176,7 @@ namespace LorveBex.Controls
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
             // Pulls the bound TextProperty value back into Text before it is tested.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // Setting Text inside this handler raises it again. A draft that is found gives a
             // non-empty value, so the nested call skips this branch.
@@ -433,6 +433,8 @@ namespace LorveBex.Controls
 
                     // The app-wide document path is stored without the ".thumb" suffix.
                     App.CurrentDocAAJI = res.PATH;
+                    // The picked document is also the attachment a rejected AASI registration is resubmitted with.
+                    App.CurrentByteDocAASI = dataFull;
                 }
 
                 App.PageHome.HideDialog();
@@ -636,6 +638,7 @@ namespace LorveBex.Controls
                     return cek;
                 });
                 App.CurrentDocAAJI = result.PATH;
+                App.CurrentByteDocAASI = dataFull;
             }
 
             App.PageHome.HideDialog();

@@ -189,7 +189,7 @@ namespace LorveBex.Controls
         /// </summary>
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // An empty path falls back to the saved draft. A draft with an empty Foto_URL gives
             // ".thumb", which passes the check below and is requested as is.
             if (string.IsNullOrEmpty(txtFileUrl.Text))

@@ -156,7 +156,7 @@ namespace LorveBex.Controls
         {
             // Reads the raw bindable Text value back into Text so the checks below work on the
             // bound value.
-            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // With no URL, the stored path is fetched. The assignment below re-enters this handler
             // with the new text, so that second pass is the one that loads the image.

@@ -253,7 +253,7 @@ namespace LorveBex.Controls
         {
             // Reassigning the same value does not raise TextChanged again, because the bindable
             // property ignores equal values.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // An empty URL falls back to the server draft. Setting a non-empty value re-enters
             // this handler, which then loads that image.
             if (string.IsNullOrEmpty(txtFileUrl.Text))

@@ -170,7 +170,7 @@ namespace LorveBex.Controls
         /// </summary>
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // An empty field is refilled from the current user's draft record. The ".thumb" suffix
             // points the preview at the thumbnail copy. Setting a new value here raises this

@@ -96,7 +96,7 @@ namespace LorveBex.Controls
         /// </summary>
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 HttpRequest req = new HttpRequest();

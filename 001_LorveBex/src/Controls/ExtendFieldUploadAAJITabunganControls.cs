@@ -162,7 +162,7 @@ namespace LorveBex.Controls
         {
             // Copies the bound TextProperty value back into Text, so the checks below use the
             // bound value.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 HttpRequest request = new HttpRequest();

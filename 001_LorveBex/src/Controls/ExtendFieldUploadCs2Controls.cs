@@ -181,7 +181,7 @@ namespace LorveBex.Controls
         {
             // The field's bound value is copied into Text so the check below sees the bound path
             // as well as a typed one.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             await Task.Run(() =>
             {

@@ -109,7 +109,7 @@ namespace LorveBex.Controls
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
             // The bound value is copied into Text so the check below sees what the binding holds.
-            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             await Task.Run(() =>
             {
                 // The preview is rebuilt on the main thread because it replaces children of

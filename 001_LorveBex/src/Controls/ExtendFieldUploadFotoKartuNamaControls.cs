@@ -177,7 +177,7 @@ namespace LorveBex.Controls
         {
             // The text is re-read from the bindable property so a value set through binding is
             // seen here too.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // The work is queued on a background task and then pushed back to the main thread. The
             // layoutImg and Image changes must run on the UI thread.

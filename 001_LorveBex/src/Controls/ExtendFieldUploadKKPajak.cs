@@ -182,7 +182,7 @@ namespace LorveBex.Controls
         
 		private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
 		{
-			this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+			this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // An empty URL falls back to the AAJI draft. Setting Text here raises this handler
             // again with the new value. A null draft leaves the text empty.
             if (String.IsNullOrEmpty(this.txtFileUrl.Text))

@@ -226,7 +226,7 @@ namespace LorveBex.Controls
         {
             // Reads the value straight from the bindable property, so a value that arrives through
             // binding is used.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             // When empty, falls back to the tax record's photo path. FOTOKTP is not null-checked
             // here, so a record without a photo gives just ".thumb".

@@ -168,9 +168,9 @@ namespace LorveBex.Controls
 
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
-            // The Text property is written back from the bound value, which raises TextChanged
-            // again. The nested call finds the same non-empty text and only reloads the image.
-            this.txtFileUrl.Text = System.Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+            // The Text property is written back from the bound value; an unchanged value raises no
+            // TextChanged again.
+            this.txtFileUrl.Text = System.Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // With no path, the tax record is fetched. Setting Text from it re-enters this handler
             // with a path, so the image is loaded by that call.
             if (string.IsNullOrEmpty(this.txtFileUrl.Text))

@@ -227,7 +227,7 @@ namespace LorveBex.Controls
         {
             // This re-reads the text through the bindable property so that the value set by a
             // binding on FieldBindingUrl is the one used below.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // An empty url triggers a fetch of the draft record. Unlike LoadImage, a "/" or empty
             // BINARY_KTP_POLIS_URL still gets ".thumb" appended here, and the "/" test below does
             // not match that result.

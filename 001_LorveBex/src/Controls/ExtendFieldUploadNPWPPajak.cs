@@ -194,7 +194,7 @@ namespace LorveBex.Controls
         {
             // Reads the value through the bindable property, so a value set by the binding is what
             // the rest of this handler sees.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 // An emptied field is filled again from the stored tax record, so clearing the

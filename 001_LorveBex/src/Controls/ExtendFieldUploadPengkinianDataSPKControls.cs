@@ -206,7 +206,7 @@ namespace LorveBex.Controls
         {
             // Copies the bound Text value back onto Text, so a null value becomes "" before the
             // checks below.
-            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(Entry.TextProperty));
+            this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(this.txtFileUrl.Text))
             {
                 this.txtFileUrl.Text = "";

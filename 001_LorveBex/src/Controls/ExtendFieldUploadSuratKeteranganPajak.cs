@@ -163,7 +163,7 @@ namespace LorveBex.Controls
         {
             // Reassigning the same text does not raise TextChanged again, so this line does not
             // loop.
-            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(Entry.TextProperty));
+            txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
             if (String.IsNullOrEmpty(txtFileUrl.Text))
             {

@@ -777,6 +777,16 @@ namespace LorveBex.Views
                 App.CurrentTabunganAAJI = draft.Tabungan_URL;
                 App.CurrentNPWPAAJI = draft.NPWP_URL;
                 App.CurrentPajakAAJI = draft.SuratKeteranganPajak_URL;
+                // Each upload control shows its stored document: these read the draft themselves,
+                // the other three show the path bound to their FieldBindingUrl.
+                uploadKTP.LoadImage();
+                uploadFoto.LoadImage();
+                uploadKK.LoadImage();
+                uploadDoc.LoadImage();
+                uploadBuktiBayar.LoadImage();
+                uploadSPK.LoadImage();
+                uploadNPWP.LoadImage();
+                uploadAkta.BindingContext = uploadTabungan.BindingContext = uploadPajak.BindingContext = draft;
             }
             App.PageHome.HideDialog();
         }
@@ -1063,6 +1073,8 @@ namespace LorveBex.Views
 
         async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
+            if (await validasi() == 0)
+                return;
             // Submitting cannot be undone on the server side, so nothing is sent unless the user
             // confirms with "Ya".
             if(await this.DisplayAlert("Pendaftaran Sertifikasi AASI", "Silahkan periksa data Anda sebelum submit. Setelah submit data tidak bisa diubah kembali. Apakah Anda yakin data Anda sudah benar?", "Ya", "Tidak"))

@@ -74,12 +74,21 @@ namespace LorveBex.Tests.Jobs
 
         string TextOf(string name) => Device.Find<EntryFieldTextEdit>(name).Text;
 
+        /// <summary>What the preview of the upload control <paramref name="upload"/> shows.</summary>
+        static string PreviewOf(string screen, string upload)
+        {
+            var lines = screen.Split('\n');
+            int from = Array.FindIndex(lines, l => Regex.IsMatch(l, @"\s" + upload + @"(\s|:|$)"));
+            return lines.Skip(from + 1).First(l => l.Contains(" imgView: ")).Split(" imgView: ")[1].Trim();
+        }
+
         /// <summary>On the AAJI form: uploads the KTP and the photo from the gallery and saves the draft.</summary>
         void UploadKtpAndPhotoAndSaveDraft()
         {
             var screen = Device.Screen();
             screen = Device.Tap(NumberAfter(screen, "uploadKTP", "btnGallery"));
             Device.Tap(NumberAfter(screen, "uploadFoto", "btnGallery"));
+            Assert.True(Device.WaitIdle(), "the phone keeps sending requests after an upload");
             Device.Tap("btnSDraft");
             Assert.Equal("Draft data pendaftaran Calon AAJI Berhasil", Device.Dialog.Message);
             Device.Answer("accept");
@@ -148,6 +157,12 @@ namespace LorveBex.Tests.Jobs
                 Assert.Equal("3273014202950002", (string)draft["NOKTP"]);
                 Assert.NotNull(Server.State.GetFile("uploads/1002/1002/KTP_URL.jpg.thumb"));
             }
+
+            Device.Tap("btnBack");
+            var screen = Device.Tap("btnDaftarAAJI");
+            Assert.Equal("(image stream)", PreviewOf(screen, "uploadKTP"));
+            Assert.Equal("(image stream)", PreviewOf(screen, "uploadFoto"));
+            Assert.Equal("gallery128.png", PreviewOf(screen, "uploadKK"));
         }
 
         [Fact]
@@ -274,6 +289,14 @@ namespace LorveBex.Tests.Jobs
             lock (Server.State.Lock)
                 Assert.Equal("sari.baru@mail.example", (string)Server.State.Mine("aajiRequests", "1002").Single(x => (string)x["STATUS"] == "DRAFT")["EMAIL"]);
 
+            Device.Type("TxtNOKTP", "32730142029500");
+            Device.Tap("btnSubmit");
+            Assert.Equal("No KTP harus minimal 16 karakter.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Null(Device.Dialog);
+            Device.Type("TxtNOKTP", "3273014202950002");
+            Device.Tap(NumberAfter(Device.Screen(), "uploadTabungan", "btnGallery"));
+
             Device.Tap("btnSubmit");
             Assert.Contains("Setelah submit data tidak bisa diubah kembali", Device.Dialog.Message);
             Device.Answer("Ya");
@@ -283,6 +306,29 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Pendaftaran AASI anda berstatus SUBMIT.", Device.Find<Label>("lblNotifValidasi").Text);
             lock (Server.State.Lock)
                 Assert.Equal("submit", (string)Server.State.Mine("aasiRequests", "1002").Single()["STATUSPENGAJUAN"]);
+        }
+
+        [Fact]
+        public void L8_RejectedAasiRegistration_IsResubmittedWithTheAttachedDocument()
+        {
+            LogInToHome("1004", "456789");
+            OpenLayanan(2);
+            var screen = Device.Row("listAASI", 0, "\"View\"");
+            Assert.Equal("Pendaftaran AASI anda ditolak: Foto KTP tidak terbaca. Silahkan unggah dokumen perbaikan.", Device.Find<Label>("lblNotifValidasi").Text);
+            Device.Tap(NumberAfter(screen, "uploadTabungan", "btnGallery"));
+            Device.Tap(NumberAfter(screen, "UploaderLampiranAASI", "btnGallery"));
+            Assert.Null(Device.Dialog);
+
+            Device.Tap("btnSubmit");
+            Device.Answer("Ya");
+            Assert.Equal("Berhasil", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal("Pendaftaran AASI anda berstatus SUBMIT.", Device.Find<Label>("lblNotifValidasi").Text);
+            lock (Server.State.Lock)
+            {
+                Assert.Equal("submit", (string)Server.State.Mine("aasiRequests", "1004").Single()["STATUSPENGAJUAN"]);
+                Assert.Equal(Server.State.GetFile("uploads/1004/1004/UploadAAJI.jpg").Value.Data, Server.State.GetFile("uploads/1004/aasi/2_resubmit.jpg").Value.Data);
+            }
         }
 
         [Fact]
