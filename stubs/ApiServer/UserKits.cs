@@ -13,14 +13,14 @@ namespace ApiServer
     public partial class UserEndpoints
     {
         // Kit status: 0 Stok, 1 Booking, 2 Draft, 3 Submit, 4 Pending, 5 Approve, 6 Transfer, 7 In Progress, 9 Expired.
-        // The registration list asks with 100 + its filter: 100 Booking+Draft, 101 Booking, 102 Draft, 103 Submit,
-        // 104 Pending, 105 In Progress, 106 Approve, 107 all registrations, 108 Expired. The kit list's "Semua" asks with 7:
+        // The registration list asks with 100 + its drop-down position: 100 Booking+Draft, 101 Booking, 102 Draft, 103 Submit,
+        // 104 Pending, 105 In Progress, 106 Expired, 107 Approve (in the chosen quarter), 108 all registrations. The kit list's "Semua" asks with 7:
         // Stok+Booking+Transfer.
         static readonly Dictionary<int, int[]> Filters = new Dictionary<int, int[]>
         {
             [7] = new[] { 0, 1, 6 },
             [100] = new[] { 1, 2 }, [101] = new[] { 1 }, [102] = new[] { 2 }, [103] = new[] { 3 }, [104] = new[] { 4 },
-            [105] = new[] { 7 }, [106] = new[] { 5 }, [107] = new[] { 1, 2, 3, 4, 5, 7, 9 }, [108] = new[] { 9 }
+            [105] = new[] { 7 }, [106] = new[] { 9 }, [107] = new[] { 5 }, [108] = new[] { 1, 2, 3, 4, 5, 7, 9 }
         };
 
         partial void RegisterKits(Dictionary<string, Func<Req, object>> routes)

@@ -303,8 +303,8 @@ namespace LorveBex.Views
 
 				int Status = 0;
 				Int32.TryParse(Convert.ToString(cboStatus.SelectedCode), out Status);
-				// The server expects the filter code plus 100. Code 7 ("Semua") becomes 107. Only
-				// that value shows the quarter and year filters and uses the period endpoint.
+				// The server expects the drop-down position plus 100. Position 7 ("Approve") becomes
+				// 107. Only that value shows the quarter and year filters and uses the period endpoint.
 				Status += 100;
 				if (Status == 107)
 				{

@@ -50,6 +50,8 @@ namespace LorveBex.Tests.Jobs
             Device.Type("txtNoRek", "1234567890");
             Device.Type("txtNamaRek", nama);
             Device.Check("chkPemegangPolisSama");
+            Device.Pick("cboBank", 1);
+            Device.Pick("cboNPWPAda", 1);
         }
 
         JObject Kit(string id) => Server.State.Rows("kits").Single(k => (string)k["IdStaterkit"] == id);
@@ -79,6 +81,26 @@ namespace LorveBex.Tests.Jobs
 
             Device.Row("listViewDaftar", 0, "\"Copy Kode Akses\"");
             Assert.Contains("[clipboard] 224917", Device.Lines);
+
+            // Approve in the quarter and year of the approved kit (its kit date, 60 days back), then in another quarter.
+            var kitDate = DateTime.Today.AddDays(-60);
+            Device.Pick("cboStatus", 7);
+            Device.Pick("cboBulan", (kitDate.Month - 1) / 3);
+            Device.Pick("cboTahun", kitDate.Year - 2016);
+            screen = Device.Tap("btnMenuCari");
+            Assert.Contains("\"Approve (1)\"", screen);
+            Assert.Contains("listViewDaftar: (1 rows)", screen);
+            Assert.Contains("No. ID : SK1001006", screen);
+            Device.Pick("cboBulan", ((kitDate.Month - 1) / 3 + 1) % 4);
+            screen = Device.Tap("btnMenuCari");
+            Assert.Contains("\"Approve (0)\"", screen);
+            Assert.DoesNotContain("SK1001006", screen);
+
+            // Semua: every registration but the kits in stock.
+            screen = Device.Pick("cboStatus", 8);
+            Assert.Contains("listViewDaftar: (4 rows)", screen);
+            foreach (var id in new[] { "SK1001004", "SK1001005", "SK1001006", "SK1001007" })
+                Assert.Contains("No. ID : " + id, screen);
             Assert.Empty(Device.Errors);
         }
 
