@@ -476,6 +476,9 @@ namespace Stubs.Device
                 NoDialogOpen();
                 var element = Resolve(target).Element ?? throw new DeviceException(target + " is no picker");
                 var picker = FirstOf(element, e => e is Picker || IndexProperty(e) != null) ?? throw new DeviceException(target + " is no picker");
+                // As the renderer does: the pick goes to the innermost drop-down (an own control wrapping one hears it from there).
+                for (VisualElement inner; !(picker is Picker) && (inner = FirstOf(picker, e => e != picker && IndexProperty(e) != null)) != null; )
+                    picker = inner;
                 CheckEnabled(picker);
                 if (!(picker is Picker))
                 {

@@ -54,6 +54,23 @@ namespace LorveBex.Views
         public FormFormulirNetwork()
         {
             InitializeComponent();
+            // The drop-downs read by index, in the order their handlers and RefreshPage map; the premium list is rebuilt by
+            // the coverage type, the bank and province lists start with the placeholder their code arrays keep in slot 0.
+            var items = new Dictionary<EntryFieldOption, string[]>
+            {
+                [cboJenisPertanggungan] = new[] { "Pilih", "Unit Link", "Gain Protection" },
+                [cboPremi] = new[] { "350.000", "700.000", "1.000.000", "Pilih" },
+                [cboStatusPajak] = new[] { "Pilih", "TK - Tidak Kawin", "K - Kawin", "Tidak Ada NPWP" },
+                [cboNPWPAda] = new[] { "Pilih", "Tidak Ada", "Ada" },
+                [cboIdentitas] = new[] { "KTP", "SIM", "Paspor" },
+                [cboJenisKelamin] = new[] { "Laki-Laki", "Perempuan" },
+                [cboHubungan] = new[] { "Anak", "Ayah", "Ibu", "Istri", "Suami", "Saudara Perempuan", "Saudara Laki-Laki", "Kakak Kandung", "Adik Kandung", "Tertanggung", "Diri Sendiri", "Cucu" },
+                [cboBank] = new[] { "Pilih : " },
+                [cboPropinsi] = new[] { "Pilih : " },
+            };
+            foreach (var cbo in items)
+                for (int i = 0; i < cbo.Value.Length; i++)
+                    cbo.Key.ItemSource.Add(i, cbo.Value[i]);
         }
 
         protected override void OnAppearing()
@@ -702,6 +719,7 @@ namespace LorveBex.Views
             if (member != null)
             {
                 lblKodeAgen.Text = member.KODEAGEN + " - " + member.NAMAAGEN;
+                cboJenisPertanggungan.SelectedIndex = member.JENISPERTANGGUNGAN == "Unit Link" ? 1 : member.JENISPERTANGGUNGAN == "Gain Protection" ? 2 : 0;
                 if (string.IsNullOrEmpty(txtNama.Text) && string.IsNullOrEmpty(member.POLISNAMA))
                 {
                     member.PREMI = 3;

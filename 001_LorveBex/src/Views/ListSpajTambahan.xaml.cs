@@ -608,7 +608,8 @@ namespace LorveBex.Views
 
         public void RefreshListView()
         {
-            listViewSPAJ_Refreshing(listViewSPAJ, new EventArgs());
+            // After a new request: read the list from the server again, with the filter shown.
+            CboStatusAndroid_ValueChanged(cboStatusAndroid, new EventArgs());
         }
 
         private async void BtnBukaTiketBaru_Clicked(object sender, EventArgs e)

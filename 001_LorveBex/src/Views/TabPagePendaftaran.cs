@@ -32,6 +32,13 @@ namespace LorveBex.Views
 	        App.FormPendaftaran[3] = new FormFormulirLampiran { Title = "Lampiran" };
 	        foreach (var page in App.FormPendaftaran)
 	            Children.Add(page);
+	        // The Network tab's bank and province lists and the record's values back in its drop-downs; the Dokumen tab shows
+	        // the record's documents (and the tax part the Network tab's NPWP asks for) each time it appears.
+	        var network = (FormFormulirNetwork)App.FormPendaftaran[0];
+	        network.cariKategoriBank();
+	        _ = network.cariPropinsi();
+	        network.RefreshPage();
+	        App.FormPendaftaran[2].Appearing += (s, e) => ((FormFormulirDokumen)s).RefreshPage();
 	        ToolbarItems.Add(new ToolbarItem { Text = "Simpan", Order = ToolbarItemOrder.Primary, Command = new Command(async () => await Submit()) });
 	    }
 

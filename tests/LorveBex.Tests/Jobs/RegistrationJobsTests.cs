@@ -108,7 +108,22 @@ namespace LorveBex.Tests.Jobs
         public void R2_NewRegistration_IsSavedAsDraft_AndOpensAgainForEditing()
         {
             OpenNewRegistration();
+            Device.Pick("cboJenisPertanggungan", 1);
+            Device.Pick("cboPremi", 1);
             FillNetwork("Hendra Wijaya");
+            Device.Pick("cboJenisKelamin", 0);
+            Device.Type("txtAlamat", "Jl. Senayan 5");
+            Device.Type("txtNoHP", "081234567890");
+            Device.Pick("cboPropinsi", 1);
+            Device.Pick("cboKabupaten", 1);
+            Device.Pick("cboKecamatan", 1);
+            var screen = Device.Pick("cboKelurahan", 1);
+            Assert.Contains("\"12190\"", screen);
+            Device.Pick("cboNPWPAda", 2);
+            Device.Type("txtNPWP", "0912345678901234");
+            Device.Type("txtNamaNPWP", "Hendra Wijaya");
+            Device.Pick("cboStatusPajak", 2);
+            Device.Type("txtJumlahTanggung", "1");
             Device.Tap("\"Simpan\"");
             Assert.Equal("Update Draft Successfully.", Device.Dialog.Message);
             Device.Answer("Ok");
@@ -120,15 +135,27 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("SK1001004", (string)draft["IDSTATERKIT"]);
             Assert.Equal("Hendra Wijaya", (string)draft["POLISNAMA"]);
             Assert.Equal("3271010101900001", (string)draft["POLISNOIDENTITAS"]);
+            Assert.Equal("Unit Link", (string)draft["JENISPERTANGGUNGAN"]);
+            Assert.Equal(1, (int)draft["PREMI"]);
+            Assert.Equal("BCA", (string)draft["BANK_CODE"]);
+            Assert.Equal(new[] { "31", "3171", "317101", "3171011001", "12190" }, new[] { "ALAMAT_PROPINSI_CODE", "ALAMAT_KABUPATEN_CODE",
+                "ALAMAT_KECAMATAN_CODE", "ALAMAT_KELURAHAN_CODE", "ALAMAT_KODEPOS" }.Select(f => (string)draft[f]));
+            Assert.Equal("Jl. Senayan 5", (string)draft["POLISALAMAT"]);
+            Assert.Equal("081234567890", (string)draft["NOHP"]);
+            Assert.Equal(1, (int)draft["STATUSPAJAK"]);
+            Assert.Equal("0912345678901234", (string)draft["NPWP"]);
 
-            var screen = Device.Back();
+            screen = Device.Back();
             Assert.Equal("ListDaftar", Shown);
             Assert.Contains("Nama : Hendra Wijaya | Kode Akses : 318845 | Copy Kode Akses | Status : Draft | Edit", screen);
 
-            Device.Row("listViewDaftar", 0, "\"Edit\"");
+            // Reopened, the draft's choices are back in the drop-downs.
+            screen = Device.Row("listViewDaftar", 0, "\"Edit\"");
             Assert.Equal("FormFormulirNetwork", Shown);
             Assert.Equal("SK1001004", App.CurrentTableDaftar.IDSTATERKIT);
             Assert.Equal("Bogor", App.CurrentTableDaftar.TEMPATLAHIR);
+            foreach (var shown in new[] { "Unit Link", "700.000", "K - Kawin", "Bank BCA", "DKI Jakarta", "Kebayoran Baru", "Senayan" })
+                Assert.Contains("\"" + shown + "\"", screen);
             Assert.Empty(Device.Errors);
         }
 
@@ -166,6 +193,17 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("SK1001004", (string)upload["IDSTATERKIT"]);
             Assert.Equal("BINARY_KTP", (string)upload["ATTRIBUTE"]);
             Assert.Equal((string)upload["PATH"] + ".thumb", App.CurrentTableDaftar.BINARY_KTP_URL);
+
+            // The draft saved and opened again shows its KTP photo, masked.
+            Device.Tap("\"Network\"");
+            FillNetwork("Hendra Wijaya");
+            Device.Tap("\"Simpan\"");
+            Device.Answer("Ok");
+            Device.Back();
+            Device.Row("listViewDaftar", 0, "\"Edit\"");
+            var screen = Device.Tap("\"Dokumen\"");
+            Assert.Contains("btnViewMaskedKTP", screen);
+            Assert.DoesNotContain("UploaderKTP", screen);
             Assert.Empty(Device.Errors);
         }
 
@@ -174,6 +212,9 @@ namespace LorveBex.Tests.Jobs
         {
             OpenNewRegistration();
             Device.Type("txtNama", "Hendra Wijaya");
+            Device.Pick("cboNPWPAda", 2);
+            Device.Type("txtNPWP", "0912345678901234");
+            Device.Pick("cboStatusPajak", 1);
             Device.Tap("\"Dokumen\"");
             Device.Tap("btnDownload");
 
@@ -192,14 +233,19 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Nama Lengkap Calon Polis harus diisi.", Device.Dialog.Message);
             Device.Answer("Ok");
 
+            // The chosen premium, kept when the member's name is typed after it.
+            Device.Tap("\"Network\"");
+            Device.Pick("cboJenisPertanggungan", 2);
+            Device.Pick("cboPremi", 1);
+            Device.Type("txtNama", "Hendra Wijaya");
             Device.Tap("\"SPAJ\"");
             Device.Type("txtPolisNama", "Hendra Wijaya");
             Device.Type("txtTertanggungNama", "Rina Wijaya");
             Device.Tap("\"Lampiran\"");
 
             Device.Tap("btnView1");
-            Assert.EndsWith("Premi350.pdf", OpenedFile());
-            Assert.Contains("Rp. 350.000", PdfText(OpenedFile()));
+            Assert.EndsWith("Premi700.pdf", OpenedFile());
+            Assert.Contains("Rp. 700.000/Bulan", PdfText(OpenedFile()));
             Device.Tap("btnView2");
             Assert.Contains("SURAT PERNYATAAN", PdfText(OpenedFile()));
             Device.Tap("btnView3");
@@ -271,6 +317,7 @@ namespace LorveBex.Tests.Jobs
         {
             OpenPendaftaran();
             Device.Row("listFormDaftar", 1, "\"View\"");
+            Device.Pick("cboStatusAndroid", 6);
             Device.Tap("btnBukaTiketBaru");
             Assert.Equal("FormInputIdSPAJTambahan", Shown);
 
@@ -282,9 +329,12 @@ namespace LorveBex.Tests.Jobs
             Assert.Contains("lblNamaCaption: \"Nama Nasabah : Dewi Lestari\"", screen);
             Device.Tap("btnInput");
             Assert.StartsWith("Permintaan SPAJ tambahan SPT", Device.Dialog.Message);
-            Device.Answer("Ok");
+            screen = Device.Answer("Ok");
             Assert.Equal("ListSpajTambahan", Shown);
             var request = Server.State.Rows("spajTambahan").Last();
+            // The list shown ("Semua") is read from the server again, with the new request.
+            Assert.Contains("listViewSPAJ: (3 rows)", screen);
+            Assert.Contains("ID : " + (string)request["ID"] + " |", screen);
             Assert.Equal("1004", (string)request["NASABAH"]);
             Assert.Equal("1001", (string)request["agent"]);
 
@@ -326,7 +376,7 @@ namespace LorveBex.Tests.Jobs
                 Device.Answer("Ok");
             }
             Assert.Equal(new[] { "Nama harus diisi", "Tempat Lahir harus diisi", "Nama Rekening harus diisi", "Email harus diisi!", "Ahli Waris harus diisi",
-                "No Identitas tidak boleh ada spasi", "No Identitas pemegang bisnis harus sama dengan no identitas pemegang polis" }, messages);
+                "No Identitas tidak boleh ada spasi", "Bank harus diisi.", "Status Pajak (PTKP) harus dipilih", "No Identitas pemegang bisnis harus sama dengan no identitas pemegang polis" }, messages);
             Assert.Null(Kit("SK1001004")["DataDraft"]);
 
             FillNetwork("Hendra Wijaya");
