@@ -68,7 +68,7 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void R1_RegistrationList_ShowsKitsByStatus_AndCopiesTheAccessCode()
+        public void R1_RegistrationList_ShowsKitsByStatusAndQuarter_AndCopiesTheAccessCode()
         {
             var screen = OpenListDaftar();
             Assert.Contains("\"Booking dan Draft (1)\"", screen);
@@ -183,7 +183,7 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void R4_KtpPhoto_IsUploadedForTheKit()
+        public void R4_KtpPhoto_IsUploadedForTheKit_AndShownWhenTheDraftIsOpenedAgain()
         {
             OpenNewRegistration();
             Device.Tap("\"Dokumen\"");
@@ -225,7 +225,7 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void R6_Attachments_AreDrawnOnThePhone_AndNeedThePolicyholderName()
+        public void R6_Attachments_AreDrawnOnThePhone_WithTheChosenPremium_AndNeedThePolicyholderName()
         {
             OpenNewRegistration();
             Device.Tap("\"Lampiran\"");
