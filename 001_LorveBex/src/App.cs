@@ -70,11 +70,16 @@ namespace LorveBex
 		public static bool FORCE_SYNC_STATERKIT_NOW;
 		public static bool CHECK_TOTAL_STATERKIT;
 		public static int TOTAL_STATERKIT;
+		public static int TOTAL_PAGE;
+		public static Dictionary<int, int> TOTAL_STATERKIT_DETAIL = new Dictionary<int, int>();
 		public static List<string> SYNC_ID_STATERKIT = new List<string>();
 		public static List<TableStaterKit> TABLE_STATERKIT = new List<TableStaterKit>();
 		public static List<TableTransaksiStaterKit> TABLE_TRANSAKSI_STATERKIT = new List<TableTransaksiStaterKit>();
 		public static string CurrentIDStaterKit;
 		public static bool IsFromListPendaftaran;
+		public static bool AllowExit;
+		public static int receive_count;
+		public static Android.Net.Uri uri_cek;
 
 		/// <summary>
 		/// TableStaterKit.STATUS codes in which a registration form can no longer be edited.
@@ -199,6 +204,88 @@ namespace LorveBex
 					db.Update(kit);
 				}
 			});
+		}
+
+		/// <summary>
+		/// AppService's refresh of one starter kit (RefreshStaterKit); false when it failed.
+		/// </summary>
+		public static async Task<bool> RefreshStaterKitService(string idStaterKit)
+		{
+			try
+			{
+				await RefreshStaterKit(idStaterKit);
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// AppService's sync: the agent's kit orders (StaterKit/List) replace the stored ones in db, as the
+		/// order list does.
+		/// </summary>
+		public static async Task GetAllTransaksi(Database db)
+		{
+			var list = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.StaterKit, HttpRequest.METHOD.GET, "List", "Token=" + CurrentUser.TOKEN, typeof(List<StaterKitViewModel>)) as List<StaterKitViewModel>;
+			if (list == null)
+				return;
+			db.Connection.RunInTransaction(() =>
+			{
+				db.Connection.DeleteAll<TableTransaksiStaterKit>();
+				db.Connection.InsertAll(list.Select(v => new TableTransaksiStaterKit { NO_TRANSAKSI = v.NoTransaksi, HARGA = v.Harga, TOTAL = v.Total, STATUS = v.Status, NO_VA = v.NoVA, TGL_TRANSAKSI = v.TglTransaksi, TGL_TRANSAKSI_STRING = v.TglTransaksi.ToString("dd/MM/yyyy HH:mm:ss") }));
+			});
+		}
+
+		/// <summary>
+		/// AppService's sync, one page (20 kits) of the kit list's "Semua" (User/StaterKitPage, status 7) into db;
+		/// page 1 first empties the stored kits. Sets TOTAL_STATERKIT (the server's count) and TOTAL_PAGE.
+		/// </summary>
+		public static async Task GetAllStaterKit(int page, Database db)
+		{
+			var all = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "StaterKitPage", string.Format("Token={0}&Page={1}&StatusStaterKit={2}", CurrentUser.TOKEN, page, 7), typeof(BindingStaterkitViewModel)) as BindingStaterkitViewModel;
+			if (all == null || !all.Status || all.Result == null)
+				return;
+			TOTAL_STATERKIT = all.Total;
+			TOTAL_PAGE = Math.Max(1, (all.Total + 19) / 20);
+			db.Connection.RunInTransaction(() =>
+			{
+				if (page == 1)
+					db.Connection.DeleteAll<TableStaterKit>();
+				db.Connection.InsertAll(all.Result.Select(k => new TableStaterKit
+				{
+					ID_STATERKIT = k.IdStaterkit,
+					STATUS = k.Status == 8 ? 4 : k.Status,
+					PIN_LOGIN = k.PINLogin,
+					TGL_STATERKIT = k.TglStaterKit.ToString("yyyy/MM/dd"),
+					NAMA_BOOKING = k.NamaBooking,
+					DATA_DRAFT = k.DataDraft,
+					ID_SPAJ = k.IdSpaj,
+					NO_TRANSAKSI = k.NoTransaksi,
+					ID_TUJUAN_TRANSFER = k.IdTujuanTransfer,
+					NO_VA = k.NoVA,
+					MESSAGE_PENDING = k.MessagePending,
+					APPROVAL_AAJI = k.ApprovalAAJI,
+					NAMA_TRANSFER = k.NamaTujuanTransfer,
+					NO_SPAJ_VALID = k.NoSPAJValid,
+					TGL_PERTAMA_SUBMIT = k.TglPertamaSubmit.ToString("yyyy/MM/dd"),
+					PROMO = k.promo,
+				}));
+			});
+		}
+
+		/// <summary>
+		/// AppService's check: the server's kit count of each status (User/TotalStaterKit) into
+		/// TOTAL_STATERKIT_DETAIL; false when the server gave none.
+		/// </summary>
+		public static async Task<bool> GetTotalStaterKitService()
+		{
+			var data = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "TotalStaterKit", "Token=" + CurrentUser.TOKEN, typeof(BindingTotalStaterkitViewModel)) as BindingTotalStaterkitViewModel;
+			if (data?.StaterKitStatus == null)
+				return false;
+			TOTAL_STATERKIT_DETAIL = data.StaterKitStatus;
+			return true;
 		}
 
 		public static Task OpenPdfBinary(byte[] data)

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.OS.Build.VERSION: the Android release and API level of the stand-in device.
 namespace Android.OS
 {
-    public enum BuildVersionCodes { VanillaIceCream = 35 }
+    public enum BuildVersionCodes { Lollipop = 21, VanillaIceCream = 35 }
 
     public static class Build
     {

@@ -90,6 +90,16 @@ namespace Stubs.Device
         /// </summary>
         public static StandInDevice Start(Func<Application> create, bool echo = true, string culture = "id-ID")
         {
+            var device = Boot(echo, culture);
+            var since = DateTime.UtcNow;
+            device.Loop.Invoke(() => device.Load(create()));
+            device.WaitIdle(since);
+            return device;
+        }
+
+        /// <summary>Turns the device on: the UI loop and Forms on the stand-in platform, with no app yet.</summary>
+        public static StandInDevice Boot(bool echo = true, string culture = "id-ID")
+        {
             Current?.Stop();
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(culture);
             var device = new StandInDevice();
@@ -107,17 +117,16 @@ namespace Stubs.Device
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(device, Page.ActionSheetSignalName, device.OnActionSheet);
             MessagingCenter.Subscribe<Page, PromptArguments>(device, Page.PromptSignalName, device.OnPrompt);
             Current = device;
-            var since = DateTime.UtcNow;
-            device.Loop.Invoke(() =>
-            {
-                var app = create();
-                Application.Current = app;
-                device.App = app;
-                app.PropertyChanged += device.OnAppPropertyChanged;
-                app.SendStart();
-            });
-            device.WaitIdle(since);
             return device;
+        }
+
+        /// <summary>Runs <paramref name="app"/> as the device's Application (on the UI thread).</summary>
+        public void Load(Application app)
+        {
+            Application.Current = app;
+            App = app;
+            app.PropertyChanged += OnAppPropertyChanged;
+            app.SendStart();
         }
 
         public void Stop()

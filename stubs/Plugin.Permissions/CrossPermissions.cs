@@ -10,8 +10,13 @@ namespace Plugin.Permissions
         public static IPermissions Current { get; } = new PermissionsImplementation();
     }
 
-    sealed class PermissionsImplementation : IPermissions
+    public sealed class PermissionsImplementation : IPermissions
     {
+        public static PermissionsImplementation Current => (PermissionsImplementation)CrossPermissions.Current;
+
+        /// <summary>The Android head forwards the answers here; the stand-in's requests were answered when made.</summary>
+        public void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults) { }
+
         // What the user answered so far; a permission never asked for is Unknown.
         readonly Dictionary<Permission, PermissionStatus> answers = new Dictionary<Permission, PermissionStatus>();
 

@@ -28,3 +28,12 @@ namespace ScnViewGestures.Plugin.Forms
         }
     }
 }
+
+namespace ScnViewGestures.Plugin.Forms.Droid.Renderers
+{
+    /// <summary>The Android renderer's Init (keeps the renderer linked in): the stand-in device draws no renderers.</summary>
+    public static class ViewGesturesRenderer
+    {
+        public static void Init() { }
+    }
+}

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials (the members the app calls: DeviceInfo.Version, Clipboard, Browser), on the stand-in device.
+// Stand-in for Xamarin.Essentials (the members the app calls: DeviceInfo.Version, Clipboard, Browser, Platform), on the stand-in device.
 using System;
 using System.Threading.Tasks;
 using Stubs.Device;
@@ -39,5 +39,13 @@ namespace Xamarin.Essentials
             DeviceOutput.OpenedUri(new Uri(uri).OriginalString);
             return Task.CompletedTask;
         }
+    }
+
+    /// <summary>The Android head's hooks: nothing to set up on the stand-in device, whose user answers each request as it is made.</summary>
+    public static class Platform
+    {
+        public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle) { }
+
+        public static void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults) { }
     }
 }

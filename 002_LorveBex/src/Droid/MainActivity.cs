@@ -226,6 +226,7 @@ namespace LorveBex.Droid
                 {
                     ScnViewGestures.Plugin.Forms.Droid.Renderers.ViewGesturesRenderer.Init();
                     await AppCar3INetwork.OpenApplication();
+                    StartService(new Intent(this, typeof(LorveBex.Droid.Services.AppService)));
                 });
         }
 

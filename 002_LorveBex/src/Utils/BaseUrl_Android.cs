@@ -1,5 +1,7 @@
 using LorveBex.Views;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LorveBex.Utils.BaseUrl_Android))]
+
 namespace LorveBex.Utils
 {
     /// <summary>

@@ -3,6 +3,8 @@ using SQLite;
 using System;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(LorveBex.Utils.SQLite_Android))]
+
 namespace LorveBex.Utils
 {
     /// <summary>

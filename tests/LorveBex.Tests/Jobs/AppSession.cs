@@ -42,19 +42,20 @@ namespace LorveBex.Tests.Jobs
         {
             Device?.Stop();
             ResetAppState();
-            Device = LorveBex.Host.Program.Start(Server.BaseUrl, DataFolder, echo: false, splashMilliseconds: 0);
+            Device = LorveBex.Host.Program.Start(Server.BaseUrl, DataFolder, echo: false);
             return Device.Screen();
         }
 
         static Dictionary<FieldInfo, object> initialAppState;
 
         /// <summary>
-        /// A phone starts the app in a new process; the tests share one, so App's static state is set back to what a
-        /// new process has: the values App's initialisers gave (read before the first start), new empty collections.
+        /// A phone starts the app in a new process; the tests share one, so App's and AppService's static state is set back
+        /// to what a new process has: the values their initialisers gave (read before the first start), new empty collections.
         /// </summary>
         static void ResetAppState()
         {
-            var fields = typeof(App).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsInitOnly && !f.IsLiteral);
+            var fields = new[] { typeof(App), typeof(LorveBex.Droid.Services.AppService) }
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => !f.IsInitOnly && !f.IsLiteral);
             initialAppState ??= fields.ToDictionary(f => f, f => f.GetValue(null));
             foreach (var field in initialAppState)
                 field.Key.SetValue(null, field.Value switch

@@ -12,7 +12,6 @@ using LorveBex.Views;
 using System.Threading.Tasks;
 using Android.Text;
 using Android.Graphics;
-using LorveBex.Connections;
 using Plugin.Connectivity;
 using Plugin.Connectivity.Abstractions;
 

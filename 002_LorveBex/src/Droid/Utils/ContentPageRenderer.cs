@@ -3,7 +3,6 @@ using Xamarin.Forms.Platform.Android;
 using LorveBex.Controls;
 using LorveBex.Droid;
 using Android.Graphics;
-using Android.Util;
 using LorveBex.Droid.Utils;
 
 #pragma warning disable 1591

@@ -3,14 +3,12 @@ using Android.Text;
 using Android.Widget;
 using Android.Views;
 using Android.Graphics.Drawables;
-using Android.Util;
 using Android;
 using LorveBex.Droid;
 using LorveBex.Droid.Utils;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using Xamarin.Forms.Platform.Android.FastRenderers;
 
 [assembly: ExportRenderer(typeof(Entry), typeof(EntryTextFieldRenderer))]
 

@@ -10,7 +10,6 @@ using LorveBex.Droid;
 using LorveBex.Controls;
 using XLabs.Forms.Controls;
 using Android.Content;
-using Android.Util;
 using Android;
 using CheckBox = Android.Widget.CheckBox;
 using Java.Lang;

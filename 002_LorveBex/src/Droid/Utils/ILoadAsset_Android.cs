@@ -2,8 +2,6 @@ using
     Android.Content;
 using Android.OS;
 using Android.Support.V4.Content;
-using Android.Support.V4.Content.Res;
-using Android.Support.V4.Graphics;
 using Android.Webkit;
 using LorveBex.Droid.Utils;
 using LorveBex.Utils;

@@ -10,6 +10,8 @@ using LorveBex.Views;
 using Java.IO;
 using androidApp = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(GettingStarted.Droid.SaveAndroid))]
+
 namespace GettingStarted.Droid
 {
     /// <summary>
