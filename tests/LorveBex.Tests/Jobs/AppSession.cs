@@ -86,6 +86,17 @@ namespace LorveBex.Tests.Jobs
             return screen;
         }
 
+        /// <summary>Waits until the background sync (002's AppService) that a login starts has finished: the device showed
+        /// its "Sinkronisasi Data Sukses" notification and the app no longer counts the service as running.</summary>
+        protected void WaitForSync()
+        {
+            var until = DateTime.UtcNow.AddSeconds(40);
+            while ((!Device.Lines.Any(l => l.StartsWith("[notification] ") && l.EndsWith(": Sinkronisasi Data Sukses")) || App.SERVICE_IS_RUNNING)
+                   && DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(100);
+            Device.WaitIdle();
+        }
+
         /// <summary>Logs the agent in to Home with his ePolis approved already, as after job E2: while a new one waits,
         /// Home sends him to it on every return.</summary>
         protected string LogInApprovedToHome(string userId, string password)

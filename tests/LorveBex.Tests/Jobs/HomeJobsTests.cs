@@ -43,6 +43,7 @@ namespace LorveBex.Tests.Jobs
             Assert.Contains("Data Diri / Profil", screen);
             Assert.DoesNotContain("Keagenan", screen);
             Device.Row("listSubMenuHome", 3);
+            WaitForSync();
             Device.Row("listMenuHome", 2);
 
             // Non-member: only direct registration; no agent or licence lines.

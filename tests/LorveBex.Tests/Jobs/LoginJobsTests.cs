@@ -63,6 +63,7 @@ namespace LorveBex.Tests.Jobs
         public async Task A2_LogInOnASecondPhone_FirstPhoneIsToldTheUserIsInUseElsewhereAndMustLogInAgain()
         {
             LogInToHome("1002", "234567");
+            WaitForSync();
 
             // The second phone logs in as the same user.
             using (var phone2 = new HttpClient())
@@ -154,6 +155,7 @@ namespace LorveBex.Tests.Jobs
             Device.Answer("accept");
             Assert.Equal("Home", Shown);
 
+            WaitForSync();
             Device.Tap("btnDrawMenu");
             Device.Row("listMenuHome", 2);
             LogIn("1002", "234567");
@@ -181,6 +183,7 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("234567", (string)Server.State.Agent("1002")["Password"]);
 
             Device.Tap("btnBack");
+            WaitForSync();
             Device.Tap("btnDrawMenu");
             Device.Row("listMenuHome", 2);
             LogInToHome("1003", "345678");
@@ -197,6 +200,10 @@ namespace LorveBex.Tests.Jobs
             LogInToHome("1002", "234567");
             Device.Tap("btnDrawMenu");
             Device.Row("listMenuHome", 2);
+            // The log-out waits until the background sync is idle (Home checks once a second), then shows LogIn.
+            WaitForSync();
+            for (int i = 0; i < 30 && Shown != "LogIn"; i++)
+                System.Threading.Thread.Sleep(100);
             Assert.Equal("LogIn", Shown);
             Assert.Null(App.CurrentUser);
             Assert.Equal(0, StoredUsers());

@@ -109,6 +109,7 @@ namespace LorveBex.Tests.Jobs
         public void N5_Faq_WhenTheUserLoggedInOnAnotherPhone_SaysSoAndReturnsToLogIn()
         {
             LogInApprovedToHome("1001", "123456");
+            WaitForSync();
             lock (Server.State.Lock)
                 Server.State.IssueToken("1001");
             Device.Tap("btnFAQ");

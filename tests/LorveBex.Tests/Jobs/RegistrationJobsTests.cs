@@ -320,5 +320,20 @@ namespace LorveBex.Tests.Jobs
             Device.Answer("Ok");
             Assert.Equal("Hendra W.", (string)Draft(Kit("SK1001004"))["NAMA"]);
         }
+
+        [Fact]
+        public void R2_DaftarLangsung_NonMemberSavesADraftOnTheKitTheSyncBrought()
+        {
+            LogInToHome("1003", "345678");
+            WaitForSync();
+            Device.Tap("btnDaftarLangsung");
+            Assert.Equal("FormFormulirNetwork", Shown);
+            FillNetwork("Hendra Wijaya");
+            Device.Tap("\"Simpan\"");
+            Assert.Equal("Update Draft Successfully.", Device.Dialog.Message);
+            var kit = Kit("SK1003001");
+            Assert.Equal(2, (int)kit["Status"]);
+            Assert.Equal("Hendra Wijaya", (string)Draft(kit)["NAMA"]);
+        }
     }
 }

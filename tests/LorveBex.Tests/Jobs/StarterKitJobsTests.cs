@@ -18,6 +18,7 @@ namespace LorveBex.Tests.Jobs
         string OpenKits()
         {
             LogInApprovedToHome("1001", "123456");
+            WaitForSync();
             var screen = Device.Tap("btnStaterKit");
             Assert.Equal("FormStaterKit", Shown);
             return screen;
@@ -203,6 +204,20 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Home", Shown);
             Assert.DoesNotContain("btnStaterKit", screen);
             Assert.False(Device.Find<Xamarin.Forms.Button>("btnStaterKit").IsVisible);
+        }
+
+        [Fact]
+        public void S1_AfterLogIn_TheBackgroundSyncStoresTheServersKitsOnThePhone()
+        {
+            LogInToHome("1001", "123456");
+            WaitForSync();
+            var shown = Device.Lines.Where(l => l.StartsWith("[notification] ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToList();
+            int started = shown.IndexOf("Sinkronisasi Data StaterKit");
+            Assert.InRange(started, 0, shown.IndexOf("Sinkronisasi Data Sukses") - 1);
+            // The kit list's "Semua" (stock, booking, transfer) is on the phone.
+            var stored = Device.Invoke(() => App.CARDatabase.Connection.Table<LorveBex.Utils.Tables.TableStaterKit>().ToList()).Select(k => k.ID_STATERKIT).OrderBy(id => id);
+            Assert.Equal(new[] { "SK1001001", "SK1001002", "SK1001003", "SK1001004" }, stored);
+            Assert.Equal(4, App.TABLE_STATERKIT.Count);
         }
     }
 }
