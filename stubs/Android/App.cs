@@ -135,7 +135,8 @@ namespace Android.App
 
         public void Notify(int id, Notification notification)
         {
-            ServiceProcess.CheckRunning();
+            if (ServiceProcess.Ended)
+                return;
             var line = "[notification] " + notification.Title + (notification.Text == null ? "" : ": " + notification.Text);
             if (shown.TryGetValue(id, out var last) && last == line)
                 return;
@@ -178,38 +179,86 @@ namespace Android.App
     }
 
     /// <summary>
-    /// A started service's process: the work the service starts runs on threads of its own (as in a phone's process,
-    /// not in the device's shared pool). When the device that started it stops, the process has ended: a thread of
-    /// it that calls the platform again stops there for good.
+    /// The process of the services a device started: their work runs on threads of its own (as in a phone's process, not
+    /// in the machine's shared pool). When the device stops, the process ends as a phone's does: its threads are stopped
+    /// (interrupted until they have left), work they had still to do is dropped, and until then it has no network and
+    /// shows no notification.
     /// </summary>
     sealed class ServiceProcess : TaskScheduler
     {
         static readonly AsyncLocal<ServiceProcess> current = new AsyncLocal<ServiceProcess>();
-        readonly StandInDevice device;
+        readonly List<Thread> threads = new List<Thread>();
+        readonly SynchronizationContext context;
+        volatile bool ended;
 
-        ServiceProcess(StandInDevice device) { this.device = device; }
-
-        bool Ended => StandInDevice.Current != device;
-
-        public static void Run(StandInDevice device, Action work)
+        public ServiceProcess(StandInDevice device)
         {
-            var process = new ServiceProcess(device);
-            Task.Factory.StartNew(() => { current.Value = process; work(); }, CancellationToken.None, TaskCreationOptions.None, process);
+            context = new ProcessContext(this);
+            device.OnStop.Add(End);
         }
 
-        /// <summary>Called by the platform members a service calls: a thread of an ended process goes no further.</summary>
-        public static void CheckRunning()
+        /// <summary>True on a thread of a process that has ended.</summary>
+        public static bool Ended => (TaskScheduler.Current as ServiceProcess ?? current.Value)?.ended == true;
+
+        public void Run(Action work) => Task.Factory.StartNew(() => { current.Value = this; work(); }, CancellationToken.None, TaskCreationOptions.None, this);
+
+        void Start(Action work)
         {
-            var process = TaskScheduler.Current as ServiceProcess ?? current.Value;
-            if (process != null && process.Ended)
-                Thread.Sleep(Timeout.Infinite);
+            if (ended)
+                return;
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+                try { work(); }
+                catch (Exception) when (ended) { }
+                finally { Leave(); }
+            }) { IsBackground = true };
+            lock (threads) threads.Add(thread);
+            thread.Start();
         }
 
-        protected override void QueueTask(Task task) => new Thread(() => TryExecuteTask(task)) { IsBackground = true }.Start();
+        /// <summary>The thread leaves the process (End may interrupt it meanwhile: it tries again).</summary>
+        void Leave()
+        {
+            while (true)
+                try
+                {
+                    lock (threads) threads.Remove(Thread.CurrentThread);
+                    return;
+                }
+                catch (ThreadInterruptedException) { }
+        }
+
+        void End()
+        {
+            ended = true;
+            for (var until = DateTime.UtcNow.AddSeconds(5); DateTime.UtcNow < until; Thread.Sleep(20))
+            {
+                Thread[] alive;
+                lock (threads) alive = threads.ToArray();
+                if (alive.Length == 0)
+                    return;
+                foreach (var thread in alive)
+                    thread.Interrupt();
+            }
+        }
+
+        protected override void QueueTask(Task task) => Start(() => TryExecuteTask(task));
 
         protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) => false;
 
         protected override IEnumerable<Task> GetScheduledTasks() => Enumerable.Empty<Task>();
+
+        sealed class ProcessContext : SynchronizationContext
+        {
+            readonly ServiceProcess process;
+
+            public ProcessContext(ServiceProcess process) { this.process = process; }
+
+            public override void Post(SendOrPostCallback d, object state) => process.Start(() => d(state));
+
+            public override SynchronizationContext CreateCopy() => this;
+        }
     }
 }
 
@@ -223,6 +272,7 @@ namespace Android.Content
         static readonly HashSet<string> granted = new HashSet<string>();
         static readonly Dictionary<Type, Android.App.Service> services = new Dictionary<Type, Android.App.Service>();
         static StandInDevice servicesDevice;
+        static Android.App.ServiceProcess process;
         static int startId;
 
         /// <summary>The phone's storage folder (the application context's).</summary>
@@ -268,14 +318,15 @@ namespace Android.Content
                     services.Clear();
                     Android.App.NotificationManager.Shown.Clear();
                     servicesDevice = device;
+                    process = new Android.App.ServiceProcess(device);
                 }
                 if (!services.TryGetValue(intent.Component, out var service))
                 {
                     services[intent.Component] = service = (Android.App.Service)Activator.CreateInstance(intent.Component);
-                    Android.App.ServiceProcess.Run(device, service.OnCreate);
+                    process.Run(service.OnCreate);
                 }
                 int id = ++startId;
-                Android.App.ServiceProcess.Run(device, () => service.OnStartCommand(intent, 0, id));
+                process.Run(() => service.OnStartCommand(intent, 0, id));
             }
         }
 

@@ -139,17 +139,10 @@ namespace Plugin.Connectivity
     {
         public static Plugin.Connectivity.Abstractions.IConnectivity Current { get; } = new ConnectivityImplementation();
 
-        /// <summary>The stand-in device is online (its server is on this machine).</summary>
+        /// <summary>The stand-in device is online (its server is on this machine); a process that has ended is not.</summary>
         sealed class ConnectivityImplementation : Plugin.Connectivity.Abstractions.IConnectivity
         {
-            public bool IsConnected
-            {
-                get
-                {
-                    ServiceProcess.CheckRunning();
-                    return true;
-                }
-            }
+            public bool IsConnected => !ServiceProcess.Ended;
         }
     }
 }

@@ -129,10 +129,15 @@ namespace Stubs.Device
             app.SendStart();
         }
 
+        /// <summary>What ends with the device (the processes of the services it started).</summary>
+        internal readonly List<Action> OnStop = new List<Action>();
+
         public void Stop()
         {
             if (Loop == null)
                 return;
+            foreach (var end in OnStop)
+                end();
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
