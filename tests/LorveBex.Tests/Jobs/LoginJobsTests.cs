@@ -201,8 +201,7 @@ namespace LorveBex.Tests.Jobs
             Device.Tap("btnDrawMenu");
             Device.Row("listMenuHome", 2);
             // The log-out waits until the background sync is idle (Home checks once a second), then shows LogIn.
-            WaitForSync();
-            for (int i = 0; i < 30 && Shown != "LogIn"; i++)
+            for (int i = 0; i < 300 && Shown != "LogIn"; i++)
                 System.Threading.Thread.Sleep(100);
             Assert.Equal("LogIn", Shown);
             Assert.Null(App.CurrentUser);
