@@ -91,6 +91,7 @@ namespace LorveBex.Tests.Jobs
         public void P1_Profile_AfterALoginOnAnotherPhone_LogsThisPhoneOut()
         {
             LogInApprovedToHome("1002", "234567");
+            WaitForSync();
             using (var other = new HttpClient())
                 Assert.Contains("\"Token\"", other.GetStringAsync(Server.BaseUrl + "User/Login?UserId=1002&Password=234567").Result);
 

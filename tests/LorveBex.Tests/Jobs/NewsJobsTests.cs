@@ -37,6 +37,7 @@ namespace LorveBex.Tests.Jobs
         public void N2_ReadNews_SearchFiltersTheList_OpeningShowsTheArticle_AndClearsTheBadge()
         {
             LogInApprovedToHome("1001", "123456");
+            WaitForSync();
             Device.Tap("btnBerita");
             Assert.Equal("FormListBerita", Shown);
 
