@@ -84,3 +84,21 @@ namespace Android.Media
         public void Close() { }
     }
 }
+
+namespace Android.Hardware.Camera2
+{
+    /// <summary>A Camera2 device and its state callback (the stand-in device has no camera: nothing opens one).</summary>
+    public class CameraDevice : Java.Lang.Object
+    {
+        public abstract class StateCallback : Java.Lang.Object
+        {
+            public abstract void OnOpened(CameraDevice camera);
+            public abstract void OnDisconnected(CameraDevice camera);
+            public abstract void OnError(CameraDevice camera, CameraError error);
+        }
+
+        public void Close() { }
+    }
+
+    public enum CameraError { CameraInUse = 1, MaxCamerasInUse = 2, CameraDisabled = 3, CameraDevice = 4, CameraService = 5 }
+}
