@@ -58,8 +58,8 @@ namespace ApiServer
             };
         }
 
-        /// <summary>Stores an uploaded image under uploads/{user}/{IdStaterKit}/{Attribute}.jpg. Tipe=Thumbnail stores the
-        /// preview (PATH.thumb), Tipe=Full the image itself; both answer the same PATH.</summary>
+        /// <summary>Stores an uploaded image under a name of its own, uploads/{user}/{IdStaterKit}/{Attribute}[_N].jpg. Tipe=Thumbnail
+        /// stores the preview (PATH.thumb), Tipe=Full the image itself; the Full after its Thumbnail answers the same PATH.</summary>
         object Upload(Req r)
         {
             var a = st.AgentOfToken(r["Token"]);
@@ -68,7 +68,13 @@ namespace ApiServer
             var kit = clean(r["IdStaterKit"]);
             var attr = clean(r["Attribute"]);
             if (attr == "") attr = clean(r.Action);
-            var path = "uploads/" + (string)a["UserId"] + "/" + (kit == "" ? "0" : kit) + "/" + attr + ".jpg";
+            var dir = "uploads/" + (string)a["UserId"] + "/" + (kit == "" ? "0" : kit) + "/";
+            var last = st.Rows("uploads").LastOrDefault(u => (string)u["agent"] == (string)a["UserId"] && (string)u["ACTION"] == r.Action && (string)u["IDSTATERKIT"] == kit && (string)u["ATTRIBUTE"] == attr);
+            var paired = last != null && string.Equals((string)last["TIPE"], "Thumbnail", StringComparison.OrdinalIgnoreCase)
+                && !string.Equals(r["Tipe"], "Thumbnail", StringComparison.OrdinalIgnoreCase);
+            var path = paired ? (string)last["PATH"] : dir + attr + ".jpg";
+            for (int n = 2; !paired && st.GetFile(path) != null; n++)
+                path = dir + attr + "_" + n + ".jpg";
             var data = r.Files[0].Data;
             if (string.Equals(r["Tipe"], "Thumbnail", StringComparison.OrdinalIgnoreCase))
             {

@@ -115,7 +115,7 @@ namespace ApiServer
             int.TryParse(r["Umur"] ?? r["umur"], out var umur);
             if (umur <= 0 || umur > 70) return NoFile(0, "Usia harus antara 1 dan 70 tahun.");
             var bayar = (r["bayar"] ?? "12").Trim();
-            int perYear = bayar switch { "1" => 1, "2" => 2, "4" => 4, _ => 12 };
+            int perYear = bayar switch { "1" => 1, "2" or "Semesteran" => 2, "4" or "Kuartalan" => 4, _ => 12 };
             if (bayar.StartsWith("Tahun", StringComparison.OrdinalIgnoreCase)) perYear = 1;
             int years = Math.Min(30, 70 - umur);
             int.TryParse(r["pilih_masa"], out var masa);

@@ -102,7 +102,7 @@ namespace ApiServer
             var up = (decimal?)p["UP"] ?? ((decimal?)p["PREMI"] ?? 0) * 120;
             int flag = (string)p["PRODUK"] == "Istikmal" ? 1 : (string)p["PRODUK"] == "Proteksi Delapan" ? 8 : 0;
             // TGLNAB as the server's date-time text (MM/dd/yyyy hh:mm:ss tt): the page cuts the time off and shows dd/MM/yyyy.
-            return new { NOPOLIS = (string)p["NOPOLIS"], JUMLAHUNIT = units, NAB = nab, TGLNAB = when.Date.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), STATUS = 1, TOTAL = total, UP = up * 2, MANFAAT = Math.Max(up, total), FLAGISTIKMAL = flag };
+            return new { NOPOLIS = (string)p["NOPOLIS"], JUMLAHUNIT = units, NAB = nab, TGLNAB = when.Date.ToString("MM/dd/yyyy hh:mm:ss tt", CultureInfo.InvariantCulture), STATUS = 1, TOTAL = total, UP = up, MANFAAT = Math.Max(up, total), FLAGISTIKMAL = flag };
         }
 
         /// <summary>The fund price on a date: the latest seeded price on or before it.</summary>

@@ -127,13 +127,13 @@ namespace LorveBex.Views
 
             var news = this.BindingContext as Utils.Tables.TableKomplain;
 
-            // Only Complete/Completed tickets show the comment label and the button that leads to
-            // rating. The reopen button stays hidden in both cases.
+            // Only Complete/Completed tickets show the comment label, the button that leads to
+            // rating and the reopen button.
             if ((news.STATUS == "Status Tiket : Complete") || (news.STATUS == "Status Tiket : Completed"))
             {
                 lblKomentar.IsVisible = true;
                 btnClose.IsVisible = true;
-                btnReOpen.IsVisible = false;
+                btnReOpen.IsVisible = true;
             }
             else
             {

@@ -372,7 +372,7 @@ namespace LorveBex.Views
                 }
                 else if (obj.FLAGCONFIRM == 2)
                 {
-                    lblTandaTerima.Text = "Saya true menerima, membaca, memahami dan saya menyatakan tidak setuju terhadap isi polis tersebut";
+                    lblTandaTerima.Text = "Saya telah menerima, membaca, memahami dan saya menyatakan tidak setuju terhadap isi polis tersebut";
                     lblTandaTerima.IsVisible = true;
                     btnSetuju.IsVisible = true;
                     btnTdkSetuju.IsVisible = true;

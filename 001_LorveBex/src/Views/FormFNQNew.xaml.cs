@@ -180,10 +180,8 @@ namespace LorveBex.Views
 
             }
 
-            // Matching is case-insensitive and only looks at KONTEN, because both sides of the ||
-            // test the same field. A title that contains the search text does not match unless the
-            // content does too.
-            return new Database().Connection.Table<TableFaqNew>().Where(p => p.KONTEN.ToUpper().Contains(this.txtSearch.Text.ToUpper()) || p.KONTEN.ToUpper().Contains(this.txtSearch.Text.ToUpper())).OrderBy(p => p.ID).ToList();
+            // Matching is case-insensitive and looks at KONTEN and TITLE.
+            return new Database().Connection.Table<TableFaqNew>().Where(p => p.KONTEN.ToUpper().Contains(this.txtSearch.Text.ToUpper()) || p.TITLE.ToUpper().Contains(this.txtSearch.Text.ToUpper())).OrderBy(p => p.ID).ToList();
 
         }
         public async Task<bool> GetNews()

@@ -188,7 +188,7 @@ namespace LorveBex.Views
 			if (txtSearch.Text.Trim() != "")
 			{
 				ret = App.CARDatabase.Connection.Table<TableNews>().Where(p => p.KONTEN.ToUpper().Contains(txtSearch.Text.ToUpper()) ||
-																	p.KONTEN.ToUpper().Contains(txtSearch.Text.ToUpper())).OrderByDescending(p => p.TGL).ToList();
+																	p.TITLE.ToUpper().Contains(txtSearch.Text.ToUpper())).OrderByDescending(p => p.TGL).ToList();
 			}
 			else
 			{

@@ -64,8 +64,11 @@ namespace EAF.Utils
 			return Send(new HttpRequestMessage(HttpMethod.Post, Url(service, action)) { Content = form }, typeOfT);
 		}
 
+		/// <summary>The answer comes after the caller's current work, as a phone's HTTP handler (answering on another thread)
+		/// gives it; an answer already waiting in a loopback socket would else complete within the call.</summary>
 		static async Task<object> Send(HttpRequestMessage request, Type type)
 		{
+			await Task.Yield();
 			try
 			{
 				using (var response = await client.SendAsync(request))
