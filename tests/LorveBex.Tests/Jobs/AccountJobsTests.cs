@@ -117,7 +117,10 @@ namespace LorveBex.Tests.Jobs
             Device.ClearLines();
             Device.Tap("btnDownload");
             Assert.Null(Device.Dialog);
-            OpenedPdf("Kartu Nama -1002-");
+            var text = PdfText(OpenedPdf("Kartu Nama -1002-"));
+            Assert.Contains(": Sari Wulandari", text);
+            Assert.Contains(": AG1002", text);
+            Assert.Contains(": 081200001002", text);
         }
 
         [Fact]
@@ -156,7 +159,9 @@ namespace LorveBex.Tests.Jobs
 
             Device.ClearLines();
             Device.Row("listPembinaanSertifikat", 1, "\"View\"");
-            OpenedPdf("Sertifikat Lulus Ujian AASI-");
+            var text = PdfText(OpenedPdf("Sertifikat Lulus Ujian AASI-"));
+            Assert.Contains(": Sertifikat Lulus Ujian AASI", text);
+            Assert.Contains(": Budi Santoso", text);
             Assert.Equal("PembinaanSertifikatSebelumFile", Shown);
         }
 
@@ -280,7 +285,9 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("1", (string)sent["FLAG_TYPE"]);
             Assert.Equal("Kemiri Muka", (string)sent["KELURAHAN"]);
             Assert.StartsWith("uploads/1004/", (string)sent["FILE_SPK"]);
+            Assert.NotEqual((string)sent["FILE_SPK"], (string)sent["FILE_FOTO"]);
             Assert.NotNull(Server.State.GetFile((string)sent["FILE_SPK"]));
+            Assert.NotNull(Server.State.GetFile((string)sent["FILE_FOTO"]));
         }
 
         [Fact]
@@ -305,12 +312,16 @@ namespace LorveBex.Tests.Jobs
             LogInApprovedToHome("1001", "123456");
             OpenKeagenan(0);
             Device.Tap("btnBukaTiketBaru");
+            Device.Type("TxtAlamat", "Jl. Kenanga No. 7, Bogor");
 
             Device.ClearLines();
             Device.Tap("btnDownload");
 
             Assert.Null(Device.Dialog);
-            OpenedPdf();
+            var text = PdfText(OpenedPdf());
+            Assert.StartsWith("Surat Perjanjian Keagenan", text);
+            Assert.Contains(": Budi Santoso", text);
+            Assert.Contains(": Jl. Kenanga No. 7, Bogor", text);
         }
 
         [Fact]
@@ -354,7 +365,10 @@ namespace LorveBex.Tests.Jobs
             Device.ClearLines();
             Device.Tap("btnDownload");
             Assert.Null(Device.Dialog);
-            OpenedPdf();
+            var text = PdfText(OpenedPdf());
+            Assert.StartsWith("Surat Perjanjian Keagenan", text);
+            Assert.Contains(": Budi Santoso", text);
+            Assert.Contains(": 3171011503800001", text);
 
             Device.Tap("btnShowSPK");
             Assert.Equal("FormSPKOnlineShow", Shown);

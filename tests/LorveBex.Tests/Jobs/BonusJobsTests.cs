@@ -27,16 +27,36 @@ namespace LorveBex.Tests.Jobs
             return path;
         }
 
+        /// <summary>Picks last month on the form (the seed pays 1001 and his partner 1002 for it); returns its period yyyyMM.</summary>
+        string PickLastMonth(string month = "cboBulan")
+        {
+            var last = System.DateTime.Today.AddMonths(-1);
+            Device.Pick("cboTahun", last.Year - 2014);
+            Device.Pick(month, last.Month - 1);
+            return last.ToString("yyyyMM");
+        }
+
         [Fact]
-        public void B1_IncomeStatement_OfTheProposedMonth_OpensAsPdf()
+        public void B1_IncomeStatement_OfTheChosenMonth_Mine_AndAPartners_OpensAsPdf()
         {
             OpenBonusMenu(0);
             Assert.Equal("Bonus", Shown);
+            var periode = PickLastMonth();
 
             Device.ClearLines();
             Device.Tap("btnSubmit");
             Assert.Null(Device.Dialog);
-            OpenedPdf();
+            var text = PdfText(OpenedPdf());
+            Assert.Contains("Income Statement " + periode, text);
+            Assert.Contains("Budi Santoso", text);
+            Assert.Contains("Rp 2.250.000", text);
+
+            Device.Type("txtID", "1002");
+            Device.ClearLines();
+            Device.Tap("btnSubmit");
+            text = PdfText(OpenedPdf());
+            Assert.Contains("Sari Wulandari", text);
+            Assert.Contains("Rp 350.000", text);
         }
 
         [Fact]
@@ -69,14 +89,20 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void B2_TaxSlip_OfTheProposedMonth_OpensAsFile_ButNotForSomeoneOutsideTheStructure()
+        public void B2_TaxSlip_OfTheChosenMonth_OpensAsPdf_ButNotForSomeoneOutsideTheStructure()
         {
             OpenBonusMenu(0);
 
+            var periode = PickLastMonth();
             Device.ClearLines();
             Device.Tap("btnBuktiPot");
             Assert.Null(Device.Dialog);
-            Assert.Matches(new Regex(@"Bukti Potong Pajak-\d{6}-[0-9a-f-]+\.pdf$"), OpenedPdf());
+            var file = OpenedPdf();
+            Assert.Matches(new Regex(@"Bukti Potong Pajak-" + periode + @"-[0-9a-f-]+\.pdf$"), file);
+            var text = PdfText(file);
+            Assert.Contains("Bukti Potong PPh 21 " + periode, text);
+            Assert.Contains("Rp 2.250.000", text);
+            Assert.Contains("Rp 56.250", text);
 
             Device.Type("txtID", "1003");
             Device.Tap("btnBuktiPot");
@@ -84,15 +110,21 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void B3_MutasiStatement_OfTheProposedMonths_OpensAsPdf_AndAnEmptyRangeSaysSo()
+        public void B3_MutasiStatement_OfTheChosenMonths_OpensAsPdf_AndAnEmptyRangeSaysSo()
         {
             OpenBonusMenu(1);
             Assert.Equal("Mutasi", Shown);
 
+            var last = System.DateTime.Today.AddMonths(-1);
+            var periode = PickLastMonth("cboPeriodeAkhir");
+            Device.Pick("cboPeriodeAwal", System.Math.Max(0, last.Month - 2));
             Device.ClearLines();
             Device.Tap("btnSubmit");
             Assert.Null(Device.Dialog);
-            OpenedPdf();
+            var text = PdfText(OpenedPdf());
+            Assert.Contains(": " + (last.Month == 1 ? periode : last.AddMonths(-1).ToString("yyyyMM")) + " - " + periode, text);
+            Assert.Contains("Bonus Rekrut", text);
+            Assert.Contains("Rp " + (last.Month == 1 ? "2.250.000" : "3.650.000"), text);
 
             Device.Pick("cboTahun", 0);
             Device.Tap("btnSubmit");

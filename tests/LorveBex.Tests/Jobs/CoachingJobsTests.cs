@@ -106,7 +106,7 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void T5_Illustration_OfTheChosenPremiumAndGender_OpensAsPdf()
+        public void T5_Illustration_OfTheChosenPremiumGenderAndFrequency_OpensAsPdf()
         {
             OpenAgentCoaching();
             Device.Row("listPembinaanAgen", 5, "\"View\"");
@@ -115,7 +115,7 @@ namespace LorveBex.Tests.Jobs
             Device.Type("txtNama", "Andi Wijaya");
             Device.Pick("txtTahun", System.DateTime.Today.Year - 36 - 1940);
             Device.Pick("cboJK", 2);
-            Device.Pick("cboFrekBayar", 1);
+            Device.Pick("cboFrekBayar", 2);
             Device.Pick("cboPremi", 1);
             Device.ClearLines();
             Device.Tap("btnSubmit");
@@ -124,7 +124,7 @@ namespace LorveBex.Tests.Jobs
             Assert.StartsWith("Ilustrasi Manfaat Asuransi Istikmal", text);
             Assert.Contains("Andi Wijaya", text);
             Assert.Contains("Wanita", text);
-            Assert.Contains("Rp 500.000 x 12 per tahun", text);
+            Assert.Contains("Rp 500.000 x 4 per tahun", text);
         }
 
         [Fact]

@@ -102,7 +102,7 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void H5_EpolisLeftUnapprovedPastItsPeriod_BlocksTheMenus()
+        public void H5_EpolisLeftUnapprovedPastItsPeriod_BlocksTheMenus_UntilItIsApproved()
         {
             LogInToHome("1004", "456789");
             Assert.Equal("Home", Shown);
@@ -110,6 +110,20 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("Untuk dapat masuk ke menu Portofolio silahkan Bapak/Ibu mempelajari dan menyetujui epolis terlebih dahulu.", Device.Dialog.Message);
             Device.Answer("accept");
             Assert.Equal("Home", Shown);
+
+            // E2 in the app: Polis, the ePolis, "Setuju"; back on Home the menu opens.
+            Device.Tap("btnPolis");
+            Device.Row("listEPolis", 0, "btnView");
+            Device.Row("ListViewPortofolio", 0, "btnSetuju");
+            Device.Answer("accept");
+            while (Shown != "Home")
+                Device.Tap("btnBack");
+            while (Device.Dialog != null)
+                Device.Answer("cancel");
+            Device.Tap("btnPortofolio");
+            Assert.Null(Device.Dialog);
+            Assert.Equal("FormListPortofolio", Shown);
+            Assert.Empty(Device.Errors);
         }
     }
 }

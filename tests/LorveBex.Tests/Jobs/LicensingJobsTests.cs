@@ -204,7 +204,12 @@ namespace LorveBex.Tests.Jobs
             Device.ClearLines();
             Device.Tap("btnSubmitDw");
             Assert.Null(Device.Dialog);
-            Assert.StartsWith("LKU-1002-", Path.GetFileName(OpenedPdf()));
+            var file = OpenedPdf();
+            Assert.StartsWith("LKU-1002-", Path.GetFileName(file));
+            var text = PdfText(file);
+            Assert.Contains("Sari Wulandari", text);
+            Assert.Contains("Kantor Cabang Bandung", text);
+            Assert.Contains(DateTime.Today.AddDays(12).ToString("yyyy-MM-dd"), text);
         }
 
         [Fact]
@@ -294,7 +299,11 @@ namespace LorveBex.Tests.Jobs
             Device.ClearLines();
             Device.Tap("\"Download Surat Pernyataan NPWP\"");
             Assert.Null(Device.Dialog);
-            OpenedPdf();
+            var text = PdfText(OpenedPdf());
+            Assert.StartsWith("Surat Pernyataan Tidak Memiliki NPWP", text);
+            Assert.Contains(": Sari Wulandari", text);
+            Assert.Contains(": 3273014202950002", text);
+            Assert.Contains(": AG1002", text);
         }
 
         [Fact]

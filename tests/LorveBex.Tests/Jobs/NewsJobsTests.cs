@@ -44,7 +44,8 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("News", Shown);
             Assert.True(screen.Contains("(3 rows)"), screen);
 
-            screen = Device.Type("txtSearch", "istikmal");
+            // "Produk" is only in the article's title.
+            screen = Device.Type("txtSearch", "produk");
             Assert.Contains("(1 rows)", screen);
             Assert.DoesNotContain("Jadwal ujian AASI", screen);
 
@@ -96,7 +97,8 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal("FormFNQNew", Shown);
             Assert.Contains("(2 rows)", screen);
 
-            screen = Device.Type("txtSearch", "aaji");
+            // "ujian" is only in the question (the title), not in the answer.
+            screen = Device.Type("txtSearch", "ujian");
             Assert.Contains("(1 rows)", screen);
 
             screen = Device.Row("listView", 0);

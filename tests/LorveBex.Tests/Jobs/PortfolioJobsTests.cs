@@ -56,7 +56,11 @@ namespace LorveBex.Tests.Jobs
             Device.ClearLines();
             Device.Tap("btnDw");
             var opened = Device.Lines.Single(l => l.StartsWith("[open-file] ")).Substring("[open-file] ".Length);
-            Assert.Equal("%PDF", new string(File.ReadAllBytes(opened).Take(4).Select(b => (char)b).ToArray()));
+            var text = PdfText(opened);
+            Assert.StartsWith("History Transaksi", text);
+            Assert.Contains(": 01/01/2023 - 31/01/2023", text);
+            Assert.Contains("12/01/2023", text);
+            Assert.Contains("Premi Lanjutan", text);
         }
 
         [Fact]

@@ -96,6 +96,20 @@ namespace LorveBex.Tests.Jobs
             Assert.Equal(("1001", "Polis belum diterima", "Keluhan", "1", "PL1001001"), ((string)t["agent"], (string)t["Deskripsi"], (string)t["request_type"], (string)t["id_cms"], (string)t["NoPolis"]));
             Assert.StartsWith("uploads/", ((string)t["Lampiran1_Url"]).TrimStart('/'));
             Assert.Equal("/", (string)t["Lampiran2_Url"]);
+
+            // A second ticket with a photo: each ticket keeps its own attachment.
+            Device.Tap("btnBukaTiketBaru");
+            AttachPhoto("UploaderLampiran1");
+            Device.Pick("cboKategori", 1);
+            Device.Pick("cboRequestType", 2);
+            Device.Type("txtDeskripsi", "Kartu polis rusak");
+            Device.Tap("btnSubmit");
+            message = Device.Dialog.Message;
+            Device.Answer("accept");
+            var t2 = Ticket(message.Substring(message.Length - 8));
+            Assert.NotEqual((string)t["Lampiran1_Url"], (string)t2["Lampiran1_Url"]);
+            Assert.NotNull(Server.State.GetFile((string)t["Lampiran1_Url"]));
+            Assert.NotNull(Server.State.GetFile((string)t2["Lampiran1_Url"]));
         }
 
         [Fact]
@@ -137,18 +151,14 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void C3_TicketDetail_ShowsTheAnswer_AndTheLastReOpening()
+        public void C3_TicketDetail_ShowsTheAnswer()
         {
-            var t = Ticket("CS250001");
-            t["thread"] = new JArray(
-                new JObject { ["Tanggal"] = "2025-06-10T09:00:00", ["Tanya"] = "Komisi bulan Mei belum masuk.", ["Jawab"] = "Komisi sudah ditransfer tanggal 12 Juni." },
-                new JObject { ["Tanggal"] = "2025-06-15T09:00:00", ["Tanya"] = "Belum masuk ke rekening.", ["Jawab"] = "Sudah kami cek, dana masuk 16 Juni." });
             OpenRow(0);
             var screen = Device.Row("listViewStaterKit", 0, "\"Detail\"");
             Assert.Equal("FormCSDetail", Shown);
             Assert.Contains("No Tiket : CS250001 - Completed", screen);
             Assert.Contains("Solusi : Komisi sudah ditransfer tanggal 12 Juni.", screen);
-            Assert.Contains("Tanggal ReOpen : 15 / 06 / 2025 / Deskripsi : Belum masuk ke rekening. / Solusi : Sudah kami cek, dana masuk 16 Juni.", screen);
+            Assert.DoesNotContain("Tanggal ReOpen", screen);
             Assert.True(Device.Find<Button>("btnClose").IsVisible);
         }
 
@@ -188,12 +198,28 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
-        public void C5_ReOpen_IsNotOfferedOnTheDetailPage()
+        public void C5_ReOpen_ACompletedTicket_WithADescription_ShowsOnItsDetail()
         {
-            // The detail page hides its Re-Open button for every status, so a user cannot reach FormCsReOpen.
             OpenRow(0);
             Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            Device.Tap("btnReOpen");
+            Assert.Equal("FormCsReOpen", Shown);
+            Device.Type("txtDeskripsi", "Belum masuk ke rekening.");
+            Device.Tap("btnSubmit");
+            Assert.Equal("Re-Open berhasil, No Tiket : CS250001 sudah di Re-Open dan sedang diproses. Terima Kasih", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal("Open", (string)Ticket("CS250001")["Status"]);
+
+            // As after a rating (C4), the page's fresh list goes to a detached navigation: back leads to the list.
             Assert.Equal("FormCSDetail", Shown);
+            var screen = Device.Tap("btnBack");
+            Assert.Equal("FormAwalCS", Shown);
+            Assert.Contains("No Tiket : CS250001 | Kategori : Komisi dan Bonus | Status Tiket : Open", screen);
+            // That list's rows push on the detached navigation too: the detail is opened from Customer Care anew.
+            Device.Tap("btnBack");
+            Device.Row("listCS", 0, "\"View\"");
+            screen = Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            Assert.Contains("Tanggal ReOpen : " + System.DateTime.Today.ToString("dd / MM / yyyy") + " / Deskripsi : Belum masuk ke rekening. / Solusi :", screen);
             Assert.False(Device.Find<Button>("btnReOpen").IsVisible);
         }
 
@@ -274,6 +300,7 @@ namespace LorveBex.Tests.Jobs
             var saved = Server.State.Mine("taxStatements", "1001").Single();
             Assert.Equal(("k0", year, "Pria", "3171011503800001"), ((string)saved["PTKP"], (string)saved["PERIODE"], (string)saved["GENDER"], (string)saved["NOKTP"]));
             Assert.All(new[] { "FOTOKTP", "FOTONPWP", "FOTOKK", "FOTOSURATPERNYATAAN" }, k => Assert.NotEqual("/", (string)saved[k]));
+            Assert.Equal(4, new[] { "FOTOKTP", "FOTONPWP", "FOTOKK", "FOTOSURATPERNYATAAN" }.Select(k => (string)saved[k]).Distinct().Count());
 
             Device.Tap("btnDownload");
             var file = OpenedFile();
