@@ -31,6 +31,9 @@ namespace Plugin.Media
             token.ThrowIfCancellationRequested();
             var name = string.IsNullOrEmpty(options.Name) ? "IMG_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".jpg" : options.Name;
             var path = Path.Combine(MediaRoot, options.Directory ?? "", name);
+            // A name already taken gets a number, as the plug-in makes a photo's path unique.
+            for (int i = 1; File.Exists(path); i++)
+                path = Path.Combine(MediaRoot, options.Directory ?? "", Path.GetFileNameWithoutExtension(name) + "_" + i + Path.GetExtension(name));
             Store(DeviceOutput.TakePhoto(), path, options.PhotoSize, options.MaxWidthHeight, options.CompressionQuality);
             if (options.SaveToAlbum)
             {
