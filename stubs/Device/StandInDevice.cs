@@ -84,20 +84,10 @@ namespace Stubs.Device
         Action<string> _previousPrint;
 
         /// <summary>
-        /// Starts the device: the UI loop, Forms on the stand-in platform, then <paramref name="create"/> on the UI thread
-        /// as the running Application. With echo the device's lines (DeviceOutput) also go to the console.
+        /// Turns the device on: the UI loop and Forms on the stand-in platform, with no app yet (the app's activity loads
+        /// it). With echo the device's lines (DeviceOutput) also go to the console.
         /// The phone's language and region is <paramref name="culture"/> (the app's users: Indonesian).
         /// </summary>
-        public static StandInDevice Start(Func<Application> create, bool echo = true, string culture = "id-ID")
-        {
-            var device = Boot(echo, culture);
-            var since = DateTime.UtcNow;
-            device.Loop.Invoke(() => device.Load(create()));
-            device.WaitIdle(since);
-            return device;
-        }
-
-        /// <summary>Turns the device on: the UI loop and Forms on the stand-in platform, with no app yet.</summary>
         public static StandInDevice Boot(bool echo = true, string culture = "id-ID")
         {
             Current?.Stop();
