@@ -17,11 +17,11 @@ namespace LorveBex.Controls
         Page page;
 
         /// <summary>
-        /// Adding or removing children never triggers a relayout of this control.
+        /// Removing children never triggers a relayout of this control.
         /// </summary>
         protected override bool ShouldInvalidateOnChildAdded(View child)
         {
-            return false;
+            return true;
         }
 
         protected override bool ShouldInvalidateOnChildRemoved(View child)
@@ -45,11 +45,13 @@ namespace LorveBex.Controls
         ExtendLabel lblEntry;
 
         public string text_value = "";
+        private bool checkedValue = false;
+        private bool enabledValue = true;
         public EntryFieldCheckBox()
         {
             // Init runs later on the main thread, so the inner controls are null right after
-            // construction. Until then, Text is buffered in text_value and the Checked and Enabled
-            // setters do nothing.
+            // construction. Until then, Text is buffered in text_value and Checked and Enabled
+            // are buffered in checkedValue and enabledValue.
             Device.BeginInvokeOnMainThread(async () =>
             {
                 await Init(Application.Current.MainPage);
@@ -109,7 +111,7 @@ namespace LorveBex.Controls
 
                 layoutEntry = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.FillAndExpand };
 
-                chkEntry = new ExtendCheckBox { VerticalOptions = LayoutOptions.Start };
+                chkEntry = new ExtendCheckBox { VerticalOptions = LayoutOptions.Start, IsEnabled = enabledValue, Checked = checkedValue };
                 chkEntry.ValueChanged += delegate (object s, EventArgs e)
                 {
                     // Pushes the inner checkbox's state into CheckedProperty so the two-way
@@ -136,12 +138,11 @@ namespace LorveBex.Controls
                 layoutEntry.Children.Add(checkBoxFrame);
                 layoutEntry.Children.Add(lblEntry);
 
-                Orientation = StackOrientation.Horizontal;
-                HorizontalOptions = LayoutOptions.FillAndExpand;
-
                 // The surrounding code runs on a worker thread, so attaching to the visual tree is
                 // sent back to the main thread.
                 Device.BeginInvokeOnMainThread(() => {
+                    Orientation = StackOrientation.Horizontal;
+                    HorizontalOptions = LayoutOptions.FillAndExpand;
                     Children.Add(layoutEntry);
                 });
             });
@@ -155,7 +156,7 @@ namespace LorveBex.Controls
 
         public string Text
         {
-            get { return lblEntry.Text; }
+            get { return lblEntry != null ? lblEntry.Text : text_value; }
             set
             {
                 if (chkEntry != null)
@@ -167,7 +168,7 @@ namespace LorveBex.Controls
 
         public bool Enabled
         {
-            get { return chkEntry.IsEnabled; }
+            get { return chkEntry != null ? chkEntry.IsEnabled : enabledValue; }
             set
             {
                 // While AutoLock stays true, requests to enable are ignored, so a locked field
@@ -177,6 +178,7 @@ namespace LorveBex.Controls
                     return;
                 }
 
+                enabledValue = value;
                 if (chkEntry != null)
                 {
                     chkEntry.IsEnabled = value;
@@ -186,9 +188,10 @@ namespace LorveBex.Controls
 
         public bool Checked
         {
-            get { return chkEntry.Checked; }
+            get { return chkEntry != null ? chkEntry.Checked : checkedValue; }
             set
             {
+                checkedValue = value;
                 if (chkEntry != null)
                     chkEntry.Checked = value;
             }
