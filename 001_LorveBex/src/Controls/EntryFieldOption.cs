@@ -128,8 +128,9 @@ namespace LorveBex.Controls
 
                         // Key 0 is the "Pilih" placeholder and key j shows DataMaster[j-1]. With
                         // three records the keys are 0 to 3, and key 2 shows DataMaster[1]. Items
-                        // are added to the dropdown's existing dictionary.
+                        // replace the contents of the dropdown's existing dictionary.
                         int j = 0;
+                        this.ItemSource.Clear();
                         this.ItemSource.Add(j, "Pilih");
                         foreach (var item in data)
                         {
