@@ -90,7 +90,7 @@ namespace LorveBex.Controls
 
                     if ((int)ru.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
                 else
@@ -101,7 +101,7 @@ namespace LorveBex.Controls
 
                     if ((int)ru.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -124,6 +124,8 @@ namespace LorveBex.Controls
         {
             if (string.IsNullOrEmpty(this.txtFileUrl.Text))
             {
+                try
+                {
                 EAF.Utils.HttpRequest req = new EAF.Utils.HttpRequest();
                 LorveBex.Models.MST_DAFTAR_AAJI refobj = await req.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET, "DataDraftRefAAJI", String.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(LorveBex.Models.MST_DAFTAR_AAJI)) as LorveBex.Models.MST_DAFTAR_AAJI;
 
@@ -154,6 +156,10 @@ namespace LorveBex.Controls
                 else
                 {
                     this.txtFileUrl.Text = "";
+                }
+                }
+                catch
+                {
                 }
             }
         }
@@ -187,14 +193,14 @@ namespace LorveBex.Controls
             // binding is what the checks below see.
             this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
-            // An empty URL falls back to the stored draft. Unlike LoadImage, a non-null draft is
-            // used even when its URL is "/" or empty, which yields "/.thumb" or ".thumb".
+            // An empty URL falls back to the stored draft. As in LoadImage, a draft URL of "/" or
+            // "" counts as no file and leaves the field empty.
             if (string.IsNullOrEmpty(this.txtFileUrl.Text))
             {
                 EAF.Utils.HttpRequest req = new EAF.Utils.HttpRequest();
                 LorveBex.Models.MST_DAFTAR_AAJI refobj = await req.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET, "DataDraftRefAAJI", String.Format("idmember={0}", App.CurrentUser.USERID, "") , typeof(LorveBex.Models.MST_DAFTAR_AAJI)) as LorveBex.Models.MST_DAFTAR_AAJI;
 
-                if (refobj != null)
+                if (refobj != null && refobj.BuktiBayar_URL != "/" && refobj.BuktiBayar_URL != "")
                 {
                     this.txtFileUrl.Text = refobj.BuktiBayar_URL + ".thumb";
                 }
@@ -542,6 +548,7 @@ namespace LorveBex.Controls
 
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
