@@ -89,7 +89,7 @@ namespace LorveBex.Controls
                     // is returned to the caller.
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await client.GetStreamAsync(url);
+                        imageData = new MemoryStream(await client.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -100,7 +100,7 @@ namespace LorveBex.Controls
                     var response = await client.GetAsync(url);
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await client.GetStreamAsync(url);
+                        imageData = new MemoryStream(await client.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -126,7 +126,14 @@ namespace LorveBex.Controls
                     var url = baseAddress + "/" + Post.KTP_URL + ".thumb";
 
                     Stream imageData = null;
-                    imageData = await GetStreamFromUrl(url);
+                    try
+                    {
+                        imageData = await GetStreamFromUrl(url);
+                    }
+                    catch
+                    {
+                        return;
+                    }
 
                     // The preview is swapped by clearing the container and adding a new Image, so
                     // imgView afterwards refers to the newest Image.
@@ -187,12 +194,11 @@ namespace LorveBex.Controls
             txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
-                // With an empty URL the draft is fetched from the server. Unlike LoadImage, any
-                // non-null response is accepted here. A KTP_URL of "/" then becomes "/.thumb", and
-                // that passes the "/" test below.
+                // With an empty URL the draft is fetched from the server. As in LoadImage, a null
+                // response or a KTP_URL of "/" or "" leaves the URL empty.
                 var Req = new HttpRequest();
                 var Post = await Req.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(Models.MST_DAFTAR_AAJI)) as Models.MST_DAFTAR_AAJI;
-                if (Post != null)
+                if (Post != null && !string.IsNullOrEmpty(Post.KTP_URL) && Post.KTP_URL != "/")
                 {
                     // This assignment re-enters this handler with the new text before the code
                     // below runs.
@@ -501,6 +507,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
