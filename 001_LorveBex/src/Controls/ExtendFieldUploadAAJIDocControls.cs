@@ -92,7 +92,7 @@ namespace LorveBex.Controls
                     // once for the status, once for the stream.
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -102,7 +102,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -119,6 +119,8 @@ namespace LorveBex.Controls
 
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
+                try
+                {
                 var http = new EAF.Utils.HttpRequest();
                 // The format string uses only {0}, so the extra "" argument is ignored.
                 var m_draft = await http.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET,
@@ -154,6 +156,11 @@ namespace LorveBex.Controls
                 {
                     txtFileUrl.Text = "";
                 }
+                }
+                catch
+                {
+
+                }
             }
         }
 
@@ -186,9 +193,8 @@ namespace LorveBex.Controls
                 var m_draft = await http.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET,
                 "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
 
-                // Unlike LoadImage, this accepts any non-null draft. A draft URL of "" then
-                // becomes ".thumb".
-                if (m_draft != null)
+                // As in LoadImage, a stored URL of "/" or "" counts as "no draft document".
+                if (m_draft != null && !string.IsNullOrEmpty(m_draft.Dokumen_URL) && m_draft.Dokumen_URL != "/")
                 {
                     txtFileUrl.Text =
                         m_draft.Dokumen_URL + ".thumb";
