@@ -99,7 +99,7 @@ namespace LorveBex.Controls
                     var req = await wc.GetAsync(url);
                     if ((int)req.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -110,7 +110,7 @@ namespace LorveBex.Controls
                     var req = await wc.GetAsync(url);
                     if ((int)req.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -140,7 +140,14 @@ namespace LorveBex.Controls
                     txtFileUrl.Text = data.Foto_URL + ".thumb";
                     string url = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + data.Foto_URL + ".thumb";
                     Stream imageData = null;
-                    imageData = await GetStreamFromUrl(url);
+                    try
+                    {
+                        imageData = await GetStreamFromUrl(url);
+                    }
+                    catch
+                    {
+                        return;
+                    }
 
                     layoutImg.Children.Clear();
                     imgView = new Image
@@ -190,8 +197,8 @@ namespace LorveBex.Controls
         private async void TxtFileUrl_TextChanged(object sender, EventArgs e)
         {
             txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
-            // An empty path falls back to the saved draft. A draft with an empty Foto_URL gives
-            // ".thumb", which passes the check below and is requested as is.
+            // An empty path falls back to the saved draft. As in LoadImage, a Foto_URL of "/" or ""
+            // leaves the path empty.
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 var obj = new HttpRequest();
@@ -201,7 +208,7 @@ namespace LorveBex.Controls
                     string.Format("idmember={0}", App.CurrentUser.USERID, ""),
                     typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
 
-                if (data != null)
+                if (data != null && data.Foto_URL != "/" && data.Foto_URL != "")
                 { 
                     txtFileUrl.Text = data.Foto_URL + ".thumb";
                 } else
@@ -476,6 +483,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
