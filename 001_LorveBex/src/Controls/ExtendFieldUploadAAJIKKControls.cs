@@ -67,13 +67,13 @@ namespace LorveBex.Controls
                 MessagingCenter.Send<object>(this, "handlerssl");
                 using (var wc = new System.Net.Http.HttpClient(App.hdl))
                 {
-                    // Two requests go out: GetAsync checks the status, then GetStreamAsync fetches
+                    // Two requests go out: GetAsync checks the status, then GetByteArrayAsync fetches
                     // the body. Any status other than 200 returns null, so ImageSource.FromStream
                     // then gets a null stream.
                     var je = await wc.GetAsync(url);
                     if (je.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -84,7 +84,7 @@ namespace LorveBex.Controls
                     var je = await wc.GetAsync(url);
                     if (je.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -111,7 +111,14 @@ namespace LorveBex.Controls
 
                     Stream imageData = null;
 
-                    imageData = await GetStreamFromUrl(strurl);
+                    try
+                    {
+                        imageData = await GetStreamFromUrl(strurl);
+                    }
+                    catch
+                    {
+                        return;
+                    }
 
                     this.layoutImg.Children.Clear();
                     imgView = new Image() { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, HeightRequest = 150 };
@@ -165,10 +172,8 @@ namespace LorveBex.Controls
                 HttpRequest httpreq = new HttpRequest();
                 var returnObj = await httpreq.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI",
                        string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
-                if (returnObj != null)
+                if (returnObj != null && returnObj.KK_URL != "/" && returnObj.KK_URL != "")
                 {
-                    // KK_URL is appended unchecked here, unlike in LoadImage, so a "/" path
-                    // becomes "/.thumb".
                     txtFileUrl.Text = returnObj.KK_URL + ".thumb";
                 }
                 else
@@ -430,6 +435,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
