@@ -146,12 +146,12 @@ namespace LorveBex.Controls
                 using (var client = new HttpClient(App.hdl))
                 {
                     // A status-only check. The image is then fetched a second time by
-                    // GetStreamAsync, and any status other than 200 returns null.
+                    // GetByteArrayAsync, and any status other than 200 returns null.
                     var response = await client.GetAsync(url);
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await client.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await client.GetByteArrayAsync(url));
                     }
                 }
 
@@ -164,7 +164,7 @@ namespace LorveBex.Controls
 
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await client.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await client.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -196,7 +196,14 @@ namespace LorveBex.Controls
                     txtFileUrl.Text = result.NPWP_URL + ".thumb";
                     string url = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + result.NPWP_URL + ".thumb";
                     System.IO.Stream imageData = null;
-                    imageData = await GetStreamFromUrl(url);
+                    try
+                    {
+                        imageData = await GetStreamFromUrl(url);
+                    }
+                    catch
+                    {
+                        return;
+                    }
 
                     layoutImg.Children.Clear();
 
@@ -262,7 +269,7 @@ namespace LorveBex.Controls
                 var result = await request.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}",
                            App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
 
-                if (result != null)
+                if (result != null && result.NPWP_URL != "/" && result.NPWP_URL != "")
                 {                    
                     txtFileUrl.Text = result.NPWP_URL+".thumb";
                 }
