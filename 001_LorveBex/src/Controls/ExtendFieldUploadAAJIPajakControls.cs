@@ -89,7 +89,7 @@ namespace LorveBex.Controls
                 {
                     HttpResponseMessage response = await wc.GetAsync(url);
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     else
                         imageData = null;
                 }
@@ -100,7 +100,7 @@ namespace LorveBex.Controls
                 {
                     HttpResponseMessage response = await wc.GetAsync(url);
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     else
                         imageData = null;
                 }
@@ -126,10 +126,17 @@ namespace LorveBex.Controls
                             string url = (ApplicationSettings.APIURL.Replace("/api/", "") + "/" + txtFileUrl.Text);
                             var imageData = await GetStreamFromUrl(url);
 
-                            layoutImg.Children.Clear();
-                            imgView = new Image { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, HeightRequest = 150 };
-                            imgView.Source = ImageSource.FromStream(() => imageData);
-                            layoutImg.Children.Add(imgView);
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                try
+                                {
+                                    layoutImg.Children.Clear();
+                                    imgView = new Image { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand, HeightRequest = 150 };
+                                    imgView.Source = ImageSource.FromStream(() => imageData);
+                                    layoutImg.Children.Add(imgView);
+                                }
+                                catch { }
+                            });
                         }
                         catch { }
                     });
@@ -180,7 +187,7 @@ namespace LorveBex.Controls
                 var req = new HttpRequest();
 
                 var aaji = await req.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
-                if (aaji != null)
+                if (aaji != null && aaji.SuratKeteranganPajak_URL != "/" && aaji.SuratKeteranganPajak_URL != "")
                 {
                     txtFileUrl.Text = aaji.SuratKeteranganPajak_URL + ".thumb";
                 }
@@ -485,6 +492,7 @@ namespace LorveBex.Controls
 
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 await App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
