@@ -101,7 +101,7 @@ namespace LorveBex.Controls
             {
                 HttpRequest req = new HttpRequest();
                 var data = (await req.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID, ""), typeof(MST_DAFTAR_AAJI))) as MST_DAFTAR_AAJI;
-                if (data != null)
+                if (data != null && data.SPK_URL != "/" && data.SPK_URL != "")
                 {
                     // The preview loads the thumbnail stored next to the saved file, so ".thumb"
                     // is added to the draft path. For example, "files/a.jpg" becomes
@@ -161,7 +161,7 @@ namespace LorveBex.Controls
                         var statuscode = response.StatusCode;
                         if ((int)statuscode == 200)
                         {
-                            imageData = await wc.GetStreamAsync(url);
+                            imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                         }
                     }
                 }
@@ -175,7 +175,7 @@ namespace LorveBex.Controls
                         var statuscode = response.StatusCode;
                         if ((int)statuscode == 200)
                         {
-                            imageData = await wc.GetStreamAsync(url);
+                            imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                         }
                     }
                 }
@@ -204,7 +204,14 @@ namespace LorveBex.Controls
                             txtFileUrl.Text = data.SPK_URL + ".thumb";
                             string picurl = string.Concat(App.MainUrlRequest.Replace("/api/", ""), "/", data.SPK_URL, ".thumb");
                             Stream imageData = null;
-                            imageData = await GetStreamFromUrl(picurl);
+                            try
+                            {
+                                imageData = await GetStreamFromUrl(picurl);
+                            }
+                            catch
+                            {
+                                return;
+                            }
 
                             {
                                 layoutImg.Children.Clear();
@@ -476,12 +483,13 @@ namespace LorveBex.Controls
         }
         private async void BtnGallery_Clicked(object sender, EventArgs e)
         {
-            // The wait dialog opens before the support check, so the unsupported branch returns
-            // while the dialog is still showing.
+            // The wait dialog opens before the support check, so the unsupported branch closes it
+            // before returning.
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
-                App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
+                App.PageHome.HideDialog();
+                await App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
             var file = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions { PhotoSize = PhotoSize.Full });
