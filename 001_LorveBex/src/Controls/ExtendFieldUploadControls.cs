@@ -157,7 +157,7 @@ namespace LorveBex.Controls
                     var statusResponse = await wc.GetAsync(url);
                     if ((int)statusResponse.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -168,7 +168,7 @@ namespace LorveBex.Controls
                     var statusResponse = await wc.GetAsync(url);
                     if ((int)statusResponse.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -539,11 +539,12 @@ namespace LorveBex.Controls
 
         private async void BtnGallery_Clicked(object sender, EventArgs e)
         {
-            // The wait dialog is shown before the support check; that early return leaves it open.
+            // The wait dialog is shown before the support check; that early return hides it first.
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
 
             if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
