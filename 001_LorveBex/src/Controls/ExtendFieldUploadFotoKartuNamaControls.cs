@@ -128,7 +128,7 @@ namespace LorveBex.Controls
                     // The url is requested twice. The first GET only checks for 200 OK, and the
                     // second fetches the body. Any other status returns null.
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                 }
             }
             else
@@ -136,7 +136,7 @@ namespace LorveBex.Controls
                 using (var wc = new System.Net.Http.HttpClient())
                 {
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                 }
             }
 
@@ -559,10 +559,11 @@ namespace LorveBex.Controls
         {
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
 
-            // The wait dialog is already shown at this point. This early return does not call
-            // HideDialog.
+            // The wait dialog is already shown at this point. This early return calls
+            // HideDialog before the alert.
             if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
