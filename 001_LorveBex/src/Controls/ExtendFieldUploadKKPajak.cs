@@ -83,7 +83,7 @@ namespace LorveBex.Controls
                     // place.
                     if ((int)response.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);                        
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));                        
                     }
                 }
             }
@@ -94,7 +94,7 @@ namespace LorveBex.Controls
                     HttpResponseMessage response = await wc.GetAsync(url);
                     if ((int)response.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -130,7 +130,15 @@ namespace LorveBex.Controls
 						// Removing "/api/" leaves only the host, so a KK_URL of "a/b.jpg" becomes
 						// host + "/a/b.jpg.thumb".
 						string urlPath = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + ret.KK_URL+".thumb";
-                        Stream imageData = await GetStreamFromUrl(urlPath);
+                        Stream imageData = null;
+                        try
+                        {
+                            imageData = await GetStreamFromUrl(urlPath);
+                        }
+                        catch
+                        {
+                            return;
+                        }
                         if (imageData != null)
                         {
                             this.layoutImg.Children.Clear();
@@ -184,13 +192,13 @@ namespace LorveBex.Controls
 		{
 			this.txtFileUrl.Text = Convert.ToString(this.txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
             // An empty URL falls back to the AAJI draft. Setting Text here raises this handler
-            // again with the new value. A null draft leaves the text empty.
+            // again with the new value. A null draft, or a KK_URL of "/" or "", leaves the text empty.
             if (String.IsNullOrEmpty(this.txtFileUrl.Text))
             {
 				// cek folder sebelah ke RefAAJI
 				MST_DAFTAR_AAJI ret = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
 
-                if (ret != null)
+                if (ret != null && ret.KK_URL != "/" && ret.KK_URL != "")
                 {
                     this.txtFileUrl.Text = ret.KK_URL + ".thumb";
                 }
@@ -467,11 +475,12 @@ namespace LorveBex.Controls
 
 		private async void BtnGallery_Clicked(object sender, EventArgs e)
         {
-            // The wait dialog is shown before the support check, so the early return below leaves
-            // it open.
+            // The wait dialog is shown before the support check, so the early return below closes
+            // it first.
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
