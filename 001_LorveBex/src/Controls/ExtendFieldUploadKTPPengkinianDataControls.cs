@@ -75,7 +75,7 @@ namespace LorveBex.Controls
                     // gets a null stream.
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -85,7 +85,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -119,9 +119,9 @@ namespace LorveBex.Controls
                 return;
             }
 
-            // Only reached when the tax record is null or has no FOTOKTP; with no tax record the
-            // family-card URL (KK_URL) is shown, otherwise the KTP_URL.
-            string docUrl = pajak == null ? aaji.KK_URL : aaji.KTP_URL;
+            // Only reached when the tax record is null or has no FOTOKTP; the registration
+            // record's KTP_URL is shown.
+            string docUrl = aaji.KTP_URL;
             // "/" is treated like an empty path, since it is the value the upload sends when no
             // field binding is set.
             if (docUrl == "/" || docUrl == "")
@@ -133,7 +133,14 @@ namespace LorveBex.Controls
             this.txtFileUrl.Text = docUrl + ".thumb";
             var url = (App.serverBase.Replace("/api/", "")) + "/" + docUrl + ".thumb";
             Stream imageData = null;
-            imageData = await GetStreamFromUrl(url);
+            try
+            {
+                imageData = await GetStreamFromUrl(url);
+            }
+            catch
+            {
+                return;
+            }
             this.layoutImg.Children.Clear();
             this.imgView = new Image { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
             this.imgView.HeightRequest = 150;
@@ -177,7 +184,7 @@ namespace LorveBex.Controls
             {
                 HttpRequest req = new HttpRequest();
                 var users = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "ShowDataPajak", $"UserID={App.CurrentUser.USERID}", typeof(MST_SURAT_PAJAK)) as MST_SURAT_PAJAK;
-                if (users != null)
+                if (users != null && users.FOTOKTP != null)
                 {
                     this.txtFileUrl.Text = users.FOTOKTP + ".thumb";
                 }
