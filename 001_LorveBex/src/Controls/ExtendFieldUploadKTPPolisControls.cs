@@ -168,7 +168,7 @@ namespace LorveBex.Controls
                     // the image built from it shows nothing.
                     if (((int)RESPONSE.StatusCode) == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -182,7 +182,7 @@ namespace LorveBex.Controls
                     HttpResponseMessage RESPONSE = await wc.GetAsync(url);
                     if (((int)RESPONSE.StatusCode) == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -191,6 +191,8 @@ namespace LorveBex.Controls
         }
         public async void LoadImage()
         {
+            try
+            {
             // The server is queried only while no url is set, so a path already stored by an
             // upload is not overwritten. A missing record, "/" or "" clears the url.
             if (string.IsNullOrEmpty(txtFileUrl.Text))
@@ -220,6 +222,10 @@ namespace LorveBex.Controls
                     txtFileUrl.Text = "";
                 }
             }
+            }
+            catch
+            {
+            }
         }
 
 
@@ -228,14 +234,13 @@ namespace LorveBex.Controls
             // This re-reads the text through the bindable property so that the value set by a
             // binding on FieldBindingUrl is the one used below.
             txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
-            // An empty url triggers a fetch of the draft record. Unlike LoadImage, a "/" or empty
-            // BINARY_KTP_POLIS_URL still gets ".thumb" appended here, and the "/" test below does
-            // not match that result.
+            // An empty url triggers a fetch of the draft record. As in LoadImage, a "/" or empty
+            // BINARY_KTP_POLIS_URL leaves the url empty.
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 HttpRequest request = new HttpRequest();
                 TableDaftarReg resp = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "DataDraftReg", String.Format("idmember={0}", App.CurrentTableDaftar.IDSTATERKIT), typeof(TableDaftarReg)) as TableDaftarReg;
-                if (resp != null)
+                if (resp != null && resp.BINARY_KTP_POLIS_URL != "/" && resp.BINARY_KTP_POLIS_URL != "")
                 {
                     txtFileUrl.Text = resp.BINARY_KTP_POLIS_URL + ".thumb";
                 }
