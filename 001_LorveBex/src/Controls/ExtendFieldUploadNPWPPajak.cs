@@ -97,7 +97,7 @@ namespace LorveBex.Controls
                     // body.
                     if ((int)(await wc.GetAsync(url)).StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -107,7 +107,7 @@ namespace LorveBex.Controls
                 {
                     if ((int)(await wc.GetAsync(url)).StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -121,6 +121,8 @@ namespace LorveBex.Controls
         /// </summary>
         public async void LoadImage()
         {
+            try
+            {
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 var temp = await new HttpRequest().RequestJSONObject(RESTServices.User, METHOD.GET, "ShowDataPajak", string.Format("UserID={0}", new object[] { App.CurrentUser.USERID }), typeof(MST_SURAT_PAJAK)) as MST_SURAT_PAJAK;
@@ -161,6 +163,10 @@ namespace LorveBex.Controls
                     }
                 }
             }
+            }
+            catch
+            {
+            }
         }
 
         Button CustomButton;
@@ -200,7 +206,7 @@ namespace LorveBex.Controls
                 // An emptied field is filled again from the stored tax record, so clearing the
                 // text does not leave the preview blank while a record exists.
                 var temp = await new HttpRequest().RequestJSONObject(RESTServices.User, METHOD.GET, "ShowDataPajak", string.Format("UserID={0}", new object[] { App.CurrentUser.USERID }), typeof(MST_SURAT_PAJAK)) as MST_SURAT_PAJAK;
-                if (temp != null)
+                if (temp != null && temp.FOTONPWP != null)
                 {
                     txtFileUrl.Text = temp.FOTONPWP + ".thumb"; 
                 }
@@ -490,6 +496,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!Plugin.Media.CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
