@@ -92,11 +92,11 @@ namespace LorveBex.Controls
 
                 using (var wc = new HttpClient(App.hdl))
                 {
-                    // The URL is requested twice: GetAsync checks for 200 OK, then GetStreamAsync
+                    // The URL is requested twice: GetAsync checks for 200 OK, then GetByteArrayAsync
                     // fetches the body. Any other status returns null.
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -106,7 +106,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -120,7 +120,14 @@ namespace LorveBex.Controls
             {
                 String keluar = EAF.Utils.ApplicationSettings.APIURL.Replace("/api/", "") + "/" + url + ".thumb";
                 Stream imageData = null;
-                imageData = await GetStreamFromUrl(keluar);
+                try
+                {
+                    imageData = await GetStreamFromUrl(keluar);
+                }
+                catch
+                {
+                    return;
+                }
 
                 // The old Image is dropped and a new one is built each load, so imgView always
                 // refers to the image currently shown.
@@ -446,6 +453,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
