@@ -78,7 +78,12 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        using (Stream body = await wc.GetStreamAsync(url))
+                        {
+                            imageData = new MemoryStream();
+                            await body.CopyToAsync(imageData);
+                            imageData.Position = 0;
+                        }
                     }
                 }
             } else
@@ -87,7 +92,12 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        using (Stream body = await wc.GetStreamAsync(url))
+                        {
+                            imageData = new MemoryStream();
+                            await body.CopyToAsync(imageData);
+                            imageData.Position = 0;
+                        }
                     }
                 }
             }
@@ -174,11 +184,10 @@ namespace LorveBex.Controls
                     HttpRequest.METHOD.GET,
                     "ShowDataPajak", string.Format("UserID={0}", new object[] { App.CurrentUser.USERID, "" }), typeof(MST_SURAT_PAJAK));
 
-                if (resultObject != null)
+                if (resultObject != null && (resultObject as MST_SURAT_PAJAK).FOTOSURATKETERANGAN != null)
                 {
                     var dt = resultObject as MST_SURAT_PAJAK;
-                    // Unlike LoadImage, a null FOTOSURATKETERANGAN gives ".thumb" here, so a
-                    // non-empty path is then requested and its failure is swallowed below.
+                    // As in LoadImage, a null FOTOSURATKETERANGAN leaves the path empty.
                     txtFileUrl.Text = dt.FOTOSURATKETERANGAN + ".thumb";
                 }
                 else
@@ -481,10 +490,10 @@ namespace LorveBex.Controls
         private async void BtnGallery_Clicked(object sender, EventArgs e)
         {
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
-            // This return leaves the wait dialog opened above still showing, and the alert is not
-            // awaited.
+            // This return hides the wait dialog opened above first; the alert is not awaited.
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
