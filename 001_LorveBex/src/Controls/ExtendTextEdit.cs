@@ -80,6 +80,7 @@ namespace LorveBex.Controls
             decimal CurValue = 0;
             // Empty or non-numeric text parses as 0 and is compared with the bounds as 0.
             decimal.TryParse(this.Text, out CurValue);
+            string lastGood = oldValue;
 
             // A bound of 0 means no bound. Example: Maximum 100, last good text "50", Text "150"
             // reverts to "50".
@@ -100,7 +101,7 @@ namespace LorveBex.Controls
             {
                 if (CurValue < Minimum)
                 {
-                    this.Text = oldValue;
+                    this.Text = oldValue = lastGood;
                 }
                 else
                 {
@@ -114,7 +115,7 @@ namespace LorveBex.Controls
             {
                 if (this.Text.Length > MaxLength)
                 {
-                    this.Text = oldValue;
+                    this.Text = oldValue = lastGood;
 
                 }
                 else
