@@ -16,7 +16,12 @@ namespace LorveBex.Controls
 		/// <summary>
 		/// The property is keyed on IsVisible, and its default of false matches the hidden start.
 		/// </summary>
-		public static BindableProperty PopupShowProperty = BindableProperty.Create<PopupController, bool>(x => x.IsVisible, false, BindingMode.TwoWay, null, null, null, null, null);
+		public static BindableProperty PopupShowProperty = BindableProperty.Create<PopupController, bool>(x => x.IsVisible, false, BindingMode.TwoWay, null, OnPopupShowChanged, null, null, null);
+
+		private static void OnPopupShowChanged(BindableObject bindable, bool oldValue, bool newValue)
+		{
+			((PopupController)bindable).IsVisible = newValue;
+		}
 
 		public PopupController()
 		{
