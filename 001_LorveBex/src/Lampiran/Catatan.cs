@@ -65,7 +65,7 @@ namespace Lampiran
 			// This takes the first starter kit whose ID matches the registration, and its virtual
 			// account number is printed in bold.
 			TableStaterKit tblStaterKit = App.CARDatabase.Connection.Table<TableStaterKit>().Where(p => p.ID_STATERKIT == TblDaftar.IDSTATERKIT).FirstOrDefault();
-			textFormat.Text = "BCA / MANDIRI / BRI dengan No Virtual Account " + tblStaterKit.NO_VA + ".";
+			textFormat.Text = "BCA / MANDIRI / BRI dengan No Virtual Account " + tblStaterKit?.NO_VA + ".";
 			textFormat.Draw(page, new RectangleF(20, 320, page.GetClientSize().Width, 120));
 
 			textFormat.Text = "GalriDor Pro - Mixed:";
