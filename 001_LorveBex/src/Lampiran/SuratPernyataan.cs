@@ -126,10 +126,11 @@ namespace Lampiran
             Stream Logo = DependencyService.Get<ILoadAsset>().LoadStream("car.jpg");
             MemoryStream LogoStream = new MemoryStream();
             Logo.CopyTo(LogoStream);
+            LogoStream.Position = 0;
 
 
-            // PdfImage.FromStream reads the logo from this copied stream, whose position is left
-            // at the end by CopyTo.
+            // PdfImage.FromStream reads the logo from this copied stream, whose position is set
+            // back to the start after CopyTo.
             g.DrawImage(Syncfusion.Pdf.Graphics.PdfImage.FromStream(LogoStream), new Syncfusion.Drawing.RectangleF(page.GetClientSize().Width - 296, 0, 296, 110));
 
             PdfFont font = new PdfStandardFont(PdfFontFamily.Helvetica, 250, PdfFontStyle.Bold);
