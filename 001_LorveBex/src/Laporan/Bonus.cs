@@ -87,7 +87,7 @@ namespace Laporan
             };
 
             // Values are drawn through this element with right alignment. Each value's right end
-            // lands at the rectangle's x plus the full client width, so changing x moves the value
+            // lands at the rectangle's x plus its width, so changing x moves the value
             // sideways by the same amount.
             PdfTextElement elementright = new PdfTextElement()
             {
@@ -134,14 +134,14 @@ namespace Laporan
             element.Draw(page, new RectangleF(0, 65 + 2, page.GetClientSize().Width, 48));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
-            // The label is centred across the full width.
+            // The label is centred in the left half of the width.
             element.Text = "PERIODE : ";
-            element.Draw(page, new RectangleF(0, 95 + 2, page.GetClientSize().Width, 48));
+            element.Draw(page, new RectangleF(0, 95 + 2, page.GetClientSize().Width / 2, 48));
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
             element.Text = periode;
-            // The value box starts at 50 but keeps the full width, so its centre sits 50 right of
-            // the label's centre. With a width of 940, the two centres are 470 and 520.
-            element.Draw(page, new RectangleF(50, 95 + 2, page.GetClientSize().Width, 48));
+            // The value box is the right half of the width, so the two centres sit half the width
+            // apart. With a width of 940, the two centres are 235 and 705.
+            element.Draw(page, new RectangleF(page.GetClientSize().Width / 2, 95 + 2, page.GetClientSize().Width / 2, 48));
 
 
 
@@ -238,7 +238,7 @@ namespace Laporan
             element.Text = "Premi Pribadi - Sistem : ";
             element.Draw(page, new RectangleF(350, 120 + 120, page.GetClientSize().Width, 120));
             elementright.Text = premi_pribadi_sistem;
-            elementright.Draw(page, new RectangleF(400, 120 + 120, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(400, 120 + 120, page.GetClientSize().Width - 400, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
@@ -253,7 +253,7 @@ namespace Laporan
             element.Text = "Premi Group - Sistem : ";
             element.Draw(page, new RectangleF(350, 120 + 150, page.GetClientSize().Width, 120));
             elementright.Text = premi_group_sistem;
-            elementright.Draw(page, new RectangleF(400, 120 + 150, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(400, 120 + 150, page.GetClientSize().Width - 400, 120));
 
 
             // Draw the line above the elements 
@@ -287,7 +287,7 @@ namespace Laporan
             // 250.
             element.Draw(page, new RectangleF(200, 120 * 3, page.GetClientSize().Width, 120));
             elementright.Text = bonus_bln_ini;
-            elementright.Draw(page, new RectangleF(250, 120 * 3, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, 120 * 3, page.GetClientSize().Width - 250, 120));
 
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
@@ -332,7 +332,7 @@ namespace Laporan
             element.Text = "Bonus Promo : ";
             element.Draw(page, new RectangleF(200, (120 * 3) + 90, page.GetClientSize().Width, 120));
             elementright.Text = bonus_promo;
-            elementright.Draw(page, new RectangleF(250, (120 * 3) + 90, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, (120 * 3) + 90, page.GetClientSize().Width - 250, 120));
 
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
@@ -350,7 +350,7 @@ namespace Laporan
             element.Text = "Total Bonus : ";
             element.Draw(page, new RectangleF(200, 120 * 4, page.GetClientSize().Width, 120));
             elementright.Text = total_bonus;
-            elementright.Draw(page, new RectangleF(250, 120 * 4, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, 120 * 4, page.GetClientSize().Width - 250, 120));
 
             // For the agency rows, the amount is drawn first and the caption after it at x 120.
             // Each row has its own y, so the order of the two draws does not change the result.
@@ -378,7 +378,7 @@ namespace Laporan
             // The tax row sits at 480 + 90 = 570 in the right-hand column only.
             element.Draw(page, new RectangleF(200, (120 * 4) + 90, page.GetClientSize().Width, 120));
             elementright.Text = pajak_pph;
-            elementright.Draw(page, new RectangleF(250, (120 * 4) + 90, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, (120 * 4) + 90, page.GetClientSize().Width - 250, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
@@ -396,7 +396,7 @@ namespace Laporan
             element.Text = "Bonus Setelah Pajak : ";
             element.Draw(page, new RectangleF(200, (120 * 5) + 30, page.GetClientSize().Width, 120));
             elementright.Text = bonus_setelah_pajak;
-            elementright.Draw(page, new RectangleF(250, (120 * 5) + 30, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, (120 * 5) + 30, page.GetClientSize().Width - 250, 120));
 
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
@@ -526,7 +526,7 @@ namespace Laporan
             element.Text = "% Bonus Keluar : ";
             element.Draw(page, new RectangleF(200, (120 * 7) + 90, page.GetClientSize().Width, 120));
             elementright.Text = Persen_bns_keluar;
-            elementright.Draw(page, new RectangleF(250, (120 * 7) + 90, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, (120 * 7) + 90, page.GetClientSize().Width - 250, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
@@ -543,7 +543,7 @@ namespace Laporan
             element.Text = "NPV : ";
             element.Draw(page, new RectangleF(200, 120 * 8, page.GetClientSize().Width, 120));
             elementright.Text = npv;
-            elementright.Draw(page, new RectangleF(250, 120 * 8, page.GetClientSize().Width, 120));
+            elementright.Draw(page, new RectangleF(250, 120 * 8, page.GetClientSize().Width - 250, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
