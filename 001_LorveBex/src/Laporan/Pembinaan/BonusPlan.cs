@@ -20,9 +20,9 @@ namespace Laporan.Pembinaan
         public BonusPlan()
         {
             PdfDocument doc = new PdfDocument();
-            // Custom page size in points (1220 wide, 2100 tall). Every RectangleF below is
+            // Custom page size in points (1220 wide, 3747 tall). Every RectangleF below is
             // measured inside the client area left after the margins.
-            doc.PageSettings.Size = new Syncfusion.Drawing.SizeF(1220, 2100);
+            doc.PageSettings.Size = new Syncfusion.Drawing.SizeF(1220, 3747);
             // SetMargins applies 140 points to all four sides. That leaves a client width of 1220
             // - 2 * 140 = 940 points, which is the value page.GetClientSize().Width returns for
             // the full-width text blocks.
@@ -144,8 +144,9 @@ namespace Laporan.Pembinaan
             textContent.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28f, PdfFontStyle.Regular);
             textContent.StringFormat.Alignment = PdfTextAlignment.Left; textContent.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textContent.Text = "- Semua Posisi bisa mendapat Bonus Referensi";
-            // Drawn at the same Y (667) as the "Syarat dan Ketentuan" heading above, differing
-            // only by the X offset. Moving either line changes how the two stack.
+            // The graphics are moved 30 points down first, so this bullet and every block after
+            // it sit one line below the "Syarat dan Ketentuan" heading.
+            g.TranslateTransform(0, 30);
             textContent.Draw(page, new RectangleF(6, 667, page.GetClientSize().Width, 120));
 
             textContent.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28f, PdfFontStyle.Regular);
@@ -617,6 +618,7 @@ namespace Laporan.Pembinaan
             textContent.Text = "350.000";
             textContent.Draw(page, new RectangleF(200, 2207, 200, 40));
 
+            g.TranslateTransform(0, 30);
             g.DrawRectangle(pen, 0, 2207, 100, 40);
             textContent.Text = "Rp.3.000.000";
             textContent.Draw(page, new RectangleF(0, 2207, 100, 40));
@@ -641,6 +643,7 @@ namespace Laporan.Pembinaan
             textContent.Text = "350.000";
             textContent.Draw(page, new RectangleF(200, 2237, 200, 40));
 
+            g.TranslateTransform(0, 30);
             g.DrawRectangle(pen, 0, 2237, 100, 40);
             textContent.Text = "Rp.15.000.000";
             textContent.Draw(page, new RectangleF(0, 2237, 100, 40));
@@ -653,6 +656,7 @@ namespace Laporan.Pembinaan
             textContent.Text = "350.000";
             textContent.Draw(page, new RectangleF(200, 2237, 200, 40));
 
+            g.TranslateTransform(0, 30);
             g.DrawRectangle(pen, 0, 2237, 100, 40);
             textContent.Text = "Rp.30.000.000";
             textContent.Draw(page, new RectangleF(0, 2237, 100, 40));
