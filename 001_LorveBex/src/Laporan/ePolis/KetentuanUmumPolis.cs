@@ -1037,7 +1037,7 @@ namespace Laporan.ePolis
             element1.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element1.StringFormat.Alignment = PdfTextAlignment.Left;
             element1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element1.Text = "5. Pengajuan klaim harus dilakukan secara tertulis dan disampaikan kepada Penanggung dalam waktu 30 (tiga puluh) hari sejak terjadinya klaim. Keterlambatan dalam menyampaikan bukti-bukti klaim, jika bukti-bukti kalim tidak memungkinkan disampaikan dalam waktu yang telah ditentukan, tetapi tidak melampaui 1480 (seratus delapan puluh) hari dari waktu yang telah ditentukan.";
+            element1.Text = "5. Pengajuan klaim harus dilakukan secara tertulis dan disampaikan kepada Penanggung dalam waktu 30 (tiga puluh) hari sejak terjadinya klaim. Keterlambatan dalam menyampaikan bukti-bukti klaim, jika bukti-bukti kalim tidak memungkinkan disampaikan dalam waktu yang telah ditentukan, tetapi tidak melampaui 180 (seratus delapan puluh) hari dari waktu yang telah ditentukan.";
             element1.Draw(page1, new RectangleF(0, 6277, page1.GetClientSize().Width, 48));
 
             element1.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
