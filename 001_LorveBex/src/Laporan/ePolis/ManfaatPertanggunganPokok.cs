@@ -74,17 +74,17 @@ namespace Laporan.ePolis
             textElement.Text = "Jika Tertanggung tetap hidup sampai akhir Masa Pertanggungan pokok seperti yang tercantum dalam Polis maka Pemegang Polis akan menerima Nilai Dana Investasi.";
             // Each benefit paragraph gets a 120-high box so it can wrap over several lines at size
             // 28 within the 940-wide client area.
-            textElement.Draw(page, new RectangleF(0, 187, page.GetClientSize().Width, 120));
+            PdfLayoutResult survivalResult = textElement.Draw(page, new RectangleF(0, 187, page.GetClientSize().Width, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textElement.Text = "Jika Tertanggung meninggal dunia dalam Masa Pertanggungan Pokok maka Yang Ditunjuk akan menerima santunan meninggal sebesar Uang Pertanggungan pokok ditambah Nilai Dana Investasi. Pertanggungan selanjutnya menjadi gugur.";
-            // This paragraph starts 60 below the survival paragraph, so the two are spaced at 187
-            // and 247.
-            textElement.Draw(page, new RectangleF(0, 247, page.GetClientSize().Width, 120));
+            // This paragraph starts where the drawn survival paragraph ends, so the two do not
+            // overlap however far the first one wraps.
+            PdfLayoutResult deathResult = textElement.Draw(page, new RectangleF(0, survivalResult.Bounds.Bottom, page.GetClientSize().Width, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.Text = "*******";
-            textElement.Draw(page, new RectangleF(0, 307, page.GetClientSize().Width, 120));
+            textElement.Draw(page, new RectangleF(0, deathResult.Bounds.Bottom, page.GetClientSize().Width, 120));
         }
     }
 }
