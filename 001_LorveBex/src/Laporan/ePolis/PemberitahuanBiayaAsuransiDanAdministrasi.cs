@@ -511,14 +511,14 @@ namespace Laporan.ePolis
 
             textElement2.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // The column headings sit at x = 100, 150 and 200, only 50 units apart. The bold 28pt
-            // headings are therefore drawn across one another rather than in separate columns.
+            // The column headings sit at x = 250, 470 and 650, far enough apart for the bold 28pt
+            // headings to stay in separate columns.
             textElement2.Text = "Biaya Asuransi";
 
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    100f,
+                    250f,
                     767f,
                     page.GetClientSize().Width,
                     48f)
@@ -537,7 +537,7 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                page,
                new RectangleF(
-                   150f,
+                   470f,
                    767f,
                    page.GetClientSize().Width,
                    48f)
@@ -556,7 +556,7 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    200f,
+                    650f,
                     767f,
                     page.GetClientSize().Width,
                     48f)
@@ -588,8 +588,8 @@ namespace Laporan.ePolis
                 PdfFontStyle.Regular);
 
             // Amounts are right-aligned, so each one ends at the right edge of its rectangle. For
-            // the base-cover row that edge is 100 + 940 = 1040, 150 + 940 = 1090 and 200 + 940 =
-            // 1140 for the three columns. Changing the x value moves the amount's right edge by
+            // the base-cover row that edge is 250 + 210 = 460, 470 + 170 = 640 and 650 + 290 =
+            // 940 for the three columns. Changing the x value moves the amount's right edge by
             // the same distance.
             textElement2.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
@@ -601,9 +601,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    100f,
+                    250f,
                     797f,
-                    page.GetClientSize().Width,
+                    210f,
                     48f)
             );
 
@@ -620,9 +620,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    150f,
+                    470f,
                     797f,
-                    page.GetClientSize().Width,
+                    170f,
                     48f)
             );
 
@@ -639,9 +639,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    200f,
+                    650f,
                     797f,
-                    page.GetClientSize().Width,
+                    page.GetClientSize().Width - 650f,
                     48f)
              );
 
@@ -679,9 +679,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    100f,
+                    250f,
                     827f,
-                    page.GetClientSize().Width,
+                    210f,
                     48f)
             );
 
@@ -698,9 +698,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    150f,
+                    470f,
                     827f,
-                    page.GetClientSize().Width,
+                    170f,
                     48f)
              );
 
@@ -717,9 +717,9 @@ namespace Laporan.ePolis
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    200f,
+                    650f,
                     827f,
-                    page.GetClientSize().Width,
+                    page.GetClientSize().Width - 650f,
                     48f)
             );
 
@@ -731,8 +731,8 @@ namespace Laporan.ePolis
 
             textElement2.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // This label and all the notes below are right-aligned across the full width from x =
-            // 0. They therefore end at x = 940, while the amounts beside them end further right.
+            // This label is right-aligned to end at x = 640, just left of the total column. The
+            // notes below are right-aligned across the full width from x = 0, so they end at x = 940.
             textElement2.Text = "Total Biaya Asuransi";
 
             result = textElement2.Draw(
@@ -740,7 +740,7 @@ namespace Laporan.ePolis
                new RectangleF(
                    0f,
                    887f,
-                   page.GetClientSize().Width,
+                   640f,
                    48f)
             );
 
@@ -754,14 +754,14 @@ namespace Laporan.ePolis
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textElement2.Text = total_biaya_asuransi;
 
-            // The grand total uses the same x = 200 column as the other two total columns, so its
-            // right edge lines up with theirs at 1140.
+            // The grand total uses the same x = 650 column as the other two total columns, so its
+            // right edge lines up with theirs at 940.
             result = textElement2.Draw(
                 page,
                 new RectangleF(
-                    200f,
+                    650f,
                     887f,
-                    page.GetClientSize().Width,
+                    page.GetClientSize().Width - 650f,
                     48f)
             );
 
