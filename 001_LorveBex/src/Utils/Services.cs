@@ -148,9 +148,17 @@ namespace LorveBex.Utils
         public static Users GetCurrentUser()
         {
 
-            // The "as" cast yields null when the file holds a non-object such as the "[]" written
-            // for a null save.
-            var user = ServiceWellario.LoadFile("user.json", typeof(Users)) as Users;
+            // A non-object such as the "[]" written for a null save cannot be read as a user,
+            // so it is treated as no user.
+            Users user;
+            try
+            {
+                user = ServiceWellario.LoadFile("user.json", typeof(Users)) as Users;
+            }
+            catch (Newtonsoft.Json.JsonSerializationException)
+            {
+                return null;
+            }
 
             if (user == null)
             {
