@@ -5,7 +5,7 @@ namespace LorveBex.Views
 	public class BluePage : ContentPage
 	{
 		/// <summary>
-		/// The label is built but never added to Content, so the text is not shown.
+		/// The label is built and set as Content, so the text is shown.
 		/// </summary>
 		public BluePage(string teks)
 		{
@@ -15,6 +15,8 @@ namespace LorveBex.Views
 				Text = teks,
 				TextColor = Color.White
 			};
+
+			Content = message;
 		}
 	}
 }
