@@ -107,6 +107,10 @@ namespace LorveBex.Views
 
         private async void BtnBuktiPot_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
             string bulan;
@@ -307,6 +311,10 @@ namespace LorveBex.Views
 
         private async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
             HttpRequest request = new HttpRequest();
