@@ -121,6 +121,12 @@ namespace LorveBex.Views
 
         private async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null)
+            {
+                await DisplayAlert("Pesan", "User ini sudah digunakan di perangkat lain, silahkan logout.", "OK");
+                return;
+            }
+
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
             string Periode = "";
