@@ -31,7 +31,13 @@ namespace LorveBex.Views
         {
             base.OnAppearing();
 
+            // Only the first load fills the list inside RequestData.
+            bool wasFirstLoading = IsFirstLoading;
+
             await RequestData();
+
+            if (!wasFirstLoading)
+                await InitData();
         }
 
         #endregion
@@ -116,6 +122,10 @@ namespace LorveBex.Views
                 await DisplayAlert("Approval SPAJ", "Approve SPAJ tidak berhasil.", "Ok");
             }
 
+            // IsRequest is cleared before RequestData, which checks the same flag and would
+            // return without loading while it is still set.
+            this.IsRequest = false;
+
             // The list is reloaded whether the approval succeeded or failed, so the ticks are
             // cleared and approved rows drop out.
             await this.RequestData();
@@ -123,9 +133,6 @@ namespace LorveBex.Views
             await this.InitData();
 
             App.PageHome.HideDialog();
-            // IsRequest is cleared only after RequestData, which checks the same flag and would
-            // return without loading while it is still set.
-            this.IsRequest = false;
         }
 
         private void ListApproval_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -276,8 +283,8 @@ namespace LorveBex.Views
 
             this.listApproval.ItemsSource = DataSource;
             listApproval.IsGroupingEnabled = true;
-            listApproval.GroupDisplayBinding = new Binding("StaterKitApproveGroup.GROUPTITLE");
-            listApproval.GroupShortNameBinding = new Binding("StaterKitApproveGroup.GROUPTITLE");
+            listApproval.GroupDisplayBinding = new Binding("GROUPTITLE");
+            listApproval.GroupShortNameBinding = new Binding("GROUPTITLE");
             this.listApproval.EndRefresh();
 
             this.activityIndicator.IsVisible = false;
@@ -375,6 +382,9 @@ namespace LorveBex.Views
             get { return this.status_approve; }
             set
             {
+                if (this.status_approve == value)
+                    return;
+
                 this.status_approve = value;
 
                 try
