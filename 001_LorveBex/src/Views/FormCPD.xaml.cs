@@ -67,10 +67,11 @@ namespace LorveBex.Views
                 {
                     if (DataResponse.STATUS == 2 && DataResponse.MESSAGE != "Token Not Valid.")
                     {
+                        App.PageHome.HideDialog();
                         await App.PageHome.DisplayAlert("3iWellario", DataResponse.MESSAGE, "Ok");
                         return;
                     }
-                    else
+                    else if (DataResponse.MESSAGE == "Token Not Valid.")
                     {
                         App.Page = this;
                         App.CurrentUser = null;
@@ -86,6 +87,7 @@ namespace LorveBex.Views
                 LayoutIndicator.IsVisible = false;
                 lblMessage.Text = "Tidak dapat terhubung ke server.";
                 btnRefresh.Text = "Retry";
+                App.PageHome.HideDialog();
                 return;
             }
             if (ListData)
