@@ -267,7 +267,7 @@ namespace LorveBex.Views
 					EAF.Utils.HttpRequest httpRequest1 = new EAF.Utils.HttpRequest();
 					Task<object> task1 = httpRequest1.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "KomplainKeWellario", string.Format("No_Tiket={0}&Email={1}&Nama={2}&No_HP={3}&Message={4}&UserID={5}&Kategori={6}&Lampiran1={7}&Lampiran1_Url={8}&Lampiran2={9}&Lampiran2_Url={10}&SubKategori={11}&Subject={12}&NoPolis={13}&RequestType={14}&CmsId={15}&ListName={16}", new object[]
 					{
-						no_tiket, txtEmail.Text, nama, txtHP.Text ,txtDeskripsi.Text, App.CurrentUser.USERID, site[cboKategori.SelectedIndex], lampiran1, lampiran1_url, lampiran2, lampiran2_url, cboKategori.SelectedText, cboKategori.SelectedText, splitData[0].Trim(), cboRequestType.SelectedText, cms_id[cboKategori.SelectedIndex], listname[cboKategori.SelectedIndex], ""
+						no_tiket, txtEmail.Text, nama, txtHP.Text ,Uri.EscapeDataString(txtDeskripsi.Text), App.CurrentUser.USERID, site[cboKategori.SelectedIndex], lampiran1, lampiran1_url, lampiran2, lampiran2_url, cboKategori.SelectedText, cboKategori.SelectedText, splitData[0].Trim(), cboRequestType.SelectedText, cms_id[cboKategori.SelectedIndex], listname[cboKategori.SelectedIndex], ""
 					}), typeof(string));
 					var result1 = await task1;
 					var result_string = result1 as string;
