@@ -176,7 +176,7 @@ namespace LorveBex.Views
                         // Each reopen entry is rendered with its date as dd/MM/yyyy. Question and
                         // answer text go through Encode, so server text cannot inject markup into
                         // the page.
-                        detail_reopen = "<hr><div><strong>Tanggal ReOpen : </strong>" + item.Tanggal.ToString("dd/MM/yyyy") + "</div>" +
+                        detail_reopen += "<hr><div><strong>Tanggal ReOpen : </strong>" + item.Tanggal.ToString("dd/MM/yyyy") + "</div>" +
                             "<br /><div><strong>Deskripsi : </strong>" + Encode(item.Tanya) + "</div><br />" +
                         "<div><strong>Solusi : </strong>" + Encode(item.Jawab) + "</div><br />";
                     }
@@ -196,7 +196,7 @@ namespace LorveBex.Views
                     if (news.JAWABAN.Substring(9, 10) == "Kepada Yth")
                     {
                         // The first 9 characters are dropped before splitting. The loop below
-                        // joins elements up to, but not including, the last index.
+                        // joins elements up to and including the last index.
                         var list_solusi = news.JAWABAN.Substring(9, news.JAWABAN.Length - 9).Split('\n');
                         var max_row_solusi = list_solusi.GetUpperBound(0);
 
@@ -204,7 +204,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -333,7 +333,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -366,7 +366,7 @@ namespace LorveBex.Views
 
                     if (max_row_solusi > 0)
                     {
-                        for (int i = 0; i < max_row_solusi; i++)
+                        for (int i = 0; i <= max_row_solusi; i++)
                         {
                             solusi = solusi + Encode(list_solusi[i]) + "<br />";
                         }
@@ -405,7 +405,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -511,7 +511,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -546,7 +546,7 @@ namespace LorveBex.Views
 
                     if (max_row_solusi > 0)
                     {
-                        for (int i = 0; i < max_row_solusi; i++)
+                        for (int i = 0; i <= max_row_solusi; i++)
                         {
                             solusi = solusi + Encode(list_solusi[i]) + "<br />";
                         }
@@ -585,7 +585,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -689,7 +689,7 @@ namespace LorveBex.Views
 
                         if (max_row_solusi > 0)
                         {
-                            for (int i = 0; i < max_row_solusi; i++)
+                            for (int i = 0; i <= max_row_solusi; i++)
                             {
                                 solusi = solusi + Encode(list_solusi[i]) + "<br />";
                             }
@@ -723,7 +723,7 @@ namespace LorveBex.Views
 
                     if (max_row_solusi > 0)
                     {
-                        for (int i = 0; i < max_row_solusi; i++)
+                        for (int i = 0; i <= max_row_solusi; i++)
                         {
                             solusi = solusi + Encode(list_solusi[i]) + "<br />";
                         }
