@@ -339,10 +339,10 @@ namespace LorveBex.Views
                     // Drops the last five characters of the decimal's text form, so 350000.00000
                     // is sent as "350000". The text must be at least five characters long, or
                     // Substring throws.
-                    premi = obj2.premi.ToString().Substring(0, obj2.premi.ToString().Length - 5);
+                    premi = obj2.premi.HasValue ? obj2.premi.ToString().Substring(0, obj2.premi.ToString().Length - 5) : "";
                     // This is trimmed the same way as premi, so 42000000.00000 is sent as
                     // "42000000".
-                    uang_pertanggungan = obj2.uang_pertanggungan.ToString().Substring(0, obj2.uang_pertanggungan.ToString().Length - 5);
+                    uang_pertanggungan = obj2.uang_pertanggungan.HasValue ? obj2.uang_pertanggungan.ToString().Substring(0, obj2.uang_pertanggungan.ToString().Length - 5) : "";
 
                 }
                 else
@@ -364,8 +364,14 @@ namespace LorveBex.Views
                 no_tiket_lengkap = no_tiket;
                 // Only the last two characters of the ticket number go out as queuenumber;
                 // "T000123" gives "23". The full number is kept in no_tiket_lengkap for the
-                // payload, the local record and the confirmation text. A reply shorter than two
-                // characters makes Substring throw.
+                // payload, the local record and the confirmation text. A missing reply or one
+                // shorter than two characters stops the submit with an error message.
+                if (no_tiket == null || no_tiket.Length < 2)
+                {
+                    await DisplayAlert("Customer Care", cboRequestType.SelectedText + " anda belum terproses, ada kesalahan teknis, silahkan ulangi kembali beberapa saat lagi.", "Ok");
+                    App.PageHome.HideDialog();
+                    return;
+                }
                 no_tiket = no_tiket.Substring(no_tiket.Length - 2, 2);
 
 
@@ -529,13 +535,22 @@ namespace LorveBex.Views
 
                 // This must use the same condition as the payload choice above. Each endpoint
                 // expects its own payload shape.
-                if (App.CurrentByteDocCsLampiran != null && App.CurrentByteDocCsLampiran.Length != 0)
+                try
                 {
-                    response = await client.PostAsync("user/KomplainKeWellarioNew", new StringContent(jsonString, Encoding.UTF8, "application/json"));
+                    if (App.CurrentByteDocCsLampiran != null && App.CurrentByteDocCsLampiran.Length != 0)
+                    {
+                        response = await client.PostAsync("user/KomplainKeWellarioNew", new StringContent(jsonString, Encoding.UTF8, "application/json"));
+                    }
+                    else
+                    {
+                        response = await client.PostAsync("user/KomplainKeWellarioNewNoAtt", new StringContent(jsonString, Encoding.UTF8, "application/json"));
+                    }
                 }
-                else
+                catch (Exception)
                 {
-                    response = await client.PostAsync("user/KomplainKeWellarioNewNoAtt", new StringContent(jsonString, Encoding.UTF8, "application/json"));
+                    await DisplayAlert("Customer Care", cboRequestType.SelectedText + " anda belum terproses, ada kesalahan teknis, silahkan ulangi kembali beberapa saat lagi.", "Ok");
+                    App.PageHome.HideDialog();
+                    return;
                 }
                 
 
