@@ -147,7 +147,7 @@ namespace LorveBex.Views
                  // three. Later pages keep the total passed in by the caller.
                  if (status_r == 1)
                     {
-                        total_r = epolis.Result.Count;
+                        total_r = epolis.Result?.Count ?? 0;
                         if (status_r == total_r)
                         {
                             lblhalaman.Text = "Halaman " + status_r + " dari " + total_r + " halaman.";
@@ -1560,7 +1560,11 @@ namespace LorveBex.Views
                         {
                             if (vte.PATHFILE != null)
                             {
-                                await App.OpenFileAsync(vte.PATHFILE, vte.NOPOLIS + "-" + Guid.NewGuid().ToString());
+                                try
+                                {
+                                    await App.OpenFileAsync(vte.PATHFILE, vte.NOPOLIS + "-" + Guid.NewGuid().ToString());
+                                }
+                                catch { }
                                 try
                                 {
                                     ai.IsVisible = false;
@@ -2449,7 +2453,7 @@ namespace LorveBex.Views
                             Children =
                             {
                                 new ActivityIndicator { IsRunning = true, IsVisible = false},
-                                lblSpasi, lblsatu, lbldua, btnView, btnSPAJ, lbldua,
+                                lblSpasi, lblKosong, lblEmpty, btnView, btnSPAJ, new Label { TextColor = Color.Black, FontSize = App.RatioTextSize, Text = "" },
                                 susah2, btnGalriDor, btnIlustrasi, btngrafik, btnCatatan, btnPernyataan,
 
                                 btnDataAsuransi, btnRincianManfaat, btnIlustrasiManfaat, btnKup, lblsebelas, btnPernyataanUrl, btnKtp, btnKtpPolis, btnKtpTertanggung
