@@ -88,7 +88,7 @@ namespace LorveBex.Views
                     btnSubmit.IsVisible = false;
                     HttpRequest request = new HttpRequest();
                     BindingChangePasswordViewModel DataRespondChangePassword = await request.RequestJSONObject(HttpRequest.RESTServices.User,
-                        HttpRequest.METHOD.GET, "ChangePassword", "Token=" + App.CurrentUser.TOKEN + "&Old=" + txtKataSandiLama.Text + "&New=" + txtKataSandiBaru.Text + "&ReNew=" + txtKonfirmasiKataSandiBaru.Text,
+                        HttpRequest.METHOD.GET, "ChangePassword", "Token=" + Uri.EscapeDataString(App.CurrentUser.TOKEN ?? "") + "&Old=" + Uri.EscapeDataString(txtKataSandiLama.Text) + "&New=" + Uri.EscapeDataString(txtKataSandiBaru.Text) + "&ReNew=" + Uri.EscapeDataString(txtKonfirmasiKataSandiBaru.Text),
                         typeof(BindingChangePasswordViewModel)) as BindingChangePasswordViewModel;
 
                     if (DataRespondChangePassword != null)
