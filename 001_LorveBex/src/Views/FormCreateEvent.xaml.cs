@@ -429,9 +429,9 @@ namespace LorveBex.Views
                     }
                     else
                     {
-                        // Reached when STATUS is not 1. Calling Equals on DATA throws if DATA is
-                        // null, so this branch needs a non-null DATA to show the message.
-                        if(!resultobj.DATA.Equals(""))
+                        // Reached when STATUS is not 1. The message is shown whether or not DATA
+                        // is null.
+                        if(resultobj.DATA == null || !resultobj.DATA.Equals(""))
                         {
                             await DisplayAlert("Event", resultobj.MESSAGE, "Ok");
                             // STATUS 0 disables creating events and changing the filter for as
@@ -588,7 +588,7 @@ namespace LorveBex.Views
                     }
                     else
                     {
-                        if (!resultobj.DATA.Equals(""))
+                        if (resultobj.DATA == null || !resultobj.DATA.Equals(""))
                         {
                             await DisplayAlert("Event", resultobj.MESSAGE, "Ok");
                         }
