@@ -6,6 +6,7 @@ using LorveBex.Utils.Tables;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -317,14 +318,13 @@ namespace LorveBex.Views
             reg_event.NAMAEVENT = App.namaevent;
             reg_event.TEMPATEVENT = App.tempatevent;
             // Slices the stored date by fixed offsets: 0-2, 3-5 and 6-10. Above API 24 the
-            // "MM/dd/yyyy" text passes through in the same order. On older versions the first two
-            // fields are swapped, so a day-first string such as "25/12/2024 00:00:00" becomes
-            // "12/25/2024". Both paths need at least 10 characters, with the separators at offsets
-            // 2 and 5.
+            // "MM/dd/yyyy" text passes through in the same order. On older versions the same
+            // "MM/dd/yyyy" text is built straight from the picker date. The sliced path needs at
+            // least 10 characters, with the separators at offsets 2 and 5.
             if ((int)Build.VERSION.SdkInt > 24)
                 reg_event.TODATE = App.sampaitanggalevent.Substring(0, 2) + "/" + App.sampaitanggalevent.Substring(3, 2) + "/" + App.sampaitanggalevent.Substring(6, 4);
             else
-                reg_event.TODATE = App.sampaitanggalevent.Substring(3, 2) + "/" + App.sampaitanggalevent.Substring(0, 2) + "/" + App.sampaitanggalevent.Substring(6, 4);
+                reg_event.TODATE = this.txtTanggalTo.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             reg_event.TOKEN = App.CurrentUser.TOKEN;
 
@@ -339,7 +339,7 @@ namespace LorveBex.Views
             if ((int)Build.VERSION.SdkInt > 24)
                 reg_event.FROMDATE = App.daritanggalevent.Substring(0, 2) + "/" + App.daritanggalevent.Substring(3, 2) + "/" + App.daritanggalevent.Substring(6, 4);
             else
-                reg_event.FROMDATE = App.daritanggalevent.Substring(3, 2) + "/" + App.daritanggalevent.Substring(0, 2) + "/" + App.daritanggalevent.Substring(6, 4);
+                reg_event.FROMDATE = this.txtTanggalFrom.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
             reg_event.FROMTIME = App.darijamevent.Substring(0, 5);
             reg_event.PEMBICARA = pembicara;
@@ -451,16 +451,24 @@ namespace LorveBex.Views
             txtLokasiEvent.Text = App.lokasievent;
             txtNamaEvent.Text = App.namaevent;
 
+            DateTime tanggal;
             if (!string.IsNullOrEmpty(App.daritanggalevent))
             {
-                // Convert.ToDateTime reads the stored string using the current culture, which is
-                // why the stored format must match what the device can parse.
-                txtTanggalFrom.Date = Convert.ToDateTime(App.daritanggalevent);
+                // Above API 24 the stored string is read with its fixed month-first pattern;
+                // otherwise, or for the culture text an edit page leaves, Convert.ToDateTime reads
+                // it using the current culture.
+                if ((int)Build.VERSION.SdkInt > 24 && DateTime.TryParseExact(App.daritanggalevent, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out tanggal))
+                    txtTanggalFrom.Date = tanggal;
+                else
+                    txtTanggalFrom.Date = Convert.ToDateTime(App.daritanggalevent);
             }
 
             if (!string.IsNullOrEmpty(App.sampaitanggalevent))
             {
-                txtTanggalTo.Date = Convert.ToDateTime(App.sampaitanggalevent);
+                if ((int)Build.VERSION.SdkInt > 24 && DateTime.TryParseExact(App.sampaitanggalevent, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out tanggal))
+                    txtTanggalTo.Date = tanggal;
+                else
+                    txtTanggalTo.Date = Convert.ToDateTime(App.sampaitanggalevent);
             }
 
             txtTempatEvent.Text = App.tempatevent;
