@@ -67,7 +67,7 @@ namespace LorveBex.Views
                 string reqtipe = news.REQUEST_TYPE.Substring(15, news.REQUEST_TYPE.Length - 15);
 
                 var json = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "ReOpenKomplainDariWellario",
-                                                                    string.Format("No_Tiket={0}&IdCms={1}&Deskripsi={2}", notiket, news.ID_CMS, txtDeskripsi.Text, ""), typeof(string));
+                                                                    string.Format("No_Tiket={0}&IdCms={1}&Deskripsi={2}", notiket, news.ID_CMS, Uri.EscapeDataString(txtDeskripsi.Text), ""), typeof(string));
 
                 // A null or non-string response shows no message; the dialog is still hidden at
                 // the end.
