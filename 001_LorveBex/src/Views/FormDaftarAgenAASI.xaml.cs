@@ -125,9 +125,8 @@ namespace LorveBex.Views
             {
                 HttpRequest req = new HttpRequest();
                 BindingGetDataPajak bindingget = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "datapajak", string.Format("token={0}", App.CurrentUser.TOKEN), typeof(BindingGetDataPajak)) as BindingGetDataPajak;
-                // bindingget is not checked for null here, so a failed request throws before any
-                // of the fallbacks below are used.
-                if (bindingget.STATUS == 1)
+                // A null reply from a failed request uses the fallbacks below.
+                if (bindingget != null && bindingget.STATUS == 1)
                 {
                     // Each field takes the server's tax data when it is present, and otherwise
                     // falls back to what is on this page or in the current user.
@@ -208,10 +207,10 @@ namespace LorveBex.Views
             }
 
             HttpRequest req2 = new HttpRequest();
-            // The values are placed into the query string as they are, and the gender parameter is
+            // The values are percent-encoded into the query string, and the gender parameter is
             // always empty.
             var _loadKeterangan = await req2.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SuratPernyataanTidakPunyaNPWPShow",
-                string.Format("Id={0}&Nama={1}&ktp={2}&Jk={3}&hp={4}&alamat={5}&kodeagen={6}&pekerjaan={7}", id, name, ktp, "", hp, alamat, kdagen, pekerjaan), typeof(BindingFile)) as BindingFile;
+                string.Format("Id={0}&Nama={1}&ktp={2}&Jk={3}&hp={4}&alamat={5}&kodeagen={6}&pekerjaan={7}", Enc(id), Enc(name), Enc(ktp), "", Enc(hp), Enc(alamat), Enc(kdagen), Enc(pekerjaan)), typeof(BindingFile)) as BindingFile;
             if (_loadKeterangan != null)
             {
                 // Any STATUS other than 1 is reported as an expired login.
@@ -240,6 +239,11 @@ namespace LorveBex.Views
             {
                 await App.PageHome.DisplayAlert("Surat Pernyataan Tidak Memiliki NPWP", "Tidak dapat terhubung ke server.", "Ok");
             }
+        }
+
+        private static string Enc(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
         }
 
         public async void BtnDownloadSPK_Clicked(object sender, EventArgs e)
@@ -281,7 +285,7 @@ namespace LorveBex.Views
                 // The date of birth is re-ordered as year-month-day, and each part goes through
                 // UInt16, so leading zeros are lost: "05-03-1990" becomes "1990-3-5".
                 var _FormSPK = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "FormSPKAAJI",
-                    string.Format("UserID={0}&Nama={1}&TempatLahir={2}&TglLahir={3}&NIK={4}&Alamat={5}", txtID.Text, txtNama.Text, txtTempatLahir.Text, Convert.ToUInt16(txtTglLahir.Text.Substring(6, 4)) + "-" + Convert.ToUInt16(txtTglLahir.Text.Substring(3, 2)) + "-" + Convert.ToUInt16(txtTglLahir.Text.Substring(0, 2)), TxtNOKTP.Text, txtAlamat.Text), typeof(BindingFile)) as BindingFile;
+                    string.Format("UserID={0}&Nama={1}&TempatLahir={2}&TglLahir={3}&NIK={4}&Alamat={5}", Enc(txtID.Text), Enc(txtNama.Text), Enc(txtTempatLahir.Text), Convert.ToUInt16(txtTglLahir.Text.Substring(6, 4)) + "-" + Convert.ToUInt16(txtTglLahir.Text.Substring(3, 2)) + "-" + Convert.ToUInt16(txtTglLahir.Text.Substring(0, 2)), Enc(TxtNOKTP.Text), Enc(txtAlamat.Text)), typeof(BindingFile)) as BindingFile;
                 if (_FormSPK != null)
                 {
                     if (_FormSPK.STATUS == 1)
