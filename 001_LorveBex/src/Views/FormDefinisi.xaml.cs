@@ -109,8 +109,9 @@ namespace LorveBex.Views
             }
             else
             {
-                // A null result means no response was parsed. The method returns early, leaving
-                // the wait dialog as it is.
+                // A null result means no response was parsed. The method returns early, after
+                // hiding the wait dialog.
+                App.PageHome.HideDialog();
                 NoData.IsVisible = true;
                 LayoutIndicator.IsVisible = false;
                 lblMessage.Text = "Tidak dapat terhubung ke server.";
