@@ -513,7 +513,7 @@ namespace LorveBex.Views
                         },
                         new StackLayout
                         {
-                            Children = {new ActivityIndicator { IsRunning=true, IsVisible = false }, lblSpasi, lblsatu, btnView, btnSPAJ, lbldua, btnGalriDor, btnIlustrasi,
+                            Children = {new ActivityIndicator { IsRunning=true, IsVisible = false }, lblSpasi, lblKosong, btnView, btnSPAJ, lblEmpty, btnGalriDor, btnIlustrasi,
                                         btngrafik,btnCatatan, btnPernyataan, btnKup, lblsebelas, btnPernyataanUrl,btnKtp,
                                        btnKtpPolis, btnKtpTertanggung }
                         }
@@ -993,7 +993,11 @@ namespace LorveBex.Views
                         {
                             if (context.PATHFILE != null)
                             {
-                                await App.OpenFileAsync(context.PATHFILE, context.NOPOLIS + "-" + Guid.NewGuid().ToString());
+                                try
+                                {
+                                    await App.OpenFileAsync(context.PATHFILE, context.NOPOLIS + "-" + Guid.NewGuid().ToString());
+                                }
+                                catch { }
                                 try
                                 {
                                     actInd.IsVisible = false;
