@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using SQLite;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -215,13 +216,14 @@ namespace LorveBex.Views
                     var answer = await App.Page.DisplayAlert("Pembicara Event", "Anda yakin untuk hapus data pembicara event ?", "Ok", "Cancel");
                     if (answer)
                     {
-                        // After deletion a new create-event page is refreshed and pushed modally
-                        // rather than this page being refreshed.
+                        // After deletion the edit page holding this cell is refreshed.
                         App.CARDatabase.Connection.Delete(dataPembicara);
 
-                        FormCreateNewEvent apage = new FormCreateNewEvent();
-                        apage.RefreshPage();
-                        await App.PageHome.Navigation.PushModalAsync((new NavigationPage(apage)));
+                        Element apage = this.Parent;
+                        while (apage != null && !(apage is FormEditEvent))
+                            apage = apage.Parent;
+                        if (apage != null)
+                            ((FormEditEvent)apage).RefreshPage();
                     }
                 }
             }
@@ -361,15 +363,16 @@ namespace LorveBex.Views
             txtJmlMaksPeserta.Text = App.makspesertaevent.ToString();
             txtLokasiEvent.Text = App.lokasievent;
             txtNamaEvent.Text = App.namaevent;
+            DateTime tanggal;
             if (!string.IsNullOrEmpty(App.daritanggalevent))
             {
-                // On SDK levels above 24 the field holds "MM/dd/yyyy"; parsing it back relies on
-                // the current culture reading that order.
-                txtTanggalFrom.Date = Convert.ToDateTime(App.daritanggalevent);
+                // On SDK levels above 24 the field can hold "MM/dd/yyyy", which is read with that
+                // pattern; the culture text stored at load is parsed with the current culture.
+                txtTanggalFrom.Date = DateTime.TryParseExact(App.daritanggalevent, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out tanggal) ? tanggal : Convert.ToDateTime(App.daritanggalevent);
             }
             if (!string.IsNullOrEmpty(App.sampaitanggalevent))
             {
-                txtTanggalTo.Date = Convert.ToDateTime(App.sampaitanggalevent);
+                txtTanggalTo.Date = DateTime.TryParseExact(App.sampaitanggalevent, "MM/dd/yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out tanggal) ? tanggal : Convert.ToDateTime(App.sampaitanggalevent);
             }
             txtTempatEvent.Text = App.tempatevent;
             if (!string.IsNullOrEmpty(App.darijamevent))
