@@ -250,13 +250,13 @@ namespace LorveBex.Views
 			}
 
 			HttpRequest httpReq = new HttpRequest();
-			// The query string is built by plain string.Format, so every field is inserted exactly
-			// as stored. kodeagen is always sent empty, pekerjaan is always the same fixed phrase,
+			// The query string is built by string.Format, with every field percent-encoded so it
+			// arrives as stored. kodeagen is always sent empty, pekerjaan is always the same fixed phrase,
 			// and periode is the current calendar year on the device.
 			BindingFile dataResponse = await httpReq.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
 					string.Format("SuratPajakShow"),
 					string.Format("Id={0}&Nama={1}&Npwp={2}&ktp={3}&Jk={4}&hp={5}&alamat={6}&ptkp={7}&kodeagen={8}&pekerjaan={9}&namanpwp={10}&periode={11}",
-								DataMaster.IDSTATERKIT, DataMaster.NAMA, DataMaster.NPWP, DataMaster.NOKTP, _Gender, DataMaster.NOHP, DataMaster.ALAMAT, _ptkp, "", "Pekerja Dinas Luar Asuransi", DataMaster.NAMANPWP, DateTime.Now.Year.ToString()),
+								Enc(DataMaster.IDSTATERKIT), Enc(DataMaster.NAMA), Enc(DataMaster.NPWP), Enc(DataMaster.NOKTP), Enc(_Gender), Enc(DataMaster.NOHP), Enc(DataMaster.ALAMAT), Enc(_ptkp), "", Enc("Pekerja Dinas Luar Asuransi"), Enc(DataMaster.NAMANPWP), DateTime.Now.Year.ToString()),
 					typeof(BindingFile)) as BindingFile;
 
 			// A null response is treated as no connection. A STATUS other than 1 is reported as an
@@ -292,6 +292,11 @@ namespace LorveBex.Views
 			{
 				await App.PageHome.DisplayAlert("Surat Pernyataan Pajak", "Tidak dapat terhubung ke server.", "Ok");
 			}
+		}
+
+		private static string Enc(object value)
+		{
+			return Uri.EscapeDataString(value?.ToString() ?? "");
 		}
 
 		/// <summary>
