@@ -309,6 +309,7 @@ namespace LorveBex.Views
                 }
             }
             else {
+                App.PageHome.HideDialog();
                 return;
             }
 
@@ -316,6 +317,7 @@ namespace LorveBex.Views
         }
         private async void BtnDw_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
             string day = "";
@@ -401,6 +403,7 @@ namespace LorveBex.Views
         }
         async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             string day = "";
             string dayTo = "";
 
@@ -521,6 +524,7 @@ namespace LorveBex.Views
             }
             else
             {
+                App.PageHome.HideDialog();
                 return;
             }
             App.PageHome.HideDialog();
