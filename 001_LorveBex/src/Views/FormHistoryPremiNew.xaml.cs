@@ -244,9 +244,13 @@ namespace LorveBex.Views
         {
             string _fromDateString = "";
             string _toDateString = "";
-            // The query always uses this fixed date range, whatever the policy is.
+            // The query runs from a fixed start date to today, whatever the policy is.
             _fromDateString = "2015-01-01";
-            _toDateString = "2024-01-01";
+            _toDateString = DateTime.Now.ToString("yyyy-MM-dd");
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             var http = new HttpRequest();
             Models.ModelHistoryPremi result = null;
@@ -256,7 +260,10 @@ namespace LorveBex.Views
             if (result != null)
             {
                 // Only STATUS "1" fills the table. Every other status shows just the title with an
-                // empty body, and leaves the totals and the paging controls as they were.
+                // empty body, leaves the totals as they were and hides the paging controls.
+                btnTestBack.IsVisible = false;
+                btnTestNext.IsVisible = false;
+                lblHalaman.IsVisible = false;
                 if (result.STATUS == "1")
                 {
                     lblTotalPembayaranPremi.Text = "Total Pembayaran Premi : " + result.TOTALPREMIPAY;
@@ -558,7 +565,8 @@ namespace LorveBex.Views
             }
             else
             {
-                // A null result returns before HideDialog.
+                // A null result hides the dialog and returns.
+                App.PageHome.HideDialog();
                 return;
             }
             App.PageHome.HideDialog();
