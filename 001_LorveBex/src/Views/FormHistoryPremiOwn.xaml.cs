@@ -401,8 +401,7 @@ namespace LorveBex.Views
                 "HistoryPremi", string.Format("Token={0}&NoPolis={1}&FromDate={2}&ToDate={3}", App.CurrentUser.TOKEN, cboNoPolis.SelectedText,
                 dateDataFix1, dateDataFix2, ""), typeof(ModelHistoryPremi)) as ModelHistoryPremi;
 
-            // A null reply returns at once, before HideDialog at the end of this method is
-            // reached.
+            // A null reply hides the wait dialog and returns at once.
             if (resErrCek != null)
             {
                 // STATUS "1" means there is data. The totals are shown with an "Rp." prefix, and
@@ -477,6 +476,7 @@ namespace LorveBex.Views
             }
             else
             {
+                App.PageHome.HideDialog();
                 return;
             }
 
@@ -489,6 +489,7 @@ namespace LorveBex.Views
         /// </summary>
         async void BtnDw_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             string dateDataFixNoPolisForm = "";
             string dateDataFixNoPolisTo = "";
@@ -664,8 +665,8 @@ namespace LorveBex.Views
             }
             else
             {
-                // A null reply is treated as no connection to the server. Unlike the history
-                // calls, this path still reaches HideDialog.
+                // A null reply is treated as no connection to the server. This path still
+                // reaches HideDialog.
                 await App.PageHome.DisplayAlert("History Pembayaran Premi", "Tidak dapat terhubung ke server.", "Ok");
             }
             App.PageHome.HideDialog();
@@ -677,6 +678,7 @@ namespace LorveBex.Views
         /// </summary>
         async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             string dateDataFixNoPolisForm = "";
             string dateDataFixNoPolisTo = "";
 
@@ -901,6 +903,8 @@ namespace LorveBex.Views
             }
             else
             {
+                App.PageHome.HideDialog();
+                await App.PageHome.DisplayAlert("History Pembayaran Premi", "Tidak dapat terhubung ke server.", "Ok");
                 return;
             }
             App.PageHome.HideDialog();
