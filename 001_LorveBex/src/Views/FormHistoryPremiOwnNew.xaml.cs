@@ -322,10 +322,15 @@ namespace LorveBex.Views
             string startdate = "";
             string todate = "";
 
-            // The query window is fixed. The dates are sent as-is in FromDate/ToDate and do not
-            // depend on the selected policy.
+            // The query window runs from a fixed start date to today. The dates are sent as-is in
+            // FromDate/ToDate and do not depend on the selected policy.
             startdate = "2015-01-01";
-            todate = "2024-01-01";
+            todate = DateTime.Now.ToString("yyyy-MM-dd");
+
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
 
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             HttpRequest request = new HttpRequest();
@@ -335,6 +340,10 @@ namespace LorveBex.Views
 
             if (data != null)
             {
+                this.btnTestBack.IsVisible = false;
+                this.btnTestNext.IsVisible = false;
+                this.lblHalaman.IsVisible = false;
+
                 if (data.STATUS == "1")
                 {
                     this.lblTotalPembayaranPremi.Text = "Total Pembayaran Premi : " + data.TOTALPREMIPAY;
