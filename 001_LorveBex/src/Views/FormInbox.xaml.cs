@@ -121,7 +121,7 @@ namespace LorveBex.Views
 
             // A null result skips every status branch, and the list below is reloaded from
             // whatever the database already holds.
-            var RespondObject = await RequestData.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "msginbox", String.Format("Token={0}", App.CurrentUser.TOKEN), typeof(ModelMsgInbox));
+            var RespondObject = App.CurrentUser == null ? null : await RequestData.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "msginbox", String.Format("Token={0}", App.CurrentUser.TOKEN), typeof(ModelMsgInbox));
 
             if (RespondObject != null)
             {
