@@ -69,7 +69,12 @@ namespace LorveBex.Views
             }
             // Every keystroke starts its own lookup, and replies can arrive out of order, so a
             // slow reply for an older ID must not overwrite the label for the current text.
-            BindingLoginViewModel resultInput = await GetNama(txtID.Text);
+            string kode = txtID.Text;
+            BindingLoginViewModel resultInput = await GetNama(kode);
+            if (kode != txtID.Text)
+            {
+                return;
+            }
                 if(resultInput.Status)
                 {
                     // The returned UserId is compared with the current text so that only a reply
