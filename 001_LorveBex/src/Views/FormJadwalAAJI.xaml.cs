@@ -361,9 +361,9 @@ namespace LorveBex.Views
                     Saf5.IsVisible = false;
 
                     // A request date starting with a comma means the day-name part is empty, so no
-                    // date is shown. This needs a non-empty string: status 5 checks that first at
-                    // line 767, this branch does not.
-                    if (dataDraft.Tgl_Ujian_Request.Substring(0, 1) != ",")
+                    // date is shown. An empty string shows no date either, as in status 5 at
+                    // line 767.
+                    if (!string.IsNullOrEmpty(dataDraft.Tgl_Ujian_Request) && dataDraft.Tgl_Ujian_Request.Substring(0, 1) != ",")
                     {
                         lblTglUjianTetap.IsVisible = true;
                         lblTglUjianTetap.Text = "Tanggal Ujian yang dipilih : " + dataDraft.Tgl_Ujian_Request;
@@ -488,7 +488,7 @@ namespace LorveBex.Views
                     Saf2.IsVisible = false;
                     Saf5.IsVisible = false;
 
-                    if (dataDraft.Tgl_Ujian_Request.Substring(0, 1) != ",")
+                    if (!string.IsNullOrEmpty(dataDraft.Tgl_Ujian_Request) && dataDraft.Tgl_Ujian_Request.Substring(0, 1) != ",")
                     {
                         lblTglUjianTetap.IsVisible = true;
                         // Kota_Ujian may hold "city, location, ..." in one field. With no comma
@@ -1198,7 +1198,7 @@ namespace LorveBex.Views
                         Saf2.IsVisible = false;
                         Saf5.IsVisible = false;
 
-                        if (data.Tgl_Ujian_Request.Substring(0, 1) != ",")
+                        if (!string.IsNullOrEmpty(data.Tgl_Ujian_Request) && data.Tgl_Ujian_Request.Substring(0, 1) != ",")
                         {
                             lblTglUjianTetap.IsVisible = true;
                             lblTglUjianTetap.Text = "Tanggal Ujian yang dipilih : " + data.Tgl_Ujian_Request;
@@ -1318,7 +1318,7 @@ namespace LorveBex.Views
                         Saf2.IsVisible = false;
                         Saf5.IsVisible = false;
 
-                        if (data.Tgl_Ujian_Request.Substring(0, 1) != ",")
+                        if (!string.IsNullOrEmpty(data.Tgl_Ujian_Request) && data.Tgl_Ujian_Request.Substring(0, 1) != ",")
                         {
                             lblTglUjianTetap.IsVisible = true;
 
@@ -2048,7 +2048,7 @@ namespace LorveBex.Views
             {
                 // "Pilih" is the placeholder at key 0 in every list on this page. Having it
                 // selected means no real choice was made.
-                if (cboTglUjian.SelectedText == "Pilih")
+                if (cboTglUjian.SelectedText == "Pilih" || cboTglUjian.SelectedText == "Tanggal belum tersedia silahkan tunggu update berikutnya")
                 {
                     ret = 0;
                     await DisplayAlert("Pendaftaran AAJI", "Tanggal ujian belum diisi.", "Ok");
