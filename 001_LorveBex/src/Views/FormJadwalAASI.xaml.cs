@@ -221,6 +221,8 @@ namespace LorveBex.Views
         public async void caridata()
         {
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
+            try
+            {
             string statusbayar = "-";
             string nomorva = "-";
             string tglbayar = "-";
@@ -272,7 +274,7 @@ namespace LorveBex.Views
 
                         // For an absent exam no date is shown at all, not even "-". This runs
                         // after the placeholder check, so it overrides it.
-                        if ((user_cat as ModelUjianAASI).Jadwal.STATUSUJIAN.ToLower() == "absent")
+                        if ((user_cat as ModelUjianAASI).Jadwal.STATUSUJIAN?.ToLower() == "absent")
                         {
                             tglujian_fix = "";
                         }
@@ -529,6 +531,10 @@ namespace LorveBex.Views
                     webContent1.Html = "<html><body style='margin:0px;padding:0px;'>" + (Results as ModelUjianAASI).MESSAGE + "<br/></body></html>";
                     this.viewKontent.Source = webContent1;
                 }
+            }
+            }
+            catch (Exception)
+            {
             }
             // The wait dialog is hidden even when Results is null. In that case nothing is
             // rendered and the previous content stays.
