@@ -231,11 +231,11 @@ namespace LorveBex.Views
                 }
                 else
                 {
-                    // In December after the 25th, the month index is set to 0 (Januari), and the
+                    // In December after the 25th, the month index is set to 11 (Desember), and the
                     // year index stays on the current year.
                     if (DateTime.Now.Month == 12)
                     {
-                        cboMonth.SelectedIndex = 0;
+                        cboMonth.SelectedIndex = 11;
                     }
                     else
                     {
@@ -510,7 +510,16 @@ namespace LorveBex.Views
 
                 JaringanLevel.RemoveRange(Level - 1, JaringanLevel.Count - (Level - 1));
                 JaringanLevel.Clear();
-                await InitData(ParentIDAnggota);
+                try
+                {
+                    await InitData(ParentIDAnggota);
+                }
+                catch (Exception err)
+                {
+                    await this.DisplayAlert("Struktur", "No. ID atau No Polis tidak ditemukan untuk di periode ini atau beda struktur.", "Ok");
+
+                    LayoutIndicator.IsVisible = false;
+                }
                 IsLoadingJaringan = false;
 
 
@@ -526,6 +535,8 @@ namespace LorveBex.Views
         {
             try
             {
+                Level = 1;
+                JaringanLevel.Clear();
                 if (string.IsNullOrWhiteSpace(txtNoIdMember.Text))
                 {
                     await InitData(App.CurrentUser.USERID);
@@ -582,6 +593,8 @@ namespace LorveBex.Views
 
                     LayoutIndicator.IsVisible = false;
                 }
+                if (JaringanLevel.Count < Level)
+                    JaringanLevel.Add(ParentIDAnggota);
                 IsLoadingJaringan = false;
             }
         }
@@ -607,6 +620,8 @@ namespace LorveBex.Views
 
                     LayoutIndicator.IsVisible = false;
                 }
+                if (JaringanLevel.Count < Level)
+                    JaringanLevel.Add(ParentIDAnggota);
                 IsLoadingJaringan = false;
             }
             else
