@@ -150,13 +150,14 @@ namespace LorveBex.Views
                 App.TABLE_TRANSAKSI_STATERKIT = new List<TableTransaksiStaterKit>();
                 LogIn login = new LogIn();
 
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // Inserting LogIn before the current root and then popping to root leaves
-                    // LogIn as the only page in the stack. This runs on the main thread because it
-                    // changes navigation.
-                    this.Navigation.InsertPageBefore(login, this.Navigation.NavigationStack[0]);
-                    this.Navigation.PopToRootAsync();
+                    // This form is closed first. Inserting LogIn before the home stack's root and
+                    // then popping to root leaves LogIn as the only page in that stack. This runs
+                    // on the main thread because it changes navigation.
+                    await this.Navigation.PopModalAsync();
+                    App.PageHome.Navigation.InsertPageBefore(login, App.PageHome.Navigation.NavigationStack[0]);
+                    await App.PageHome.Navigation.PopToRootAsync();
                 });
             }
         }
