@@ -297,6 +297,8 @@ namespace LorveBex.Views
                 switch(dt.TIPE)
                 {
                     case TipeListAAJI.DAFTAR:
+                        if (App.CurrentUser == null)
+                            return;
                         // Users with access level 1 cannot sign up and only get a message.
                         if (App.CurrentUser.AKSES_USER == 1)
                         {
