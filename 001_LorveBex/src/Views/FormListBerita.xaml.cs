@@ -305,6 +305,11 @@ namespace LorveBex.Views
                 switch (data.TIPE)
                 {
                     case TipeListBerita.BERITA:
+                        if (App.CurrentUser == null)
+                        {
+                            await App.PageHome.DisplayAlert("Pesan", "User ini sudah digunakan di perangkat lain, silahkan logout.", "OK");
+                            return;
+                        }
                         HttpRequest httprequest = new HttpRequest();
                         // Cekepolis with type "notconfirm" returns "true" or "True" while the user
                         // still has policies left to approve, and News stays blocked until then.
