@@ -369,7 +369,7 @@ namespace LorveBex.Views
             return new Database().Connection.Table<TableTopUpPremi>().Where
             (p => p.NO_PENGAJUAN_ASLI.ToUpper().Contains(this.txtSearch.Text.ToUpper())
             || p.NO_POLIS.ToUpper().Contains(this.txtSearch.Text.ToUpper())
-            ).OrderByDescending(p => p.TGL_PENGAJUAN_ASLI).ToList();
+            ).OrderByDescending(p => p.TGL_PENGAJUAN_ASLI_BGT).ToList();
         }
 
         /// <summary>
