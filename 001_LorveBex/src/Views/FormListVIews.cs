@@ -311,7 +311,7 @@ namespace LorveBex.Views
         private async void BtnView_Clicked(object sender, EventArgs e)
         {
             DataListformDaftar listData = BindingContext as DataListformDaftar;
-            if (listData != null)
+            if (listData != null && App.CurrentUser != null)
             {
                 lblJudul.Text = listData.JUDUL;
                 lblDeskripsi.Text = listData.KETERANGAN;
