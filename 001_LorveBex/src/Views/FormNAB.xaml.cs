@@ -128,6 +128,7 @@ namespace LorveBex.Views
             }
             else
             {
+                App.PageHome.HideDialog();
                 return;
             }
 
@@ -218,7 +219,8 @@ namespace LorveBex.Views
                     }
                     else
                     {
-                        return;
+                        key = key + 1;
+                        continue;
                     }
                 }
                 key = key + 1;
@@ -294,6 +296,7 @@ namespace LorveBex.Views
             }
             else
             {
+                App.PageHome.HideDialog();
                 return;
             }
 
