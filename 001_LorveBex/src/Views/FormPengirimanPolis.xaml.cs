@@ -79,6 +79,7 @@ namespace LorveBex.Views
         /// </summary>
         private async void BtnTerima_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             var reply = await DisplayAlert("Status Pengiriman Polis", "Apakah Polis yang Anda terima sudah sesuai dan benar?", "Ya", "Tidak");
 
             if (reply == true)
@@ -117,6 +118,7 @@ namespace LorveBex.Views
 
         private void BtnPolisKu_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             string idPolisKu;
             // NOPOLIS may hold several policy numbers separated by commas, and only the first is
             // used. For example, "A,B" gives "A". An upper bound of 0 means there was no comma, so
@@ -145,6 +147,7 @@ namespace LorveBex.Views
 
         private async void BtnCari_Clicked(object sender, EventArgs e)
         {
+            if (App.CurrentUser == null) return;
             // The wait dialog opens before the input is checked, so every path below has to call
             // HideDialog.
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
@@ -188,8 +191,8 @@ namespace LorveBex.Views
                         lblAlamatPenerimaDesc.Text = model.AlamatPengiriman;
 
                         // This comparison ignores case. A null STATUSTRACK in a success reply
-                        // throws here, after the labels above have already been set.
-                        if (model.STATUSTRACK.ToUpper() == "DELIVERED") {
+                        // is treated as empty.
+                        if ((model.STATUSTRACK ?? "").ToUpper() == "DELIVERED") {
                             tabterima1.IsVisible = true;
                         } else {
                             tabterima1.IsVisible = false;
@@ -211,10 +214,6 @@ namespace LorveBex.Views
                                 if (!(string.IsNullOrEmpty(his.desc)))
                                 {
                                     scr_html = scr_html + "<p>" + Enc(his.desc) + "<br /></p>";
-                                }
-                                if (!string.IsNullOrEmpty(his.desc) && (his.desc.Contains("delivered") || his.desc.Contains("received") || his.desc.Contains("success")))
-                                {
-                                    await DisplayAlert("test", scr_html, "ok");
                                 }
                             }
                             scr_html = scr_html + "</ui>";
@@ -419,8 +418,7 @@ namespace LorveBex.Views
                 ModelTrackPolis model = obj as ModelTrackPolis;
                 if (model != null)
                 {
-                    // Same status rules as BtnCari_Clicked, except that no test alert is raised
-                    // for history entries.
+                    // Same status rules as BtnCari_Clicked.
                     if (model.ERR == "Sukses" || model.STATUS == 1)
                     {
                         btnCopyResi.IsVisible = true;
@@ -600,14 +598,14 @@ namespace LorveBex.Views
         }
 
         /// <summary>
-        /// Fired when a link in the WebView is followed. The URL is split on 'x', and the part
-        /// between the first and second 'x' is treated as the photo address. A URL with no 'x'
-        /// makes a[1] throw IndexOutOfRangeException. An address that itself contains 'x' is cut
-        /// short at that point.
+        /// Fired when a link in the WebView is followed. Only a URL that starts with 'x' is
+        /// handled, and everything after that first 'x' is treated as the photo address. Any
+        /// other URL is ignored.
         /// </summary>
         public async void webviewNavigated(object sender, WebNavigatedEventArgs e)
         {
-            string[] a = e.Url.Split('x');
+            string[] a = e.Url.Split(new[] { 'x' }, 2);
+            if (a.Length < 2 || a[0] != "") return;
             int g = a[1].Length;
             // Substring(0, g) spans the whole of a[1], so the argument equals a[1].
             var content = new FormFotoPengirimanPolis(a[1].Substring(0, g));
