@@ -341,7 +341,7 @@ namespace LorveBex.Views
             try
             {
                 Database db = new Database();
-                foreach (TableKomplain komp in (from p in db.Connection.Table<TableKomplain>() select p).ToList())
+                foreach (TablePengkinianDataAgen komp in (from p in db.Connection.Table<TablePengkinianDataAgen>() select p).ToList())
                 {
                     db.Connection.Delete(komp);
                 }
@@ -357,7 +357,7 @@ namespace LorveBex.Views
 
             if (BindStaterKit != null)
             {
-                if (BindStaterKit.STATUS == "0")
+                if (BindStaterKit.STATUS == "00")
                 {
                     if (BindStaterKit.MESSAGE != null)
                     {
