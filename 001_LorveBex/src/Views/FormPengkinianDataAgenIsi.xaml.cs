@@ -425,10 +425,16 @@ namespace LorveBex.Views {
         {
             // Unlike the three handlers below, this one has no try/catch, so an index outside
             // scode_propinsi throws out of the event. Changing the province reloads only the city
-            // list. The district and village lists keep their old items, and their *_awal values
-            // stay set until a new choice is made.
+            // list. The district and village lists keep their old items, but the city, district
+            // and village *_awal values are cleared until a new choice is made.
             scode_propinsi_awal = scode_propinsi[cboPropinsi.SelectedIndex];
             propinsi_awal = cboPropinsi.SelectedText;
+            kotakab_awal = "";
+            scode_kotakab_awal = null;
+            kecamatan_awal = "";
+            scode_kecamatan_awal = null;
+            kelurahan_awal = "";
+            scode_kelurahan_awal = null;
             cariKabupaten();
         }
 
@@ -537,26 +543,26 @@ namespace LorveBex.Views {
 
         /// <summary>
         /// Returns 1 only when every check passes, and 0 otherwise. All checks run and each failure
-        /// shows its own alert, so several alerts can follow one another. The Trim() call comes
-        /// before the IsNullOrWhiteSpace test, so a null Text throws before that test is reached.
+        /// shows its own alert, so several alerts can follow one another. The IsNullOrWhiteSpace
+        /// test comes before the Trim() call, so a null Text counts as empty.
         /// </summary>
         public async Task<int> validasi()
         {
             int ret = 1;
 
-            if (TxtAlamat.Text.Trim() == "" || string.IsNullOrWhiteSpace(TxtAlamat.Text))
+            if (string.IsNullOrWhiteSpace(TxtAlamat.Text) || TxtAlamat.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "Alamat tidak boleh kosong", "Ok");
             }
 
-            if (txtAlamatRT.Text.Trim() == "" || string.IsNullOrWhiteSpace(txtAlamatRT.Text))
+            if (string.IsNullOrWhiteSpace(txtAlamatRT.Text) || txtAlamatRT.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "RT tidak boleh kosong", "Ok");
             }
 
-            if (txtAlamatRW.Text.Trim() == "" || string.IsNullOrWhiteSpace(txtAlamatRW.Text))
+            if (string.IsNullOrWhiteSpace(txtAlamatRW.Text) || txtAlamatRW.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "RW tidak boleh kosong", "Ok");
@@ -588,19 +594,19 @@ namespace LorveBex.Views {
                 await DisplayAlert("Pengkinian Data Agen", "Kelurahan harus dipilih", "Ok");
             }
 
-            if (txtAlamatKodepos.Text.Trim() == "" || string.IsNullOrWhiteSpace(txtAlamatKodepos.Text))
+            if (string.IsNullOrWhiteSpace(txtAlamatKodepos.Text) || txtAlamatKodepos.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "Kodepos tidak boleh kosong", "Ok");
             }
 
-            if (txtHP.Text.Trim() == "" || string.IsNullOrWhiteSpace(txtHP.Text))
+            if (string.IsNullOrWhiteSpace(txtHP.Text) || txtHP.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "No HP tidak boleh kosong", "Ok");
             }
 
-            if (txtEmail.Text.Trim() == "" || string.IsNullOrWhiteSpace(txtEmail.Text))
+            if (string.IsNullOrWhiteSpace(txtEmail.Text) || txtEmail.Text.Trim() == "")
             {
                 ret = 0;
                 await DisplayAlert("Pengkinian Data Agen", "Email tidak boleh kosong", "Ok");
