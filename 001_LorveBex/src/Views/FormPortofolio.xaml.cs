@@ -101,6 +101,7 @@ namespace LorveBex.Views
             if (ListData)
             {
                 LayoutIndicator.IsVisible = false;
+                ListViewPortofolio.ItemsSource = data.Result;
                 ListViewPortofolio.IsVisible = true;
             }
             else
