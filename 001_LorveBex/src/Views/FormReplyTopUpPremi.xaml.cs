@@ -202,9 +202,13 @@ namespace LorveBex.Views
 			// the second piece minus its first character, so it depends on how the web view
 			// expands the relative href into a URL.
 			var get_url = e.Url.Split(new Char[] { 't' });
-			// Fails when the URL holds no 't' or the second piece is empty.
+			// Ignored when the URL holds no 't', the second piece is empty, or the piece is not one of the VA links.
+			if (get_url.Length < 2 || get_url[1].Length == 0)
+				return;
 			int count = get_url[1].Length;
 			var get_vanumber = get_url[1].Substring(1, count - 1);
+			if (get_vanumber.Length == 0 || !table_va.Contains("href=\"" + get_vanumber + "\""))
+				return;
 
 			var hasText = Clipboard.HasText;
 			// Overwrites whatever the clipboard held; hasText is read but not used.
