@@ -80,12 +80,15 @@ namespace LorveBex.Views{
 		private async void BtnSubmit_Clicked(object sender, EventArgs e){
 			if(chk1.Checked){
 				HttpRequest httpReq = new HttpRequest();
-				// The result is never read, so the next section opens whatever the server returns
-				// for the agreement call.
+				// The next section opens only when the agreement call returns "1".
 				var result = await httpReq.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
 														   string.Format("UserId={0}&bagian={1}",
 														  			    App.CurrentUser.USERID, 10),
 			                                               typeof(string));
+				if((result as string) != "1"){
+					await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+					return;
+				}
 				App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 				var form_product = new NavigationPage(new FormSPKOnlineSebelas());
 				// Pushed on the home page's navigation, not this page's, so each section stacks as
