@@ -76,12 +76,15 @@ namespace LorveBex.Views{
 		private async void BtnSubmit_Clicked(object sender, EventArgs e){
 			if(chk1.Checked){
 				HttpRequest httpReq = new HttpRequest();
-				// The server response is ignored; navigation to the next section happens
-				// regardless of its content.
+				// The next section opens only when the agreement call returns "1".
 				var result = await httpReq.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
 														   string.Format("UserId={0}&bagian={1}",
 														  			    App.CurrentUser.USERID, 3),
 			                                               typeof(string));
+				if((result as string) != "1"){
+					await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+					return;
+				}
 				// The wait dialog appears only after the agreement call has returned, and covers
 				// just the page push.
 				App.PageHome.ShowDialog("", "Harap tunggu sebentar");
