@@ -74,9 +74,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 var httpRequest = new HttpRequest();
-                // The reply is not inspected, so the next section opens even if recording
-                // acceptance for section 13 failed.
+                // The next section opens only when the request recording acceptance for
+                // section 13 returns "1".
                 var result = await httpRequest.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, "13"), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await this.DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
                 // Section 13 leads to section 14; changing the section number above without
