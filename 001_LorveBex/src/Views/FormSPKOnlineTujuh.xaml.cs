@@ -75,8 +75,13 @@ namespace LorveBex.Views
             {
                 var httpRequest = new HttpRequest();
                 // The section is sent as the string "7" and must match the setuju_7 flag read in
-                // cek; the reply is not checked before moving on.
+                // cek; a reply other than "1" keeps the agent on this section.
                 var result = await httpRequest.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, "7"), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await this.DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
                 // Section 7 leads to section 8; the page type and the section number above must
