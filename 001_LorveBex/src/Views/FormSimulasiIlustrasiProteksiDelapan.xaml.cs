@@ -113,8 +113,8 @@ namespace LorveBex.Views
                 ret = 0;
                 await DisplayAlert("Simulasi Ilustrasi Manfaat Asuransi Istikmal", "Harap memilih frekuensi pembayaran premi.", "Ok");
             }
-            // Names with a carriage return or line feed are rejected. The name goes straight into
-            // the query string, so a line break would reach the request.
+            // Names with a carriage return or line feed are rejected. The name is sent in the
+            // query string, so a line break would reach the request.
             if (ret == 1)
             {
                 jml = 0;
@@ -211,7 +211,7 @@ namespace LorveBex.Views
                 // 1900-01-01 is sent as 2. UserId has "-1" appended.
                 var http = new HttpRequest();
                 var json = await http.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "FormIlustrasiProteksiDelapan", string.Format("Nama={0}&Premi={1}&TglLahir={2}&Umur={3}&KodeAgen={4}&NamaAgen={5}&UserId={6}&JK={7}&bayar={8}",
-                                                                                                                                                          txtNama.Text, cboPremi.SelectedIndex, (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2, UmurTahunTertanggung, App.CurrentUser.KODE_AGEN, App.CurrentUser.NAMA_AGEN, App.CurrentUser.USERID + "-1", cboJK.SelectedIndex, FrekSelect), typeof(BindingFile)) as BindingFile;
+                                                                                                                                                          Uri.EscapeDataString(txtNama.Text), cboPremi.SelectedIndex, (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2, UmurTahunTertanggung, App.CurrentUser.KODE_AGEN, App.CurrentUser.NAMA_AGEN, App.CurrentUser.USERID + "-1", cboJK.SelectedIndex, FrekSelect), typeof(BindingFile)) as BindingFile;
                 if (json != null)
                 {
                     // Any STATUS other than 1 is reported as an expired session, whatever the
