@@ -112,8 +112,8 @@ namespace LorveBex.Views
             }
 
                 // Years must be at least 1 and below 60 here. The finer age rules below use a
-                // different age calculation.
-                Age age = new Age(txtTglLahir.Date, System.DateTime.Today);
+                // different age calculation. A birth date after today counts as today (0 years).
+                Age age = new Age(txtTglLahir.Date > System.DateTime.Today ? System.DateTime.Today : txtTglLahir.Date, System.DateTime.Today);
             if (ret == 1 && age.Years == 0)
             {
                 ret = 0;
@@ -187,7 +187,7 @@ namespace LorveBex.Views
                 var dynResult = (await requester.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, 
                     HttpRequest.METHOD.GET, "FormIlustrasiRensazo", string.Format(
                     "Nama={0}&Premi={1}&TglLahir={2}&Umur={3}&KodeAgen={4}&NamaAgen={5}&UserId={6}&JK={7}",
-                    txtNama.Text, //0
+                    Uri.EscapeDataString(txtNama.Text), //0
                     cboPremi.SelectedIndex,//1
                     (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2,//2
                     dUsiaTertanggung,//3
