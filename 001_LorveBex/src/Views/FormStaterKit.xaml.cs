@@ -289,6 +289,11 @@ namespace LorveBex.Views
         {
             lblNoData.IsVisible = false;
             App.PageHome.ShowDialog("", "Silahkan tunggu, aplikasi sedang mengambil data.");
+            if (App.CurrentUser == null)
+            {
+                App.PageHome.HideDialog();
+                return;
+            }
 
             var rest = new HttpRequest();
             var data = await rest.RequestJSONObject(HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "TotalStaterKit", String.Format("Token={0}", App.CurrentUser.TOKEN), typeof(BindingTotalStaterkitViewModel)) as BindingTotalStaterkitViewModel;
