@@ -362,7 +362,7 @@ namespace LorveBex.Views
                     // second is shown to the user.
                     var array = ret.Split(',');
                     string res = array[0];
-                    string pesan = array[1];
+                    string pesan = array.Length > 1 ? array[1] : "";
 
 
 
@@ -439,21 +439,21 @@ namespace LorveBex.Views
             if (mstatus == 1)
             {
                 var http = new HttpRequest();
-                // The server builds the PDF from these values. Here ptkp is the combo index (1 to
-                // 8), unlike the tk/k code sent on submit.
+                // The server builds the PDF from these values, each percent-encoded. Here ptkp is the
+                // combo index (1 to 8), unlike the tk/k code sent on submit.
                 var response = await http.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SuratPajakShow", string.Format("Id={0}&Nama={1}&Npwp={2}&ktp={3}&Jk={4}&hp={5}&alamat={6}&ptkp={7}&kodeagen={8}&pekerjaan={9}&namanpwp={10}&periode={11}",
-                    txtID.Text, 
-                    txtNamaWajibPajak.Text, 
-                    TxtNPWP.Text, 
-                    txtNoKTP.Text,
-                    cboJenisKelamin.SelectedText, 
-                    txtNoTelp.Text, 
-                    txtAlamat.Text,
+                    Enc(txtID.Text), 
+                    Enc(txtNamaWajibPajak.Text), 
+                    Enc(TxtNPWP.Text), 
+                    Enc(txtNoKTP.Text),
+                    Enc(cboJenisKelamin.SelectedText), 
+                    Enc(txtNoTelp.Text), 
+                    Enc(txtAlamat.Text),
                     cboPTKP.SelectedIndex,
-                    txtKodeAgen.Text, 
-                    lblPekerjaanDetail.Text, 
-                    TxtNamaNPWP.Text, 
-                    cboPeriode.SelectedText), typeof(BindingFile)) as BindingFile;
+                    Enc(txtKodeAgen.Text), 
+                    Enc(lblPekerjaanDetail.Text), 
+                    Enc(TxtNamaNPWP.Text), 
+                    Enc(cboPeriode.SelectedText)), typeof(BindingFile)) as BindingFile;
                 if (response != null)
                 {
                     if (response.STATUS == 1)
@@ -497,6 +497,11 @@ namespace LorveBex.Views
         {
             Navigation.PopModalAsync();
             return true;
+        }
+
+        private static string Enc(string value)
+        {
+            return Uri.EscapeDataString(value ?? "");
         }
     }
 }
