@@ -29,9 +29,9 @@ namespace LorveBex.Views
         //this will be called to publish the event with new source
         public static void OnPhotoCaptured(ImageSource src)
         {
-            // Every subscribed page receives the new image. The sender passed is a freshly built
-            // page, not the page that subscribed.
-            PhotoCapturedEvent?.Invoke(new FormTestCamera(), src);
+            // Every subscribed page receives the new image. No sender is passed, since the
+            // event is raised from a static method.
+            PhotoCapturedEvent?.Invoke(null, src);
         }
     }
 }
