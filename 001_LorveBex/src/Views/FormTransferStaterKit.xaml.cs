@@ -346,8 +346,7 @@ namespace LorveBex.Views
             if (result)
             {
                 // The wait dialog is hidden again after every branch of the confirmed path. If the
-                // transfer response is null, no message is shown and the page stays in its loading
-                // state.
+                // transfer response is null, a failure message is shown and the list is restored.
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
 				PanelNoStok.IsVisible = true;
@@ -410,7 +409,21 @@ namespace LorveBex.Views
                             else
                             {
                                 await DisplayAlert("Transfer Marketing Kit", resultTransfer.Message, "Ok");
+                                PanelNoStok.IsVisible = false;
+                                listView.IsVisible = true;
+                                ProgressIndicator.IsVisible = false;
+                                lblNoStok.IsVisible = true;
+                                InitData();
                             }
+                        }
+                        else
+                        {
+                            await DisplayAlert("Transfer Marketing Kit", "Transfer ID Marketing Kit gagal.", "Ok");
+                            PanelNoStok.IsVisible = false;
+                            listView.IsVisible = true;
+                            ProgressIndicator.IsVisible = false;
+                            lblNoStok.IsVisible = true;
+                            InitData();
                         }
                     }
                     else
