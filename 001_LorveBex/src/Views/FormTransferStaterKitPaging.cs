@@ -185,8 +185,9 @@ namespace LorveBex.Views
                 listView.IsVisible = false;
             }
 
-            // HitTotal reads DataSource, so it depends on a list having been loaded at least once.
-            HitTotal();
+            // HitTotal reads DataSource, so it runs only once a list has been loaded at least once.
+            if (DataSource != null)
+                HitTotal();
 
             App.PageHome.HideDialog();
         }
