@@ -281,13 +281,11 @@ namespace LorveBex.Views
 
                     if (!string.IsNullOrEmpty(KodeAgen) && KodeAgen != "Batal")
                     {
-                        // Splitting on '-' expects KODEAGENT itself to hold exactly one '-', e.g.
-                        // "AB-123 - Name" gives "AB", "123 ", " Name", which rebuilds the code
-                        // "AB-123" and the name "Name". A code or name with a different number of
-                        // dashes does not split this way.
-                        var arrKodeAgen = KodeAgen.Split('-');
-                        string KodeAgenSelect = arrKodeAgen[0].Trim() + "-" + arrKodeAgen[1].Trim();
-                        string NamaAgenSelect = arrKodeAgen[2].Trim();
+                        // The chosen text is matched back to its row by its position in arrDesc,
+                        // so dashes in the code or the name do not matter.
+                        int indexSelect = Array.IndexOf(arrDesc, KodeAgen);
+                        string KodeAgenSelect = agents[indexSelect].KODEAGENT;
+                        string NamaAgenSelect = agents[indexSelect].NAMAAGENT;
 
                         // The match is made on KODEAGENT, but the value stored as the user's code
                         // is NOIDAGENT, the same key Refresh uses to look the agent up.
