@@ -35,7 +35,7 @@ namespace LorveBex.Views
                 this.lblNoID.Text = staterKit.ID_STATERKIT + " / " + staterKit.NO_VA;
                 this.lblNoSPAJ.Text = staterKit.NO_SPAJ_VALID;
                 // Uses the first TableDaftar row with the same starter kit ID.
-                this.lblNamaLengkap.Text = App.CARDatabase.Connection.Table<TableDaftar>().Where(p => p.IDSTATERKIT == staterKit.ID_STATERKIT).FirstOrDefault().NAMA;
+                this.lblNamaLengkap.Text = App.CARDatabase.Connection.Table<TableDaftar>().Where(p => p.IDSTATERKIT == staterKit.ID_STATERKIT).FirstOrDefault()?.NAMA;
                 this.lblDetailError.Text = staterKit.MESSAGE_PENDING;
             }
 
