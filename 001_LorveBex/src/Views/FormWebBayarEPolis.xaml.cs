@@ -56,11 +56,11 @@ namespace LorveBex.Views
 			}
 			else
 			{
-				// With whitespace present, only the first character is dropped; "␣123" becomes
-				// "123", but whitespace elsewhere stays in the URL.
+				// With whitespace present, every whitespace character is removed; "␣123" becomes
+				// "123". The hosts that are never chosen still drop only the first character.
 				if ("3impay.insurer.example".Substring(0, 3) == "3im")
 				{
-					viewKontent.Source = "https://payment.insurer.example/paygatemw/Payment/?trxno=" + nopolis.Substring(1, nopolis.Length - 1);
+					viewKontent.Source = "https://payment.insurer.example/paygatemw/Payment/?trxno=" + new string(Array.FindAll(nopolis.ToCharArray(), c => !Char.IsWhiteSpace(c)));
 				}
 				else if ("3impay.insurer.example".Substring(0, 3) == "mob")
 				{
