@@ -31,14 +31,16 @@ namespace LorveBex.Views
         public int jml_spk;
         public int key;
         /// <summary>
-        /// Popups fill these arrays from slot "key" upward. key is not reset in OnAppearing, so
-        /// each appearance with popups appends after the previous ones, and more than 500 entries
-        /// in total throw IndexOutOfRangeException.
+        /// Popups fill these arrays from slot "key" upward. OnAppearing clears them and resets key
+        /// for each response, so more than 500 entries in one response throw
+        /// IndexOutOfRangeException.
         /// </summary>
         public string[] teks = new string[500];
         public string[] url_img = new string[500];
         public int jml_popup;
         public int key_akhir;
+        private TapGestureRecognizer bannerTap;
+        private int bannerTimerId;
 
         public static async void ValidateVersion()
         {
@@ -267,6 +269,9 @@ namespace LorveBex.Views
 
                 if (bVersioncheck != null)
                 {
+                    key = 0;
+                    Array.Clear(teks, 0, teks.Length);
+                    Array.Clear(url_img, 0, url_img.Length);
                     if (bVersioncheck.Count > 0)
                     {
                         foreach (popupmultiple s in bVersioncheck)
@@ -285,8 +290,7 @@ namespace LorveBex.Views
 
                 if (bVersioncheck != null)
                 {
-                    // Index 0 is the first popup stored since the page was created, which is not
-                    // necessarily the first popup of this response.
+                    // Index 0 is the first popup of this response.
                     if (url_img[0] != null)
                     {
                         imageData = await GetStreamFromUrl(url_img[0]);
@@ -449,7 +453,7 @@ namespace LorveBex.Views
                     App.MASTER_DATA["PREMMETH"].Add(new TableMaster { SCODE = "CC", SDESC = "Credit Card", TIPE = "PREMMETH" });
                     App.MASTER_DATA["PREMMETH"].Add(new TableMaster { SCODE = "CCBCA", SDESC = "Credit Card BCA", TIPE = "PREMMETH" });
 
-                    if (App.MASTER_DATA.Count == 0)
+                    if (App.CARDatabase.Connection.Table<TableMaster>().Count() == 0)
                     {
                         m++;
                         App.MASTER_DATA.Clear();
@@ -546,13 +550,19 @@ namespace LorveBex.Views
                         },
                         NumberOfTapsRequired = 1
                     };
+                    if (bannerTap != null)
+                    {
+                        ImgBanner.GestureRecognizers.Remove(bannerTap);
+                    }
+                    bannerTap = tgr;
                     ImgBanner.GestureRecognizers.Add(tgr);
 
                     int status_banner = 0;
+                    int timerId = ++bannerTimerId;
                     // Every 3 seconds the banner image is reassigned. All four branches set the
-                    // same URL, and status_banner only cycles 0, 1, 2, 3, 0. Returning true keeps
-                    // the timer alive for as long as the app runs, and every OnAppearing starts
-                    // one more timer and adds one more tap recognizer to ImgBanner.
+                    // same URL, and status_banner only cycles 0, 1, 2, 3, 0. The timer repeats
+                    // until a later OnAppearing starts a newer one, and that appearance replaces
+                    // the previous tap recognizer on ImgBanner.
                     Device.StartTimer(new TimeSpan(0, 0, 3), () =>
                     {
                         if (status_banner == 0)
@@ -576,7 +586,7 @@ namespace LorveBex.Views
                             status_banner = 0;
                         }
 
-                        return true; // True = Repeat again, False = Stop the timer
+                        return timerId == bannerTimerId; // True = Repeat again, False = Stop the timer
                     });
 
                 }
