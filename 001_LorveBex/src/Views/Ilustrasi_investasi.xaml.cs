@@ -40,7 +40,16 @@ namespace LorveBex.Views
             {
                 // Age in whole years on today's date is what the illustration request sends as
                 // usia.
-                Age age = new Age(txtTglLahir.Date, DateTime.Today);
+                Age age;
+                try
+                {
+                    age = new Age(txtTglLahir.Date, DateTime.Today);
+                }
+                catch (ArgumentException)
+                {
+                    await DisplayAlert("Ilustrasi Investasi", "Tanggal Lahir tidak boleh melewati tanggal hari ini.", "Ok");
+                    return;
+                }
                 string data = "";
                 var request = new HttpRequest();
                 // Premium and payment mode are sent as their display text, not their option keys.
@@ -53,6 +62,7 @@ namespace LorveBex.Views
                     data = retLogin.Result.Token;
                     var webView = new WebView();
                     webView.Source = data;
+                    await Navigation.PushModalAsync(new ContentPage { Content = webView });
 
                 }
 
