@@ -66,6 +66,8 @@ namespace LorveBex.Views
             // Both layouts are reset first, then the branch picks which one shows.
             vetDetailsLayout.IsVisible = true;
             parentInfo.IsVisible = false;
+            lblStatusAgen.IsVisible = true;
+            lblKodeAgen.IsVisible = true;
             // RECNUM 0 marks the root member. Both layouts end up hidden in this branch, so the
             // parentInfo labels filled below stay invisible unless parentInfo is shown elsewhere.
             if (vm.RECNUM == 0)
@@ -84,8 +86,8 @@ namespace LorveBex.Views
                 lblPremiPribadiSystem.Text = "Premi Pribadi / Group Th-1 : " + vm.FPREMIPRIBADISYSTEM.ToString("n0").Replace(",", ".") + " / " + vm.FPREMIGROUPSYSTEM.ToString("n0").Replace(",", ".");
                 lblJumlahDownline.Text = "Jumlah Polis : " + vm.JUMLAHDOWNLINE.ToString("n0").Replace(",", ".");
 
-                // Labels are only hidden here and never shown again, so once hidden they stay
-                // hidden if the cell is reused.
+                // Labels are hidden here and shown again at the start of each call, so a reused
+                // cell does not keep them hidden.
                 if (string.IsNullOrEmpty(vm.STATUSAGEN))
                 {
                     lblStatusAgen.IsVisible = false;
@@ -341,12 +343,20 @@ namespace LorveBex.Views
                     FormJaringan form = (FormJaringan)App.Page;
                     if (form != null)
                     {
-                        // The level is raised before the load starts, and it is never lowered in
-                        // this method.
+                        // The level is raised before the load starts, and it is lowered again
+                        // if the load fails.
                         FormJaringan.Level++;
-                        // If InitData throws, the rest of this method is skipped, so
-                        // IsLoadingJaringan stays true and every later tap is ignored.
-                        await form.InitData(cif);
+                        // If InitData throws, the level is restored and the method goes on, so
+                        // IsLoadingJaringan is cleared below.
+                        try
+                        {
+                            await form.InitData(cif);
+                        }
+                        catch
+                        {
+                        }
+                        if (form.JaringanLevel.Count < FormJaringan.Level)
+                            FormJaringan.Level--;
                         // The reload may have replaced this cell's views, so UI errors while
                         // restoring the button are swallowed.
                         try
