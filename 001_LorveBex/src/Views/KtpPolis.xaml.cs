@@ -44,7 +44,7 @@ namespace LorveBex.Views
                 var response = await wc.GetAsync(url);
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    imageData = await wc.GetStreamAsync(url);
+                    imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                 }
 
             }
