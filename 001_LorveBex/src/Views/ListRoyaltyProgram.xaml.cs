@@ -14,11 +14,18 @@ namespace LorveBex.Views
     public partial class ListRoyaltyProgram : ContentPage
     {
         private List<DataVoucher> DataSource;
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             DataSource = new List<DataVoucher>();
-            getdata();
+            try
+            {
+                await getdata();
+            }
+            catch (Exception)
+            {
+                App.PageHome.HideDialog();
+            }
         }
         public ListRoyaltyProgram()
 		{
