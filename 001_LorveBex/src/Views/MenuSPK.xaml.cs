@@ -14,10 +14,15 @@ namespace LorveBex.Views
         /// </summary>
         public List<DataSPK> DataSource;
 
+        // The constructor already runs init, so the first appearance does not repeat it.
+        bool appeared;
+
         protected async override void OnAppearing()
         {
             base.OnAppearing();
-            this.init();
+            if (appeared)
+                this.init();
+            appeared = true;
 
             // Only Android with major version 15 or higher gets this top padding, equal to the
             // status bar height.
