@@ -245,9 +245,8 @@ namespace LorveBex.Views
 				}
 				else
 				{
-					// A failed reply shows its Message only when it is non-empty; a null Message
-					// would throw here.
-					if (!data.Message.Equals(""))
+					// A failed reply shows its Message only when it is non-null and non-empty.
+					if (!string.IsNullOrEmpty(data.Message))
 					{
 						await DisplayAlert("News", data.Message, "Ok");
 					}
