@@ -30,8 +30,8 @@ namespace LorveBex.Views
       lblTitle.Text = Data.TITLE;
       lblDesc.Text = Data.DESC;
 
-      // Only null hides the button; an empty VIDEO still shows it.
-      if (Data.VIDEO != null)
+      // A null or empty VIDEO hides the button.
+      if (!string.IsNullOrEmpty(Data.VIDEO))
       {
         btnYoutube.IsVisible = true;
       }
@@ -197,7 +197,7 @@ namespace LorveBex.Views
         lblDesc.Text = MyData.DESC;
 
         // new Uri throws on a null or malformed VIDEO; the button is hidden only when VIDEO is
-        // null.
+        // null or empty.
         Device.OpenUri(new Uri(MyData.VIDEO));
       }
     }
