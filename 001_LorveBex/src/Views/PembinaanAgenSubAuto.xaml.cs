@@ -88,19 +88,23 @@ namespace LorveBex.Views
                 else
                 {
                     // Status 2 with any message other than "Token Not Valid." is shown to the user
-                    // and the page stops, leaving the wait dialog open. Every other empty result
-                    // is treated as a lost login.
+                    // and the page stops after closing the wait dialog. An empty result with
+                    // "Token Not Valid." is treated as a lost login.
                     if (rewardsContent.STATUS == 2 && rewardsContent.MESSAGE != "Token Not Valid.")
                     {
+                        App.PageHome.HideDialog();
                         await App.PageHome.DisplayAlert("3iWellario", rewardsContent.MESSAGE, "Ok");
                         return;
                     }
 
-                    App.Page = this;
-                    // CurrentUser is cleared before IsServiceStop, so later requests that read
-                    // App.CurrentUser.TOKEN would throw until the user signs in again.
-                    App.CurrentUser = null;
-                    IsServiceStop();
+                    if (rewardsContent.MESSAGE == "Token Not Valid.")
+                    {
+                        App.Page = this;
+                        // CurrentUser is cleared before IsServiceStop, so later requests that read
+                        // App.CurrentUser.TOKEN would throw until the user signs in again.
+                        App.CurrentUser = null;
+                        IsServiceStop();
+                    }
                 }
             }
                    
@@ -330,8 +334,9 @@ namespace LorveBex.Views
             {
                 lblTitle.Text = objData.TITLE;
                 lblDesc.Text = objData.DESC;
-                // VIDEO is passed straight to Uri, so an empty or malformed value throws here.
-                Device.OpenUri(new Uri(objData.VIDEO));
+                // VIDEO is opened only when it forms an absolute Uri.
+                if (Uri.TryCreate(objData.VIDEO, UriKind.Absolute, out Uri videoUri))
+                    Device.OpenUri(videoUri);
             }
         }
     }
