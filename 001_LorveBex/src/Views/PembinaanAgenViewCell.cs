@@ -268,9 +268,13 @@ namespace LorveBex.Views
             {
                 lblTitle.Text = data.TITLE;
                 lblDesc.Text = data.DESC;
-                // VIDEO is used as an absolute URI. The Uri constructor throws on null or
-                // malformed text, and the button is hidden only for null.
-                Device.OpenUri(new Uri(data.VIDEO));
+                // VIDEO is used as an absolute URI. It is opened only when it parses as one,
+                // and the button is hidden only for null.
+                Uri videoUri;
+                if (Uri.TryCreate(data.VIDEO, UriKind.Absolute, out videoUri))
+                {
+                    Device.OpenUri(videoUri);
+                }
 
             }
         }
