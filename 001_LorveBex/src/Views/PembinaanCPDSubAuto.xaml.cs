@@ -69,17 +69,21 @@ namespace LorveBex.Views
                 else
                 {
                     // Status 2 with any message other than "Token Not Valid." is shown to the user
-                    // and the page stops, leaving the wait dialog open. Every other empty result
-                    // is treated as a lost login.
+                    // and the page stops after closing the wait dialog. An empty result with
+                    // "Token Not Valid." is treated as a lost login.
                     if (rewardsContent.STATUS == 2 && rewardsContent.MESSAGE != "Token Not Valid.")
                     {
+                        App.PageHome.HideDialog();
                         await App.PageHome.DisplayAlert("3iWellario", rewardsContent.MESSAGE, "Ok");
                         return;
                     }
 
-                    App.Page = this;
-                    App.CurrentUser = null;
-                    IsServiceStop();
+                    if (rewardsContent.MESSAGE == "Token Not Valid.")
+                    {
+                        App.Page = this;
+                        App.CurrentUser = null;
+                        IsServiceStop();
+                    }
                 }
             }
 
