@@ -25,9 +25,9 @@ namespace LorveBex.Views
             lblTitle.Text = data.TITLE;
             lblDesc.Text = data.DESC;
 
-            // The Video button shows only when VIDEO is set; an empty string still shows it, and
-            // the click then fails building the Uri.
-            if (data.VIDEO == null)
+            // The Video button shows only when VIDEO holds a valid absolute link.
+            Uri videoUri;
+            if (!Uri.TryCreate(data.VIDEO, UriKind.Absolute, out videoUri))
                 btnYoutube.IsVisible = false;
             else
                 btnYoutube.IsVisible = true;
@@ -200,8 +200,8 @@ namespace LorveBex.Views
             {
                 lblTitle.Text = data.TITLE;
                 lblDesc.Text = data.DESC;
-                // new Uri throws on a null or malformed VIDEO value; the button is hidden only
-                // when VIDEO is null.
+                // new Uri throws on a null or malformed VIDEO value; the button is hidden
+                // whenever VIDEO is not a valid absolute link.
                 Device.OpenUri(new Uri(data.VIDEO));
             }
         }
