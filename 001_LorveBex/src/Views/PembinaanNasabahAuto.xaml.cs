@@ -80,8 +80,8 @@ namespace LorveBex.Views
             if (data != null)
             {
                 // A non-empty DATA list means success. Otherwise, STATUS 2 with any message other
-                // than "Token Not Valid." is shown to the user as a plain error; every other empty
-                // reply is treated as an invalid session.
+                // than "Token Not Valid." is shown to the user as a plain error; an empty reply with
+                // "Token Not Valid." is treated as an invalid session.
                 if (data.DATA.Count > 0)
                 {
                     ListData = true;
@@ -94,7 +94,7 @@ namespace LorveBex.Views
                         await App.PageHome.DisplayAlert("3iWellario", data.MESSAGE, "Ok");
                         return;
                     }
-                    else
+                    else if (data.MESSAGE == "Token Not Valid.")
                     {
                         // CurrentUser is cleared before the logout path runs, so later code cannot
                         // reuse the rejected token.
