@@ -84,17 +84,21 @@ namespace LorveBex.Views
                 else
                 {
                     // Status 2 with any message other than "Token Not Valid." is shown and ends
-                    // the load, leaving the wait dialog open.
+                    // the load after closing the wait dialog.
                     if (obj.STATUS == 2 && obj.MESSAGE != "Token Not Valid.")
                     {
+                        App.PageHome.HideDialog();
                         await App.PageHome.DisplayAlert ("3iWellario", obj.MESSAGE, "Ok");
                         return;
                     }
-                    // An empty list with any other status or message is treated as the session
-                    // being used on another device, so the current user is cleared.
-                    App.Page = this;
-                    App.CurrentUser = null;
-                    IsServiceStop();
+                    if (obj.MESSAGE == "Token Not Valid.")
+                    {
+                        // An empty list with "Token Not Valid." is treated as the session being
+                        // used on another device, so the current user is cleared.
+                        App.Page = this;
+                        App.CurrentUser = null;
+                        IsServiceStop();
+                    }
                 }
             }
 
@@ -315,9 +319,10 @@ namespace LorveBex.Views
                 lblTitle.Text = data.TITLE;
                 lblDesc.Text = data.DESC;
 
-                // Throws if VIDEO is null or not a valid absolute URI; the button is hidden when
+                // VIDEO is opened only when it forms an absolute Uri; the button is hidden when
                 // VIDEO is null.
-                Device.OpenUri(new Uri(data.VIDEO));
+                if (Uri.TryCreate(data.VIDEO, UriKind.Absolute, out Uri videoUri))
+                    Device.OpenUri(videoUri);
             }
         }
     }
