@@ -190,8 +190,7 @@ namespace LorveBex.Views
         }
 
         /// <summary>
-        /// The Uri is built from VIDEO; a malformed or relative value throws, and nothing here
-        /// catches it.
+        /// The Uri is built from VIDEO; a malformed or relative value opens nothing.
         /// </summary>
         private void BtnYoutube_Clicked(object sender, EventArgs e)
         {
@@ -200,7 +199,11 @@ namespace LorveBex.Views
             {
                 lblTitle.Text = context.TITLE;
                 lblDesc.Text = context.DESC;
-                Device.OpenUri(new System.Uri(context.VIDEO));
+                System.Uri uri;
+                if (System.Uri.TryCreate(context.VIDEO, UriKind.Absolute, out uri))
+                {
+                    Device.OpenUri(uri);
+                }
             }
         }
     }
