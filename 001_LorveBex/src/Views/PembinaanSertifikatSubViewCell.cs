@@ -131,8 +131,8 @@ namespace LorveBex.Views
             }
         }
         /// <summary>
-        /// Any non-null VIDEO makes the button visible, but new Uri throws on a relative or
-        /// malformed value, and this handler does not catch that.
+        /// Any non-null VIDEO makes the button visible, but a relative or malformed value is
+        /// ignored and nothing is opened.
         /// </summary>
         private void BtnYoutube_Clicked(object sender, EventArgs e)
         {
@@ -141,7 +141,11 @@ namespace LorveBex.Views
             {
                 lblTitle.Text = item.TITLE;
                 lblDesc.Text = item.DESC;
-                Device.OpenUri(new Uri(item.VIDEO));
+                Uri videoUri;
+                if (Uri.TryCreate(item.VIDEO, UriKind.Absolute, out videoUri))
+                {
+                    Device.OpenUri(videoUri);
+                }
             }
         }
     }
