@@ -26,9 +26,8 @@ namespace LorveBex.Views
             DataPembinaanAuto data = (DataPembinaanAuto)this.BindingContext;
             lblTitle.Text = data.TITLE;
             lblDesc.Text = data.DESC;
-            // The Video button shows only when the item has a VIDEO value; an empty string still
-            // counts as present and shows it.
-            if (data.VIDEO != null)
+            // The Video button shows only when the item has a non-empty VIDEO value.
+            if (!string.IsNullOrEmpty(data.VIDEO))
             {
                 btnYoutube.IsVisible = true;
             }
@@ -133,7 +132,7 @@ namespace LorveBex.Views
 
         /// <summary>
         /// Hands the VIDEO address to the platform to open. A null or malformed VIDEO makes the Uri
-        /// constructor throw, and the button is hidden only when VIDEO is null.
+        /// constructor throw, and the button is hidden only when VIDEO is null or empty.
         /// </summary>
         void BtnYoutube_Clicked(object sender, EventArgs e)
         {
