@@ -90,9 +90,13 @@ namespace LorveBex.Views
         {
             Stream imageData = null;
           
-            // Substring(0, 5) throws when url is null or shorter than five characters. A url
+            // A url that is null or shorter than five characters gives null. A url
             // starting with "https" uses App.hdl as the handler, and anything else uses a default
             // HttpClient.
+            if (url == null || url.Length < 5)
+            {
+                return imageData;
+            }
             if (url.Substring(0, 5) == "https")
             {
                 // Sends "handlerssl" before the request is made, so any subscriber can act before
