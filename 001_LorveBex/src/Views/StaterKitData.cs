@@ -66,9 +66,9 @@ namespace LorveBex.Views
                                     break;
                             }
 
-                            // TimeSpan.Minutes is the minutes component only, from 0 to 59. For
-                            // example, 2 h 5 min gives 5.
-                            c.DirationInMinutes = (DateTime.Now - item.TGLINPUT).Minutes;
+                            // TimeSpan.TotalMinutes is the whole elapsed time in minutes. For
+                            // example, 2 h 5 min gives 125.
+                            c.DirationInMinutes = (int)(DateTime.Now - item.TGLINPUT).TotalMinutes;
                             CardList.Add(c);
                         }
                     }
