@@ -62,9 +62,8 @@ namespace LorveBex.Views
 	        var tertanggungBorn = Convert.ToDateTime(model.TERTANGGUNGTGLLAHIR).Year;
 	        var yearPolisBorn = DateTime.Now.Year;
 	        var polisBorn = Convert.ToDateTime(model.POLISTGLLAHIR).Year;
-	        // NOKTP is split before any null check, so a null NOKTP throws here before the form is
-	        // validated.
-	        var splitaa = model.NOKTP.Split('\n');
+	        // A null NOKTP is split as an empty string, so the checks below report it.
+	        var splitaa = (model.NOKTP ?? "").Split('\n');
 	        int totalsplitaa = splitaa.GetUpperBound(0);
 	        int cek = 0;
 
@@ -208,9 +207,9 @@ namespace LorveBex.Views
                 }
             }
 
-            // Regex.IsMatch throws ArgumentNullException if EMAIL is null, and it runs even when
-            // the empty-email branch above has already failed.
-            bool emailValid = Regex.IsMatch(model.EMAIL, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
+            // A null EMAIL is matched as an empty string, and this runs even when the
+            // empty-email branch above has already failed.
+            bool emailValid = Regex.IsMatch(model.EMAIL ?? "", @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", RegexOptions.IgnoreCase);
 	        // This check runs only while cek is still 0, meaning the email passed the presence and
 	        // line-break checks. The chained Contains checks below reject symbols that the regex
 	        // itself allows, which narrows accepted addresses to letters, digits, dots and '@'.
@@ -404,9 +403,8 @@ namespace LorveBex.Views
 	            result = false;
 	        }
 
-            // A null NPWP passes the != "" test and then throws on Length. An empty string means
-            // no NPWP given.
-            if (model.NPWP != "" && model.NPWP.Length != 16)
+            // A null or empty NPWP means no NPWP given.
+            if (!string.IsNullOrEmpty(model.NPWP) && model.NPWP.Length != 16)
 	        {
 	            await DisplayAlert("Pendaftaran Network", "No NPWP harus 16 digit", "Ok");
 	            result = false;
@@ -441,9 +439,9 @@ namespace LorveBex.Views
 	        }
 
 	        // NOKTP is compared with POLISNOIDENTITAS before the copy step below, which overwrites
-	        // POLISNOIDENTITAS with NOKTP when DATA_SAMADENGANMEMBER is set. If the copy is only
-	        // applied at this point, a stale policy ID can fail the check on the first submit.
-	        if (model.NOKTP != model.POLISNOIDENTITAS)
+	        // POLISNOIDENTITAS with NOKTP when DATA_SAMADENGANMEMBER is set. The check is skipped
+	        // when that flag is set, since the copy makes them equal.
+	        if (model.DATA_SAMADENGANMEMBER != true && model.NOKTP != model.POLISNOIDENTITAS)
 	        {
 	            await DisplayAlert("Pendaftaran Network", "No Identitas pemegang bisnis harus sama dengan no identitas pemegang polis", "Ok");
 	            result = false;
@@ -646,9 +644,8 @@ namespace LorveBex.Views
                         {
                             if (aux.Error > 0)
                             {
-                                // Error 3 with the user choosing "Batal" leaves result true and
-                                // shows no further message. The caller sees success even though
-                                // nothing was saved on the server.
+                                // Error 3 with the user choosing "Batal" sets result false and
+                                // shows no further message.
                                 if (aux.Error == 3)
                                 {
                                     var confirm = await DisplayAlert("Pendaftaran", "Data sudah berubah, apakah anda ingin simpan dengan data ini ?", "Simpan", "Batal");
@@ -665,6 +662,7 @@ namespace LorveBex.Views
                                         result = false;
                                         continue;
                                     }
+                                    result = false;
                                 }
                                 else
                                 {
