@@ -113,11 +113,15 @@ namespace LorveBex.Views
                         btnPerekaman.IsVisible = false;
                         break;
                     case "Submit":
-                        // Under "Submit" the METODESPAJ / FLAG_MEDIA rules are applied again, even
-                        // when NOSPAJ is empty and the button was hidden above. With METODESPAJ
+                        // Under "Submit" the button stays hidden when NOSPAJ is empty, and the
+                        // METODESPAJ / FLAG_MEDIA rules are applied again otherwise. With METODESPAJ
                         // "2" the button always shows and is enabled only when FLAG_MEDIA is not
                         // 0; otherwise it shows only when FLAG_MEDIA is 1.
-                        if (item.METODESPAJ == "2")
+                        if (String.IsNullOrEmpty(item.NOSPAJ))
+                        {
+                            btnPerekaman.IsVisible = false;
+                        }
+                        else if (item.METODESPAJ == "2")
                         {
                             if (item.FLAG_MEDIA == 0)
                             {
