@@ -185,7 +185,7 @@ namespace LorveBex.Droid
             if (requestCode == TakeImageId)
             {
 
-                if ((resultCode == Result.Ok) && (intent != null))
+                if (resultCode == Result.Ok)
                 {
                     // The camera writes to imageUri set by the caller before launch; the result
                     // intent's data is not used.
