@@ -230,7 +230,8 @@ namespace LorveBex.Droid.Services {
                         DatabaseIsBusy = true; //Already Running Background..
                         if (CrossConnectivity.Current.IsConnected)
                         {
-                            foreach (var id_staterkit in App.SYNC_ID_STATERKIT)
+                            var ids_staterkit = App.SYNC_ID_STATERKIT.ToList();
+                            foreach (var id_staterkit in ids_staterkit)
                             {
                                 if (App.CurrentUser != null)
                                 {
@@ -245,9 +246,12 @@ namespace LorveBex.Droid.Services {
                                     }
                                 }
                             }
-                            // The queue is emptied only when online. Offline, the ids stay queued
+                            // Processed ids leave the queue only when online. Offline, the ids stay queued
                             // for a later pass.
-                            App.SYNC_ID_STATERKIT.Clear();
+                            foreach (var id_staterkit in ids_staterkit)
+                            {
+                                App.SYNC_ID_STATERKIT.Remove(id_staterkit);
+                            }
                             if (App.CurrentUser != null)
                             {
                                 UpdateNotifikasi(App.CurrentUser.USERID + " - " + App.CurrentUser.NAMA_AGEN);
