@@ -44,5 +44,15 @@ namespace LorveBex.Droid.Utils
                     );
             }
         }
+
+        protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if ((e.PropertyName == VisualElement.WidthProperty.PropertyName || e.PropertyName == VisualElement.HeightProperty.PropertyName)
+                && Element.ShowBorder == true && Element.Width > 0)
+            {
+                LayoutParameters = new ViewGroup.LayoutParams((int)Element.Width, (int)Element.Height);
+            }
+        }
     }
 }
