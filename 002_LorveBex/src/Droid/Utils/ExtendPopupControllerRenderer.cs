@@ -24,6 +24,16 @@ namespace LorveBex.Droid.Utils
             base.OnElementChanged(e);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && progress != null)
+            {
+                progress.Dismiss();
+                progress = null;
+            }
+            base.Dispose(disposing);
+        }
+
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             base.OnElementPropertyChanged(sender, e);
