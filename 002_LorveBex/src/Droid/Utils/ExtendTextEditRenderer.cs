@@ -29,6 +29,8 @@ namespace LorveBex.Droid.Utils
         protected override void OnElementChanged(ElementChangedEventArgs<ExtendTextEdit> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement == null)
+                return;
             txtEdit = new EditText(Xamarin.Forms.Forms.Context);
             txtEdit.Text = Element.Text;
             txtEdit.TextSize = Element.TextSize;
@@ -39,10 +41,10 @@ namespace LorveBex.Droid.Utils
             // Assigned before the password and number checks, so either of those replaces the
             // multi-line flag rather than adding to it.
             if (Element.IsMultiLine)
-                txtEdit.InputType = Android.Text.InputTypes.TextFlagMultiLine;
+                txtEdit.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagMultiLine;
 
             if (Element.IsPassword)
-                txtEdit.InputType = Android.Text.InputTypes.TextVariationWebPassword;
+                txtEdit.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationWebPassword;
             else if (Element.IsNumber)
                 txtEdit.InputType = Android.Text.InputTypes.ClassNumber;
             txtEdit.SetPadding(10, 12, 10, 10);
@@ -144,7 +146,7 @@ namespace LorveBex.Droid.Utils
                 }
 
             }
-            else if (Element.ReadOnly == false)
+            else
             {
                 txtEdit.Enabled = Element.ReadOnly == false;
             }
