@@ -120,8 +120,8 @@ namespace LorveBex.Controls
 
         /// <summary>
         /// Shows the stored image only while the URL entry is empty. The tax record's FOTOKTP is
-        /// used first. If that record has no photo, KTP_URL from the AAJI draft is used; if there
-        /// is no tax record at all, KK_URL is used.
+        /// used first. If that record has no photo, or there is no tax record at all, KTP_URL from
+        /// the AAJI draft is used.
         /// </summary>
         public async void LoadImage()
         {
@@ -177,10 +177,10 @@ namespace LorveBex.Controls
                 {
                     MST_DAFTAR_AAJI aaji = await new HttpRequest().RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
 
-                    if (aaji != null && aaji.KK_URL != "/" && aaji.KK_URL != "")
+                    if (aaji != null && aaji.KTP_URL != "/" && aaji.KTP_URL != "")
                     {
-                        txtFileUrl.Text = aaji.KK_URL + ".thumb";
-                        string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KK_URL + ".thumb";
+                        txtFileUrl.Text = aaji.KTP_URL + ".thumb";
+                        string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KTP_URL + ".thumb";
 
                         Stream imageData = null;
                         imageData = await GetStreamFromUrl(img);
