@@ -367,6 +367,7 @@ namespace LorveBex.Controls
             App.PageHome.ShowDialog("Upload Gambar", "Harap tunggu sebentar");
             if (!CrossMedia.Current.IsPickPhotoSupported)
             {
+                App.PageHome.HideDialog();
                 await App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
             }
