@@ -101,10 +101,11 @@ namespace LorveBex.Controls
             {
                 var getStaterKit = await new EAF.Utils.HttpRequest().RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID), typeof(Models.MST_DAFTAR_AAJI)) as Models.MST_DAFTAR_AAJI;
 
-                if (getStaterKit != null)
+                if (getStaterKit != null && getStaterKit.AktaIjazah_URL != "/" && getStaterKit.AktaIjazah_URL != "")
                 {
                     // The ".thumb" suffix picks the thumbnail copy of the stored image. A null
-                    // response clears the text instead of leaving the bound value.
+                    // response, or a path of "/" or "", clears the text instead of leaving the bound
+                    // value.
                     txtFileUrl.Text = getStaterKit.AktaIjazah_URL + ".thumb";
                 }
                 else
@@ -163,11 +164,11 @@ namespace LorveBex.Controls
                 using (var wc = new HttpClient(App.hdl))
                 {
                     // Each download makes two requests: the GET checks for status 200, then
-                    // GetStreamAsync fetches the body again. On any other status the method
+                    // GetByteArrayAsync fetches the body again. On any other status the method
                     // returns null instead of throwing.
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -177,7 +178,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
