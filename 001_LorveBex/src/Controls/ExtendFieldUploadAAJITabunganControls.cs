@@ -74,11 +74,11 @@ namespace LorveBex.Controls
                 using (var wc = new HttpClient(App.hdl))
                 {
                     // The file is requested twice: GetAsync only checks the status, and
-                    // GetStreamAsync fetches the body. Any status other than 200 returns null.
+                    // GetByteArrayAsync fetches the body. Any status other than 200 returns null.
                     var getresp = await wc.GetAsync(url);
                     if (getresp.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace LorveBex.Controls
                     var getresp = await wc.GetAsync(url);
                     if (getresp.StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace LorveBex.Controls
             {
                 HttpRequest request = new HttpRequest();
                 MST_DAFTAR_AAJI data = await request.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "DataDraftRefAAJI", string.Format("idmember={0}", App.CurrentUser.USERID), typeof(MST_DAFTAR_AAJI)) as MST_DAFTAR_AAJI;
-                if(data != null)
+                if(data != null && data.Tabungan_URL != "/" && data.Tabungan_URL != "")
                 {
                     // The draft stores the full-size path. The preview reads the ".thumb" copy
                     // next to it.
