@@ -98,7 +98,7 @@ namespace LorveBex.Controls
 
 					if ((int)response.StatusCode == 200)
 					{
-						imageData = await wc.GetStreamAsync(url);
+						imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
 					}
 				}
 			}
@@ -110,7 +110,7 @@ namespace LorveBex.Controls
 
 					if ((int)response.StatusCode == 200)
 					{
-						imageData = await wc.GetStreamAsync(url);
+						imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
 					}
 				}
 			}
@@ -153,7 +153,14 @@ namespace LorveBex.Controls
                             string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KTP_URL + ".thumb";
 
                             Stream imageData = null;
-                            imageData = await GetStreamFromUrl(img);
+                            try
+                            {
+                                imageData = await GetStreamFromUrl(img);
+                            }
+                            catch
+                            {
+                                return;
+                            }
 
                             this.layoutImg.Children.Clear();
                             this.imgView = new Image()
@@ -183,7 +190,14 @@ namespace LorveBex.Controls
                         string img = ApplicationSettings.APIURL.Replace("/api/", "") + "/" + aaji.KTP_URL + ".thumb";
 
                         Stream imageData = null;
-                        imageData = await GetStreamFromUrl(img);
+                        try
+                        {
+                            imageData = await GetStreamFromUrl(img);
+                        }
+                        catch
+                        {
+                            return;
+                        }
 
                         this.layoutImg.Children.Clear();
                         this.imgView = new Image()
@@ -228,14 +242,14 @@ namespace LorveBex.Controls
             // binding is used.
             txtFileUrl.Text = Convert.ToString(txtFileUrl.GetValue(EntryFieldTextEdit.TextProperty));
 
-            // When empty, falls back to the tax record's photo path. FOTOKTP is not null-checked
-            // here, so a record without a photo gives just ".thumb".
+            // When empty, falls back to the tax record's photo path. A record
+            // without a photo leaves the path empty.
             if (string.IsNullOrEmpty(txtFileUrl.Text))
             {
                 HttpRequest enq = new HttpRequest();
                 MST_SURAT_PAJAK dmu = await enq.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "ShowDataPajak", string.Format("UserID={0}", App.CurrentUser.USERID), typeof(MST_SURAT_PAJAK)) as MST_SURAT_PAJAK;
 
-                if (dmu != null)
+                if (dmu != null && dmu.FOTOKTP != null)
                 {
                     txtFileUrl.Text = dmu.FOTOKTP + ".thumb";
                 }
