@@ -70,7 +70,7 @@ namespace LorveBex.Controls
                     // stream that is returned. Any other status leaves imageData null.
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -80,7 +80,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new System.IO.MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
