@@ -242,7 +242,7 @@ namespace LorveBex.Controls
                     {
                         // The content is requested a second time as a stream; the first response
                         // is used only for its status code.
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -253,7 +253,7 @@ namespace LorveBex.Controls
                     var req = await wc.GetAsync(url);
                     if ((int)req.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
