@@ -112,7 +112,7 @@ namespace LorveBex.Controls
                     var respon = await wc.GetAsync(url);
                     if ((int)respon.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -123,7 +123,7 @@ namespace LorveBex.Controls
                     var respon = await wc.GetAsync(url);
                     if ((int)respon.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
