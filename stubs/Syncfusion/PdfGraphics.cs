@@ -31,6 +31,9 @@ namespace Syncfusion.Pdf.Graphics
         /// <summary>Rotates the coordinate system by the angle in degrees (clockwise on the page).</summary>
         public void RotateTransform(float angle) => x.RotateTransform(angle);
 
+        /// <summary>Moves the origin of the coordinate system by the offsets (down the page for a positive offsetY).</summary>
+        public void TranslateTransform(float offsetX, float offsetY) => x.TranslateTransform(offsetX, offsetY);
+
         public void DrawLine(PdfPen pen, float x1, float y1, float x2, float y2) => x.DrawLine(pen.ToX(alpha), x1, y1, x2, y2);
 
         public void DrawRectangle(PdfPen pen, float x, float y, float width, float height) => this.x.DrawRectangle(pen.ToX(alpha), x, y, width, height);
