@@ -46,5 +46,7 @@ namespace Syncfusion.Drawing
         {
             X = x; Y = y; Width = width; Height = height;
         }
+
+        public float Bottom => Y + Height;
     }
 }

@@ -139,7 +139,7 @@ namespace Syncfusion.Pdf.Graphics
 
         internal PdfPage Page { get; }
 
-        internal RectangleF Bounds { get; }
+        public RectangleF Bounds { get; }
     }
 
     public class PdfTextElement
