@@ -153,7 +153,7 @@ namespace LorveBex.Views
 					HttpRequest.METHOD.GET,
 					"FormIlustrasiTempB",
 					string.Format("Nama={0}&Premi={1}&TglLahir={2}&Umur={3}&KodeAgen={4}&NamaAgen={5}&UserId={6}&JK={7}",
-								  txtNama.Text,
+								  Uri.EscapeDataString(txtNama.Text),
 								  cboPremi.SelectedIndex,
 								  (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2,
 								  UMUR,
