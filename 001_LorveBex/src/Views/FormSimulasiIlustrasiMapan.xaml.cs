@@ -168,7 +168,7 @@ namespace LorveBex.Views
                 var dynResult = (await requester.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User,
                     HttpRequest.METHOD.GET, "FormIlustrasiAsuransiMapan", string.Format(
                     "Nama={0}&Premi={1}&TglLahir={2}&Umur={3}&KodeAgen={4}&NamaAgen={5}&UserId={6}&JK={7}",
-                    txtNama.Text, //0
+                    Uri.EscapeDataString(txtNama.Text), //0
                     cboPremi.SelectedIndex,//1
                     (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2,//2
                     dUsiaTertanggung,//3
