@@ -186,7 +186,7 @@ namespace LorveBex.Views
                 EAF.Utils.HttpRequest req = new EAF.Utils.HttpRequest();
                 Models.BindingFile ret1 = await req.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User,
                       EAF.Utils.HttpRequest.METHOD.GET, "FormIlustrasiIstikmal", string.Format("Nama={0}&Premi={1}&TglLahir={2}&Umur={3}&KodeAgen={4}&NamaAgen={5}&UserId={6}&JK={7}&bayar={8}",
-                      txtNama.Text, cboPremi.SelectedIndex, (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2,
+                      Uri.EscapeDataString(txtNama.Text), cboPremi.SelectedIndex, (txtTglLahir.Date - new DateTime(1900, 1, 1)).TotalDays + 2,
                       umur, App.CurrentUser.KODE_AGEN, App.CurrentUser.NAMA_AGEN, App.CurrentUser.USERID + "-" + "1", cboJK.SelectedIndex, freqbayar), typeof(Models.BindingFile)) as Models.BindingFile;
                 if (ret1 != null)
                 {
