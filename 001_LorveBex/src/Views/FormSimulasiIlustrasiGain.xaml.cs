@@ -236,7 +236,7 @@ namespace LorveBex.Views
                 // The agent name, premium and DOB are formatted straight into the query string
                 // without escaping. The premium is formatted with the current culture.
                 BindingFile id = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "IlustrasiGainShow", string.Format("UserID={0}&premi={1}&bayar={2}&umur={3}&pilih_masa={4}&kode_agen={5}&nama_agen={6}&JK={7}",
-                      this.txtNama.Text, premi, bayar, DOB, masa, App.CurrentUser.KODE_AGEN_AAJI, App.CurrentUser.NAMA_AGEN_AAJI, cboJK.SelectedIndex), typeof(BindingFile)) as BindingFile;
+                      Uri.EscapeDataString(this.txtNama.Text), premi, bayar, DOB, masa, App.CurrentUser.KODE_AGEN_AAJI, App.CurrentUser.NAMA_AGEN_AAJI, cboJK.SelectedIndex), typeof(BindingFile)) as BindingFile;
                 if (id != null)
                 {
                     // Any STATUS other than 1 is reported as an expired session.
