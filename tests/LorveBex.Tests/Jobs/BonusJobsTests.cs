@@ -81,6 +81,29 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void B1_IncomeStatement_WhenTheUserLoggedInOnAnotherPhoneDuringTheSync_AsksToLogOut_AndAnotherTapDoesNoHarm()
+        {
+            OpenBonusMenu(0);
+            // The sync that the login started is still running when the same user logs in on another phone.
+            var until = System.DateTime.UtcNow.AddSeconds(20);
+            while (!App.SERVICE_IS_RUNNING && System.DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(App.SERVICE_IS_RUNNING);
+            lock (Server.State.Lock)
+                Server.State.IssueToken("1001");
+
+            Device.Tap("btnSubmit");
+            Assert.Equal("User ini sudah digunakan di perangkat lain, silahkan logout.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Assert.Equal("Bonus", Shown);
+
+            Device.Tap("btnSubmit");
+            Device.Tap("btnBuktiPot");
+            Assert.Null(Device.Dialog);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void B1_Bonus_IsHiddenFromAnAgentWithoutAajiLicence()
         {
             LogInToHome("1002", "234567");
