@@ -150,5 +150,21 @@ namespace LorveBex.Tests.Jobs
                 Device.Back();
             }
         }
+
+        [Fact]
+        public void T5_Illustration_WithABirthDateAfterToday_IsRefusedForItsAge()
+        {
+            OpenAgentCoaching();
+            Device.Row("listPembinaanAgen", 3, "\"View\"");
+            Assert.Equal("FormSimulasiIlustrasiRensaZo", Shown);
+
+            Device.Type("txtNama", "Andi Wijaya");
+            Device.Pick("txtTahun", System.DateTime.Today.Year + 1 - 1940);
+            Device.ClearLines();
+            Device.Tap("btnSubmit");
+            Assert.Equal(new[] { "Usia harus lebih besar dari 0 tahun." }, Alerts());
+            Assert.Empty(OpenedFiles());
+            Assert.Empty(Device.Errors);
+        }
     }
 }
