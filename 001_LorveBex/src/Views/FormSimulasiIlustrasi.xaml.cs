@@ -117,7 +117,7 @@ namespace LorveBex.Views
 			}
 			// usia.Years is compared against a 1 to 59 range, so a date of birth less than a full
 			// year ago, or in the future, is rejected as 0.
-			Age usia = new Age(txtTglLahir.Date, DateTime.Today);
+			Age usia = new Age(txtTglLahir.Date > DateTime.Today ? DateTime.Today : txtTglLahir.Date, DateTime.Today);
 			if (ret == 1 && usia.Years == 0)
 			{
 				ret = 0;
