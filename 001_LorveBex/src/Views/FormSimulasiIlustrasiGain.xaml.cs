@@ -124,7 +124,7 @@ namespace LorveBex.Views
             
             // The Age result drives the first two checks: zero whole years is refused, and so is
             // 60 or more.
-            Age age = new Age(txtTglLahir.Date, DateTime.Today);
+            Age age = new Age(txtTglLahir.Date > DateTime.Today ? DateTime.Today : txtTglLahir.Date, DateTime.Today);
 
             if (luluspremi1 == 1 && age.Years == 0)
             {
