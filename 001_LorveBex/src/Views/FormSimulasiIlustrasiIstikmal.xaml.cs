@@ -111,7 +111,7 @@ namespace LorveBex.Views
             }
 
             // Age is calculated before the ret check because the next two blocks both read it.
-            Age age = new Age(txtTglLahir.Date, DateTime.Today);
+            Age age = new Age(txtTglLahir.Date > DateTime.Today ? DateTime.Today : txtTglLahir.Date, DateTime.Today);
             if (ret == 1)
             {
                 if (age.Years == 0)
