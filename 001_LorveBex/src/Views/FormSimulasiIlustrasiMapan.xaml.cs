@@ -96,7 +96,7 @@ namespace LorveBex.Views
 
             // Years must be at least 1 and below 60. The rounded 30/360 age below applies the
             // finer limits.
-            Age age = new Age(txtTglLahir.Date, System.DateTime.Today);
+            Age age = new Age(txtTglLahir.Date > System.DateTime.Today ? System.DateTime.Today : txtTglLahir.Date, System.DateTime.Today);
             if (ret == 1 && age.Years == 0)
             {
                 ret = 0;
