@@ -791,7 +791,7 @@ namespace LorveBex.Views
 
         private void TxtTglLahir_DateChanged(object sender, EventArgs e)
         {
-            Age umur = new Age(this.txtTglLahir.Date, DateTime.Today);
+            Age umur = new Age(this.txtTglLahir.Date > DateTime.Today ? DateTime.Today : this.txtTglLahir.Date, DateTime.Today);
             if (umur.Years < 17)
             {
                 DisplayAlert("Pendaftaran", "Usia anggota 3i-Networks harus 17 Tahun keatas.", "Ok");
