@@ -113,6 +113,21 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void C2_NewTicket_DescriptionWithAmpersand_IsSentWhole()
+        {
+            OpenRow(0);
+            Device.Tap("btnBukaTiketBaru");
+            Device.Pick("cboKategori", 1);
+            Device.Pick("cboRequestType", 1);
+            Device.Type("txtDeskripsi", "Polis & kartu #2 belum diterima");
+            Device.Tap("btnSubmit");
+            var message = Device.Dialog.Message;
+            Assert.StartsWith("Terimakasih, Keluhan anda sedang di proses. Nomor tiket anda adalah CS", message);
+            Device.Answer("accept");
+            Assert.Equal("Polis & kartu #2 belum diterima", (string)Ticket(message.Substring(message.Length - 8))["Deskripsi"]);
+        }
+
+        [Fact]
         public void C2_NewTicket_FormChecks_AndTheFourOpenTicketsGate()
         {
             OpenRow(0);
