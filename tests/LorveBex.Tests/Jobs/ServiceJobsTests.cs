@@ -178,6 +178,23 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void C3_TicketDetail_ShowsEveryLineOfTheAnswer_AndEveryReOpen()
+        {
+            var t = Ticket("CS250001");
+            t["Jawaban"] = "Komisi sudah ditransfer tanggal 12 Juni.\nSilakan cek rekening Anda.";
+            t["thread"] = new JArray(
+                new JObject { ["Tanggal"] = "2025-06-10T09:00:00", ["Tanya"] = "Komisi bulan Mei belum masuk.", ["Jawab"] = "" },
+                new JObject { ["Tanggal"] = "2025-06-13T09:00:00", ["Tanya"] = "Belum masuk ke rekening.", ["Jawab"] = "Sudah dicek ulang." },
+                new JObject { ["Tanggal"] = "2025-06-16T09:00:00", ["Tanya"] = "Masih belum masuk.", ["Jawab"] = "Sudah ditransfer ulang." });
+            OpenRow(0);
+            Device.Row("listViewStaterKit", 0, "\"Detail\"");
+            var html = WebHtml("viewKontent");
+            Assert.Contains("Silakan cek rekening Anda.", html);
+            Assert.Contains("Belum masuk ke rekening.", html);
+            Assert.Contains("Masih belum masuk.", html);
+        }
+
+        [Fact]
         public void C4_CloseCompletedTicket_WithRating()
         {
             OpenRow(0);
