@@ -220,6 +220,25 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void P5_AllStatuses_ReloadsTheRequestsFromTheServer()
+        {
+            LogInApprovedToHome("1001", "123456");
+            OpenKeagenan(0);
+            lock (Server.State.Lock)
+            {
+                var request = (JObject)Requests("1001")[0].DeepClone();
+                request["NOPENGAJUAN"] = "PD20250101009";
+                request["STATUS_PENGAJUAN"] = "0";
+                Server.State.List("agentUpdates").Add(request);
+            }
+
+            Device.Pick("cboStatus", 3);
+            var screen = Device.Pick("cboStatus", 0);
+            Assert.Contains("listViewPengkinianDataAgen: (3 rows)", screen);
+            Assert.Contains("No Pengajuan : PD20250101009", screen);
+        }
+
+        [Fact]
         public void P6_DataUpdate_IsSubmitted_ThenNoOtherRequestWhileItIsOpen()
         {
             LogInApprovedToHome("1001", "123456");
