@@ -43,7 +43,7 @@ namespace LorveBex.Views
 
             using (var wc = new System.Net.Http.HttpClient()){
                 if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK){
-                    imageData = await wc.GetStreamAsync(url);
+                    imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                 }
 
             }
