@@ -225,6 +225,23 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void R5_TaxStatement_CarriesAnAddressWithAnAmpersandWhole()
+        {
+            OpenNewRegistration();
+            Device.Type("txtNama", "Hendra Wijaya");
+            Device.Type("txtAlamat", "Ruko Senayan Blok A & B");
+            Device.Pick("cboNPWPAda", 2);
+            Device.Type("txtNPWP", "0912345678901234");
+            Device.Pick("cboStatusPajak", 1);
+            Device.Tap("\"Dokumen\"");
+            Device.Tap("btnDownload");
+
+            var text = PdfText(OpenedFile());
+            Assert.Contains("Ruko Senayan Blok A & B", text);
+            Assert.Contains("Hendra Wijaya", text);
+        }
+
+        [Fact]
         public void R6_Attachments_AreDrawnOnThePhone_WithTheChosenPremium_AndNeedThePolicyholderName()
         {
             OpenNewRegistration();
