@@ -410,6 +410,20 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void L4_SubmittedAajiRegistration_WithNoExamDateYet_ShowsItsSchedulePage()
+        {
+            AgreementAccepted();
+            AajiRequest(new JObject { ["STATUS"] = "SUBMIT", ["NAMA"] = "Sari Wulandari", ["KOTAUJIAN"] = "Bandung", ["LOKASIUJIAN"] = "Kantor Cabang Bandung", ["TANGGAL"] = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd") });
+            OpenAajiForm();
+            Device.Tap("btnJadwal");
+            Assert.Equal("FormJadwalAAJI", Shown);
+            Assert.Equal("Status Pendaftaran : Submit", Device.Find<ExtendLabel>("lblStatus").Text);
+            Assert.False(Device.Find<ExtendLabel>("lblTglUjianTetap").IsVisible);
+            Assert.False(Device.Find<Button>("btnSubmit").IsVisible);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void L8_AasiSubmit_IsHiddenOnceTheRegistrationIsApproved()
         {
             LogInToHome("1002", "234567");
