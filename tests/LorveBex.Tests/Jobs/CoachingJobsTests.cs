@@ -88,6 +88,18 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void T2_CustomerCoaching_WithNoMaterials_KeepsTheUserLoggedIn()
+        {
+            lock (Server.State.Lock)
+                foreach (var m in Server.State.Rows("materials").Where(x => (string)x["JENIS"] == "NASABAH").ToList())
+                    m.Remove();
+            OpenCoaching();
+            Device.Row("listPembinaan", 1, "\"View\"");
+            Assert.Empty(Alerts());
+            Assert.Equal("PembinaanNasabahAuto", Shown);
+        }
+
+        [Fact]
         public void T3_ELearning_ShowsThePage()
         {
             OpenCoaching();
