@@ -32,6 +32,18 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void J1_Structure_DrillDownWhileTheServerIsUnreachable_ThenBack_DoesNotCrash()
+        {
+            LogInApprovedToHome("1001", "123456");
+            Device.Tap("btnJaringan");
+
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Device.Row("ListViewJaringan", 2, "\"View\"");
+            Device.Tap("btnMenuKembali");
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void J1_Structure_RefusesAMemberOutsideTheStructure()
         {
             LogInApprovedToHome("1001", "123456");
