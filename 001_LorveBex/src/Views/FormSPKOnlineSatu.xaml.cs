@@ -110,9 +110,14 @@ namespace LorveBex.Views
             {
                 HttpRequest request = new HttpRequest();
                 // Consent is recorded with a GET whose bagian parameter is this section's number,
-                // 1. The reply is not checked, so navigation goes ahead even if the call fails.
-                await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
+                // 1. The next section opens only when the reply is "1".
+                var result = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
                     String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 1), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The wait dialog is raised on the home page because the next section is pushed
                 // onto the home page's modal stack, not this page's.
