@@ -111,9 +111,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 EAF.Utils.HttpRequest HttpReq = new EAF.Utils.HttpRequest();
-                // The reply is ignored, so navigation proceeds even if the server rejected or
-                // failed to store the consent.
-                await HttpReq.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", "UserId=" + App.CurrentUser.USERID + "&bagian=2", typeof(string));
+                // The next section opens only when the server replies "1", that is, stored the
+                // consent.
+                var result = await HttpReq.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", "UserId=" + App.CurrentUser.USERID + "&bagian=2", typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
