@@ -84,9 +84,14 @@ namespace LorveBex.Views
             if (chk1.Checked == true)
             {
                 HttpRequest req = new HttpRequest();
-                // The reply is not checked, so the next section opens even when recording fails.
+                // The next section opens only when recording succeeds and the reply is "1".
                 // The section number 4 in the query must match the setuju_4 flag read in cek.
-                await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 4), typeof(String));
+                var result = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 4), typeof(String));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The wait dialog belongs to the home page, not this page, because the next
                 // section is pushed as a modal from the home page's navigation.
