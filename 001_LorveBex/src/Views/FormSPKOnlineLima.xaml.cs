@@ -88,9 +88,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 EAF.Utils.HttpRequest httpRequest = new EAF.Utils.HttpRequest();
-                // The result is ignored, so the next section opens whatever the server answered.
+                // The next section opens only when the server answers "1".
                 // The request must finish before the next page's own check runs.
-                await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", $"UserId={App.CurrentUser.USERID}&bagian={5}", typeof(string));
+                var result = await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", $"UserId={App.CurrentUser.USERID}&bagian={5}", typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The wait dialog is on the home page because the next page is pushed onto
                 // App.PageHome, not onto this modal stack.
