@@ -152,19 +152,24 @@ namespace LorveBex.Views
 
         private async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
-            // Only the local checkbox gates progress; the server record is not re-read here.
+            // The local checkbox and the server's reply gate progress; the record is not re-read here.
             if (chk1.Checked)
             {
                 EAF.Utils.HttpRequest http = new EAF.Utils.HttpRequest();
-                // Records consent for section 6. The reply is ignored, so the next section opens
-                // whatever the server returns. The section number must match setuju_6 read in cek.
-                await http.RequestJSONObject(
+                // Records consent for section 6. The next section opens only when the reply is
+                // "1". The section number must match setuju_6 read in cek.
+                var result = await http.RequestJSONObject(
                     EAF.Utils.HttpRequest.RESTServices.User,
                     EAF.Utils.HttpRequest.METHOD.GET,
                     "SetujuSPK",
                     string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 6),
                     typeof(string)
                 );
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
 
                 // The dialog covers only the page push; it is hidden once PushModalAsync
