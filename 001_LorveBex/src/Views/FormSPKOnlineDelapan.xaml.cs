@@ -122,12 +122,17 @@ namespace LorveBex.Views
 			if (chk1.Checked)
 			{
 				HttpRequest http = new HttpRequest();
-				// Consent is recorded before the next section opens. The response is not checked,
-				// so navigation goes ahead even if the request returns null.
-				await http.RequestJSONObject(HttpRequest.RESTServices.User,
+				// Consent is recorded before the next section opens. Navigation goes ahead
+				// only when the request returns "1".
+				var result = await http.RequestJSONObject(HttpRequest.RESTServices.User,
 					HttpRequest.METHOD.GET, "SetujuSPK",
 					string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 8),
 					typeof(string));
+				if ((result as string) != "1")
+				{
+					await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+					return;
+				}
 				App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 				// The next section is wrapped in its own NavigationPage and pushed modally on the
 				// home page, which matches the PopModalAsync used by its back button.
