@@ -99,9 +99,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 HttpRequest h = new HttpRequest();
-                // bagian=9 tells the server which section is being agreed to. The reply is not
-                // inspected before moving on.
-                await h.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 9), typeof(string));
+                // bagian=9 tells the server which section is being agreed to. The next section opens
+                // only when the reply is "1".
+                var result = await h.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 9), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 // The dialog and the push both go through PageHome. Each section's page is
                 // therefore stacked as a modal from the home page, not from this page.
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
