@@ -122,10 +122,15 @@ namespace LorveBex.Views
             {
                 HttpRequest request = new HttpRequest();
                 // bagian must match this page's section number, 11, or the server would record
-                // consent for the wrong section. The result is discarded, so a failed call still
-                // leads on to section 12.
-                await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
+                // consent for the wrong section. Only a reply of "1" leads on to
+                // section 12.
+                var result = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK",
                     String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 11), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // ShowDialog and HideDialog go through App.PageHome, which owns the modal stack
                 // that the section pages are pushed onto.
