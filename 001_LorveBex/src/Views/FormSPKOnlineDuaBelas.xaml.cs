@@ -80,8 +80,13 @@ namespace LorveBex.Views
                 HttpRequest request = new HttpRequest();
                 // The bagian value 12 links this request to setuju_12. If the two drift apart, the
                 // page will show a stale tick.
-                await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                var result = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
                     "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 12), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 // The wait dialog appears only after consent is recorded, so it covers just the
                 // push of the next page.
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
