@@ -85,9 +85,13 @@ namespace LorveBex.Views
                 HttpRequest req = new HttpRequest();
                 // The section number 14 here must stay in step with the setuju_14 flag read in
                 // cek; otherwise a stored agreement would not be shown ticked when the page is
-                // reopened. The reply is ignored, so a failed request still lets the agent move
-                // on.
-                await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 14), typeof(String));
+                // reopened. Only a reply of "1" lets the agent move on.
+                var result = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 14), typeof(String));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The dialog is shown and hidden on the home page, because the modal push runs on
                 // the home page's navigation stack rather than this page's.
