@@ -90,9 +90,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 EAF.Utils.HttpRequest httpRequest = new EAF.Utils.HttpRequest();
-                // bagian={15} must match setuju_15 read in cek. The result is ignored, so a failed
-                // save still moves on to the next section.
-                await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", $"UserId={App.CurrentUser.USERID}&bagian={15}", typeof(string));
+                // bagian={15} must match setuju_15 read in cek. Only a reply of "1"
+                // moves on to the next section.
+                var result = await httpRequest.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", $"UserId={App.CurrentUser.USERID}&bagian={15}", typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The wait dialog is on the home page because the next page is pushed onto
                 // App.PageHome; HideDialog runs only after the push finishes.
