@@ -128,19 +128,24 @@ namespace LorveBex.Views
 
         private async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
-            // Progress depends only on the local checkbox, not on a confirmed server record.
+            // Progress depends on the local checkbox and on the server's reply.
             if (chk1.Checked)
             {
                 EAF.Utils.HttpRequest http = new EAF.Utils.HttpRequest();
-                // Stores consent for section 16 before moving on. The reply is discarded, so
-                // navigation continues regardless of the result.
-                await http.RequestJSONObject(
+                // Stores consent for section 16 before moving on. Navigation continues
+                // only when the reply is "1".
+                var result = await http.RequestJSONObject(
                     EAF.Utils.HttpRequest.RESTServices.User,
                     EAF.Utils.HttpRequest.METHOD.GET,
                     "SetujuSPK",
                     string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 16),
                     typeof(string)
                 );
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
 
                 // The wait dialog spans only the modal push of the next section.
