@@ -95,7 +95,7 @@ namespace LorveBex.Views
 
         /// <summary>
         /// Consent is stored before navigating, so reaching part 18 implies a SetujuSPK request was
-        /// sent; its reply is not checked.
+        /// sent and answered "1".
         /// </summary>
         private async void BtnSubmit_Clicked(object sender, EventArgs e)
         {
@@ -104,7 +104,12 @@ namespace LorveBex.Views
                 EAF.Utils.HttpRequest HttpReq = new EAF.Utils.HttpRequest();
                 // The section number 17 in the query string must match setuju_17 read in cek, or a
                 // reopened page will not show the consent just given.
-                await HttpReq.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", "UserId=" + App.CurrentUser.USERID + "&bagian=17", typeof(string));
+                var result = await HttpReq.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.User, EAF.Utils.HttpRequest.METHOD.GET, "SetujuSPK", "UserId=" + App.CurrentUser.USERID + "&bagian=17", typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
 
                 // The wait dialog only covers the push of the next page, not the consent request
                 // above it.
