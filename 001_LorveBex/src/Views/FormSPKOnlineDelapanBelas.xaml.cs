@@ -80,10 +80,15 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 HttpRequest request = new HttpRequest();
-                // The section number 18 must match the setuju_18 field read in cek. The result is
-                // ignored, so navigation goes ahead even if the server call fails.
-                await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                // The section number 18 must match the setuju_18 field read in cek. Navigation goes
+                // ahead only when the server replies "1".
+                var result = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
                     "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 18), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
                 // The next section opens in a new NavigationPage pushed modally on the home page,
                 // so every section adds another modal layer.
