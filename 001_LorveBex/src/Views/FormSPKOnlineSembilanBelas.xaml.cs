@@ -114,9 +114,14 @@ namespace LorveBex.Views
             if (chk1.Checked)
             {
                 HttpRequest h = new HttpRequest();
-                // bagian=19 identifies this section to the server. The reply is not inspected
-                // before moving on.
-                await h.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 19), typeof(string));
+                // bagian=19 identifies this section to the server. The next section opens
+                // only when the reply is "1".
+                var result = await h.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "SetujuSPK", string.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 19), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 // The next section is pushed from PageHome's navigation, so it stacks as a modal
                 // from the home page, not from this page.
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
