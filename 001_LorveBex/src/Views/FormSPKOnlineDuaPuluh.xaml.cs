@@ -71,8 +71,13 @@ namespace LorveBex.Views
                 HttpRequest request = new HttpRequest();
                 // Consent for section 20 is sent before the thank-you alert, so it is recorded
                 // even if the agent leaves at the alert.
-                await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                var result = await request.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
                     "SetujuSPK", String.Format("UserId={0}&bagian={1}", App.CurrentUser.USERID, 20), typeof(string));
+                if ((result as string) != "1")
+                {
+                    await DisplayAlert("SPK Online", "Persetujuan gagal disimpan. Silakan coba lagi.", "Ok");
+                    return;
+                }
                 // This is awaited, so navigation waits until the agent dismisses the alert.
                 await DisplayAlert("SPK Agen", "Terima kasih anda telah membaca dan memahami syarat dan ketentuan keagenan.", "Ok");
                 App.PageHome.ShowDialog("", "Harap tunggu sebentar");
