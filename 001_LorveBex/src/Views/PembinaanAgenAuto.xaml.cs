@@ -79,7 +79,7 @@ namespace LorveBex.Views
                 else
                 {
                     // Status 2 with any message but the token one closes the page; an empty list
-                    // for any other reason is handled as a session taken by another device.
+                    // with the token message is handled as a session taken by another device.
                     if (Message.STATUS == 2 && Message.MESSAGE != "Token Not Valid.")
                     {
                         await App.PageHome.DisplayAlert("3iWellario", Message.MESSAGE, "Ok");
@@ -87,11 +87,14 @@ namespace LorveBex.Views
                         Navigation.PopModalAsync();
                         return;
                     }
-                    // App.Page and CurrentUser are reset before IsServiceStop, which clears stored
-                    // data and goes back to login.
-                    App.Page = this;
-                    App.CurrentUser = null;
-                    IsServiceStop();
+                    if (Message.MESSAGE == "Token Not Valid.")
+                    {
+                        // App.Page and CurrentUser are reset before IsServiceStop, which clears stored
+                        // data and goes back to login.
+                        App.Page = this;
+                        App.CurrentUser = null;
+                        IsServiceStop();
+                    }
                 }
             }
 
