@@ -139,6 +139,25 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void L2_AgencyAgreement_ASectionTheServerRefuses_KeepsTheAgentOnIt()
+        {
+            OpenAajiForm();
+            Device.Check("chk1");
+            Device.Tap("btnSubmit");
+            Device.Check("chk1");
+            Device.Tap("btnSubmit");
+            Assert.Equal("FormSPKOnlineTiga", Shown);
+
+            // Section 2 is not on record, so the server refuses section 3.
+            OnServer(s => Agent("1002")["spkAccepted"] = new JArray(1));
+            Device.Check("chk1");
+            Device.Tap("btnSubmit");
+            Assert.Equal("Persetujuan gagal disimpan. Silakan coba lagi.", Device.Dialog?.Message);
+            Device.Answer("accept");
+            Assert.Equal("FormSPKOnlineTiga", Shown);
+        }
+
+        [Fact]
         public void L3_AajiDocuments_UploadedFromTheGallery_GoWithTheDraft()
         {
             AgreementAccepted();
