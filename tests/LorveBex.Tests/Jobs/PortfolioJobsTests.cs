@@ -97,6 +97,19 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void F3_PremiumHistory_OfAnUnknownPolicyNumber_OffersNoPagesOfThePreviousPolicy()
+        {
+            OpenPortfolio(3);
+            var screen = Device.Type("txtNoPolis", "PL2001001");
+            Assert.Contains("lblHalaman: \"Halaman 1 dari 3 halaman\"", screen);
+
+            screen = Device.Type("txtNoPolis", "PL9999999");
+            Assert.DoesNotContain("Halaman 1 dari 3 halaman", screen);
+            Assert.False(Device.Find<Xamarin.Forms.Button>("btnTestNext").IsVisible);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void F4_PremiumHistory_OfMyOwnPolicy()
         {
             var screen = OpenPortfolio(2);
