@@ -287,6 +287,18 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void C6_TrackDelivery_WithACourierEntryInEnglish_ShowsTheTimelineWithoutAnAlert()
+        {
+            lock (Server.State.Lock)
+                ((JArray)Server.State.Rows("deliveries").First()["HISTORY"]).Add(new JObject { ["date"] = "2019-01-24", ["desc"] = "Shipment delivered" });
+            OpenRow(3);
+            Assert.Equal("FormPengirimanPolis", Shown);
+            var screen = Device.Tap("btnCari");
+            Assert.Null(Device.Dialog);
+            Assert.Contains("23 / 01 / 2019 / Polis tiba di alamat tujuan / 24 / 01 / 2019 / Shipment delivered / Foto Penerima", screen);
+        }
+
+        [Fact]
         public void C7_ConfirmReceipt_OfTheDeliveredPolicy()
         {
             OpenRow(3);
