@@ -294,6 +294,20 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void R7_PendingKitWithoutItsRegistrationData_ShowsWhyItIsPending()
+        {
+            lock (Server.State.Lock)
+                Server.State.Mine("kits", "1001").Single(k => (string)k["IdStaterkit"] == "SK1001005")["DataDraft"] = "";
+            OpenListDaftar();
+            Device.Pick("cboStatus", 4);
+            var screen = Device.Row("listViewDaftar", 0, "\"Lihat Detail ...\"");
+            Assert.Equal("FormViewDetailError", Shown);
+            Assert.Contains("lblNoID: \"SK1001005 / 880810010001\"", screen);
+            Assert.Contains("lblDetailError: \"Foto KTP tidak terbaca, mohon unggah ulang.\"", screen);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void R8_VideoRecording_OpensTheRecordingSiteForTheSpaj()
         {
             OpenListDaftar();
