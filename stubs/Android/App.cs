@@ -535,6 +535,7 @@ namespace Java.Lang
 {
     public class Object
     {
+        protected virtual void Dispose(bool disposing) { }
     }
 }
 

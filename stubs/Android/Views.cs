@@ -171,7 +171,7 @@ namespace Android.Webkit
 namespace Android.Text
 {
     [Flags]
-    public enum InputTypes { ClassNumber = 2, NumberFlagDecimal = 8192, TextVariationWebPassword = 224, TextFlagMultiLine = 131072 }
+    public enum InputTypes { ClassText = 1, ClassNumber = 2, NumberFlagDecimal = 8192, TextVariationWebPassword = 224, TextFlagMultiLine = 131072 }
 
     public class TextChangedEventArgs : EventArgs
     {
