@@ -19,6 +19,15 @@ namespace LorveBex.Tests.Jobs
             return Device.Row("listPortofolio", row, "\"View\"");
         }
 
+        /// <summary>A monthly policy's premium history up to today, as the seed has it: the number of due dates, the
+        /// number of pages (10 rows a page) and the total paid (a premium is paid two days after it is due).</summary>
+        static (int Dues, int Pages, string Paid) MonthlyHistoryToToday(DateTime start, int premium)
+        {
+            var dues = Enumerable.Range(0, 1200).Select(i => start.AddMonths(i)).TakeWhile(d => d <= DateTime.Today).ToList();
+            var paid = dues.Count(d => d.AddDays(2) <= DateTime.Today) * premium;
+            return (dues.Count, (dues.Count + 9) / 10, paid.ToString("N0", new System.Globalization.CultureInfo("id-ID")));
+        }
+
         [Fact]
         public void F1_FundValue_OfTheFirstPolicy_ThenOfAnIstikmalPolicy()
         {
@@ -88,23 +97,26 @@ namespace LorveBex.Tests.Jobs
             var screen = OpenPortfolio(3);
             Assert.Equal("FormHistoryPremiNew", Shown);
             Assert.Contains("txtEntry: \"PL1001001\"", screen);
-            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 30.000.000\"", screen);
+            Assert.Contains($"lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp {MonthlyHistoryToToday(new DateTime(2019, 1, 10), 500000).Paid}\"", screen);
 
+            // The history runs up to today.
+            var history = MonthlyHistoryToToday(new DateTime(2022, 5, 1), 300000);
             screen = Device.Type("txtNoPolis", "PL2001001");
-            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 6.300.000\"", screen);
-            Assert.Contains("lblHalaman: \"Halaman 1 dari 3 halaman\"", screen);
-            Assert.Contains("21 1 Mei 2022 3 Mei 2022 Rp 300.000,00 Lunas", screen);
+            Assert.Contains($"lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp {history.Paid}\"", screen);
+            Assert.Contains($"lblHalaman: \"Halaman 1 dari {history.Pages} halaman\"", screen);
+            Assert.Contains($"{history.Dues} 1 Mei 2022 3 Mei 2022 Rp 300.000,00 Lunas", screen);
         }
 
         [Fact]
         public void F3_PremiumHistory_OfAnUnknownPolicyNumber_OffersNoPagesOfThePreviousPolicy()
         {
             OpenPortfolio(3);
+            var pages = $"Halaman 1 dari {MonthlyHistoryToToday(new DateTime(2022, 5, 1), 300000).Pages} halaman";
             var screen = Device.Type("txtNoPolis", "PL2001001");
-            Assert.Contains("lblHalaman: \"Halaman 1 dari 3 halaman\"", screen);
+            Assert.Contains("lblHalaman: \"" + pages + "\"", screen);
 
             screen = Device.Type("txtNoPolis", "PL9999999");
-            Assert.DoesNotContain("Halaman 1 dari 3 halaman", screen);
+            Assert.DoesNotContain(pages, screen);
             Assert.False(Device.Find<Xamarin.Forms.Button>("btnTestNext").IsVisible);
             Assert.Empty(Device.Errors);
         }
@@ -115,12 +127,14 @@ namespace LorveBex.Tests.Jobs
             var screen = OpenPortfolio(2);
             Assert.Equal("FormHistoryPremiOwnNew", Shown);
             Assert.Contains("lblCaption: \"PL1001001\"", screen);
-            Assert.Contains("lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp 30.000.000\"", screen);
-            Assert.Contains("lblHalaman: \"Halaman 1 dari 6 halaman\"", screen);
-            Assert.Contains("60 10 Jan 2019 12 Jan 2019 Rp 500.000,00 Lunas", screen);
+            // The history runs up to today.
+            var history = MonthlyHistoryToToday(new DateTime(2019, 1, 10), 500000);
+            Assert.Contains($"lblTotalPembayaranPremi: \"Total Pembayaran Premi : Rp {history.Paid}\"", screen);
+            Assert.Contains($"lblHalaman: \"Halaman 1 dari {history.Pages} halaman\"", screen);
+            Assert.Contains($"{history.Dues} 10 Jan 2019 12 Jan 2019 Rp 500.000,00 Lunas", screen);
 
             screen = Device.Tap("btnTestNext");
-            Assert.Contains("50 10 Nov 2019 12 Nov 2019 Rp 500.000,00 Lunas", screen);
+            Assert.Contains($"{history.Dues - 10} 10 Nov 2019 12 Nov 2019 Rp 500.000,00 Lunas", screen);
         }
     }
 }
