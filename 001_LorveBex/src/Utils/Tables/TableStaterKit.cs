@@ -5,7 +5,7 @@ namespace LorveBex.Utils.Tables
 {
     /// <summary>
     /// Local SQLite mirror of a starter kit record; rows are keyed by the auto-increment ID
-    /// (TableStaterKit.2.cs), not by kit ID or transaction number.
+    /// (TableStaterKit.Connection.cs), not by kit ID or transaction number.
     /// </summary>
     [Table("Tbl_StaterKit")]
     public partial class TableStaterKit
