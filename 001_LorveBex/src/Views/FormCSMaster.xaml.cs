@@ -48,12 +48,12 @@ namespace LorveBex.Views
             lblHeaderMenu.FontSize = App.PixelRatioTextSize * 20;
 
             layoutBack.IsVisible = true;
-            var iVindahgambText = new TapGestureRecognizer();
-            iVindahgambText.Tapped += (s, e) =>
+            var tapBack = new TapGestureRecognizer();
+            tapBack.Tapped += (s, e) =>
             {
                 Navigation.PopModalAsync();
             };
-            btnBack.GestureRecognizers.Add(iVindahgambText);
+            btnBack.GestureRecognizers.Add(tapBack);
 
             listCS.HasUnevenRows = true;
             listCS.SeparatorVisibility = SeparatorVisibility.Default;
