@@ -832,10 +832,8 @@ namespace LorveBex.Views
             {
                 HttpRequest req = new HttpRequest();
 
-                object namafileDunet = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
-                                          "ShowKTPTertanggung", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string));
-
-                string namafile = namafileDunet as string;
+                string namafile = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                                          "ShowKTPTertanggung", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string)) as string;
 
                 // The server replies "0" or nothing when no file is recorded. In that case the
                 // handler does nothing at all.
@@ -885,10 +883,8 @@ namespace LorveBex.Views
             {
                 HttpRequest req = new HttpRequest();
 
-                object namafileDunet = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
-                                          "ShowKTPPolis", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string));
-
-                string namafile = namafileDunet as string;
+                string namafile = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                                          "ShowKTPPolis", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string)) as string;
 
                 if (namafile != null && namafile != "0")
                 {
@@ -932,10 +928,8 @@ namespace LorveBex.Views
             {
                 HttpRequest req = new HttpRequest();
 
-                object namafileDunet = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
-                                          "ShowSurat", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string));
-
-                string namafile = namafileDunet as string;
+                string namafile = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                                          "ShowSurat", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string)) as string;
 
                 if (namafile != null && namafile != "0")
                 {
@@ -979,10 +973,8 @@ namespace LorveBex.Views
             {
                 HttpRequest req = new HttpRequest();
 
-                object namafileDunet = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
-                                          "ShowKTP", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string));
-
-                string namafile = namafileDunet as string;
+                string namafile = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET,
+                                          "ShowKTP", string.Format("UserId={0}", App.CurrentUser.USERID, ""), typeof(string)) as string;
 
                 if (namafile != null && namafile != "0")
                 {
