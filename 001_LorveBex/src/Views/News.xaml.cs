@@ -356,7 +356,7 @@ namespace LorveBex.Views
 		StackLayout layout;
 
 		Syncfusion.SfChart.XForms.SfChart sfChart;
-		Syncfusion.SfChart.XForms.ColumnSeries lineSeries;
+		Syncfusion.SfChart.XForms.ColumnSeries columnSeries;
 
 		Button btn;
 
@@ -377,8 +377,8 @@ namespace LorveBex.Views
 			sfChart = new Syncfusion.SfChart.XForms.SfChart();
 			sfChart.PrimaryAxis = new Syncfusion.SfChart.XForms.NumericalAxis();
 			sfChart.SecondaryAxis = new Syncfusion.SfChart.XForms.NumericalAxis();
-			lineSeries = new Syncfusion.SfChart.XForms.ColumnSeries() { ItemsSource = data };
-			sfChart.Series.Add(lineSeries);
+			columnSeries = new Syncfusion.SfChart.XForms.ColumnSeries() { ItemsSource = data };
+			sfChart.Series.Add(columnSeries);
 
 			sfChart.VerticalOptions = LayoutOptions.FillAndExpand;
 			layout.Children.Add(sfChart);
