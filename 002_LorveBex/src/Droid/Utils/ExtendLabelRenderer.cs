@@ -24,15 +24,15 @@ namespace LorveBex.Droid.Utils
 
             // The cast relies on this renderer being registered only for ExtendLabel. Any other
             // Label type would throw here.
-            ExtendLabel extenteableThings = (ExtendLabel)Element;
+            ExtendLabel extendLabel = (ExtendLabel)Element;
 
             // Only exactly Bold or exactly Italic selects those faces. A combined Bold|Italic
             // value falls through to the default face.
-            if (extenteableThings.FontAttributes == FontAttributes.Bold)
+            if (extendLabel.FontAttributes == FontAttributes.Bold)
             {
                 customFont = Typeface.CreateFromAsset(Forms.Context.Assets, "Roboto-Bold.ttf");
             }
-            else if (extenteableThings.FontAttributes == FontAttributes.Italic)
+            else if (extendLabel.FontAttributes == FontAttributes.Italic)
             {
                 customFont = Typeface.CreateFromAsset(Forms.Context.Assets, "Roboto-Italic.ttf");
             }
@@ -47,7 +47,7 @@ namespace LorveBex.Droid.Utils
 
             // The Android setter treats this value as scaled pixels (sp).
             textview.TextSize = (float)Element.FontSize;
-            textview.SetTextColor(extenteableThings.TextColor.ToAndroid());
+            textview.SetTextColor(extendLabel.TextColor.ToAndroid());
             textview.Typeface = customFont;
         }
 
@@ -63,13 +63,13 @@ namespace LorveBex.Droid.Utils
 
                 Typeface customFont = null;
 
-                ExtendLabel extenteableThings = (ExtendLabel)Element;
+                ExtendLabel extendLabel = (ExtendLabel)Element;
 
-                if (extenteableThings.FontAttributes == FontAttributes.Bold)
+                if (extendLabel.FontAttributes == FontAttributes.Bold)
                 {
                     customFont = Typeface.CreateFromAsset(Forms.Context.Assets, "Roboto-Bold.ttf");
                 }
-                else if (extenteableThings.FontAttributes == FontAttributes.Italic)
+                else if (extendLabel.FontAttributes == FontAttributes.Italic)
                 {
                     customFont = Typeface.CreateFromAsset(Forms.Context.Assets, "Roboto-Italic.ttf");
                 }
@@ -80,7 +80,7 @@ namespace LorveBex.Droid.Utils
 
 
                 textview.TextSize = (float)Element.FontSize;
-                textview.SetTextColor(extenteableThings.TextColor.ToAndroid());
+                textview.SetTextColor(extendLabel.TextColor.ToAndroid());
                 textview.Typeface = customFont;
             }
 
