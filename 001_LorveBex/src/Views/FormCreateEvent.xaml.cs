@@ -634,8 +634,7 @@ namespace LorveBex.Views
             var db = new Database();
             // IDEVENT is ordered as stored. If it is text, the descending order is by string, e.g.
             // "9" comes before "10".
-            var _Invoice = db.Connection.Table<TableEventBaru>().OrderByDescending(p => p.IDEVENT).ToList();
-            return _Invoice;
+            return db.Connection.Table<TableEventBaru>().OrderByDescending(p => p.IDEVENT).ToList();
         }
 
         public List<TableEventBaru> GetDataStatus(int status)
@@ -661,8 +660,7 @@ namespace LorveBex.Views
             // GetEvent/GetEventStatus store: "Status : " plus "Pengajuan", "Approve" or "Reject".
             // The combo box shows "Approved", but the stored text is "Approve"; changing either
             // side alone makes the filter return nothing.
-            var _Invoice = db.Connection.Table<TableEventBaru>().Where(p => p.STATUSEVENT == status_str).OrderByDescending(p => p.IDEVENT).ToList();
-            return _Invoice;
+            return db.Connection.Table<TableEventBaru>().Where(p => p.STATUSEVENT == status_str).OrderByDescending(p => p.IDEVENT).ToList();
         }
 
         public static KeyValuePair<string, string> ConvertRules(KeyValuePair<string, object> kv)

@@ -38,8 +38,7 @@ namespace LorveBex.Droid.Utils
            
 
             string fileCombine = CreatePathToFile(filename);
-                bool exists = File.Exists(fileCombine);
-            return exists;
+            return File.Exists(fileCombine);
 
             
 
