@@ -329,7 +329,7 @@ namespace LorveBex.Controls
                     Binary = img;
                     Binary.Seek(0, 0);
                     dataFull = new byte[Binary.Length];
-                    Binary.Read(dataFull, 0, (int)dataFull.Length);
+                    Binary.Read(dataFull, 0, dataFull.Length);
                 }
 
                 if (dataFull != null)
@@ -578,7 +578,7 @@ namespace LorveBex.Controls
                 Binary = img;
                 Binary.Seek(0, 0);
                 dataFull = new byte[Binary.Length];
-                Binary.Read(dataFull, 0, (int)dataFull.Length);
+                Binary.Read(dataFull, 0, dataFull.Length);
             }
 
             if (dataFull != null)

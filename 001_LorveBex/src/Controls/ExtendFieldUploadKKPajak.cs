@@ -505,7 +505,7 @@ namespace LorveBex.Controls
             }
             if (LimitList > 1024)
             {
-                var resizeImageService = DependencyService.Get<IImageService>() as IImageService;
+                var resizeImageService = DependencyService.Get<IImageService>();
                 Resize = await resizeImageService.ResizeImageSave(file.Path, file.Path + ".order", 768f, 768f);
             }
             if (Resize != null)

@@ -399,7 +399,7 @@ namespace LorveBex.Controls
                     // Read call is trusted to fill the buffer.
                     Binary.Seek(0, SeekOrigin.Begin);
                     dataFull = new byte[Binary.Length];
-                    Binary.Read(dataFull, 0, (int)dataFull.Length);
+                    Binary.Read(dataFull, 0, dataFull.Length);
                 }
 
                 if (dataFull != null)
@@ -610,7 +610,7 @@ namespace LorveBex.Controls
                 Binary = origin;
                 Binary.Seek(0, SeekOrigin.Begin);
                 dataFull = new byte[Binary.Length];
-                Binary.Read(dataFull, 0, (int)dataFull.Length);
+                Binary.Read(dataFull, 0, dataFull.Length);
             }
 
             if (dataFull != null)

@@ -396,7 +396,7 @@ namespace LorveBex.Controls
                             break;
 
                         App.PageHome.HideDialog();
-                        var dialog = await ((Page)App.PageHome).DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
+                        var dialog = await App.PageHome.DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
                         if (!dialog)
                         {
                             App.PageHome.HideDialog();
@@ -428,7 +428,7 @@ namespace LorveBex.Controls
                             break;
 
                         App.PageHome.HideDialog();
-                        var dialog = await ((Page)App.PageHome).DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
+                        var dialog = await App.PageHome.DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
                         if (!dialog)
                         {
                             App.PageHome.HideDialog();
@@ -528,7 +528,7 @@ namespace LorveBex.Controls
                 App.PageHome.HideDialog();
                 // The alert task is not awaited; the method returns while the alert is still
                 // showing.
-                var chk = ((Page)App.PageHome).DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
+                var chk = App.PageHome.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
                 return;
 
             }
@@ -602,7 +602,7 @@ namespace LorveBex.Controls
                             break;
 
                         App.PageHome.HideDialog();
-                        var dialog = await ((Page)App.PageHome).DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
+                        var dialog = await App.PageHome.DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
                         if (!dialog)
                         {
                             App.PageHome.HideDialog();
@@ -631,7 +631,7 @@ namespace LorveBex.Controls
                             break;
 
                         App.PageHome.HideDialog();
-                        var dialog = await ((Page)App.PageHome).DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
+                        var dialog = await App.PageHome.DisplayAlert("Upload Gambar", "Upload gambar gagal. Coba lagi ?", "Ya", "Tidak");
                         if (!dialog)
                         {
                             App.PageHome.HideDialog();

@@ -292,7 +292,7 @@ namespace LorveBex.Controls
                     this.Binary = psThumbnail;
                     Binary.Seek(0, SeekOrigin.Begin);
                     dataFull = new byte[Binary.Length];
-                    Binary.Read(dataFull, 0, (int)dataFull.Length);
+                    Binary.Read(dataFull, 0, dataFull.Length);
                 }
 
                 if (dataFull != null)
@@ -500,7 +500,7 @@ namespace LorveBex.Controls
                 this.Binary = psThumbnail;
                 Binary.Seek(0, SeekOrigin.Begin);
                 dataFull = new byte[Binary.Length];
-                Binary.Read(dataFull, 0, (int)dataFull.Length);
+                Binary.Read(dataFull, 0, dataFull.Length);
             }
 
             if (dataFull != null)

@@ -172,7 +172,7 @@ namespace LorveBex.Utils
                 return null;
             }
 
-            return user as Users;
+            return user;
 
         }
 

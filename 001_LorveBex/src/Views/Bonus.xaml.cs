@@ -240,7 +240,7 @@ namespace LorveBex.Views
         {
             HttpRequest req = new HttpRequest();
             var RESULT = await req.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "IdBannerBonus", "", typeof(string));
-            var Count = (String)(RESULT as string);
+            var Count = RESULT as string;
 
             string banner_url, link_url, Id;
             string strId = Convert.ToString(DateTime.Now.Second);

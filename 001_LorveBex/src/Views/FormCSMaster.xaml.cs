@@ -248,37 +248,37 @@ namespace LorveBex.Views
                         form_faqnew.BarTextColor = Color.White;
                         // The form is pushed on PageHome's navigation, not on this cell's page, so
                         // it opens over the home page's modal stack.
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(form_faqnew);
+                        await App.PageHome.Navigation.PushModalAsync(form_faqnew);
                         break;
                     case TipeCS.CS:
                         var formawalCS = new NavigationPage(new FormAwalCS());
                         formawalCS.Title = "Customer Service - " + item.JUDUL;
                         formawalCS.BarTextColor = Color.White;                        
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(formawalCS);
+                        await App.PageHome.Navigation.PushModalAsync(formawalCS);
                         break;
                     case TipeCS.AAJI:
                         var navAAJI = new NavigationPage(new FormListAAJI());
                         navAAJI.Title = "Sertifikasi AAJI - " + item.JUDUL;
                         navAAJI.BarTextColor = Color.White;
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(navAAJI, true);
+                        await App.PageHome.Navigation.PushModalAsync(navAAJI, true);
                         break;
                     case TipeCS.AASI:
                         var navAASI = new NavigationPage(new FormListAASI());
                         navAASI.Title = "Sertifikasi AASI - " + item.JUDUL;
                         navAASI.BarTextColor = Color.White;
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(navAASI, true);
+                        await App.PageHome.Navigation.PushModalAsync(navAASI, true);
                         break;
                     case TipeCS.POLIS:
                         var form_pengirimanPolis = new NavigationPage(new FormPengirimanPolis());
                         form_pengirimanPolis.Title = "Customer Service - " + item.JUDUL;
                         form_pengirimanPolis.BarTextColor = Color.White;
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(form_pengirimanPolis);
+                        await App.PageHome.Navigation.PushModalAsync(form_pengirimanPolis);
                         break;
                     case TipeCS.PAJAK:
                         var form_pajakAwal = new NavigationPage(new FormSuratPernyataanPajak());
                         form_pajakAwal.Title = "Customer Service - " + item.JUDUL;
                         form_pajakAwal.BarTextColor = Color.White;
-                        await ((Page)App.PageHome).Navigation.PushModalAsync(form_pajakAwal);
+                        await App.PageHome.Navigation.PushModalAsync(form_pajakAwal);
                         break;
                 }
             }

@@ -319,7 +319,7 @@ namespace LorveBex.Views
 
         async void BtnJadwal_Clicked(object sender, EventArgs e)
         {
-            NavigationPage navpage = new NavigationPage(aaji ? (Page)new FormJadwalAAJI() : new FormJadwalAASI());
+            NavigationPage navpage = new NavigationPage(aaji ? new FormJadwalAAJI() : new FormJadwalAASI());
             navpage.Title = aaji ? "Pendaftaran AAJI" : "Pendaftaran AASI";
             navpage.BarTextColor = Color.White;
             await App.PageHome.Navigation.PushModalAsync(navpage, true);

@@ -99,7 +99,7 @@ namespace LorveBex.Views
                 // contain.
                 foreach (char c in txtNama.Text.ToCharArray())
                 {
-                    if (c == (char)'\r' || c == (char)'\n')
+                    if (c == '\r' || c == '\n')
                     {
                         await DisplayAlert("Simulasi Ilustrasi Manfaat Asuransi Istikmal", "Nama tidak boleh terdapat karakter enter", "Ok");
                         ret = 0;

@@ -21,7 +21,7 @@ namespace LorveBex.Droid.Utils
            
                 // Context.GetDrawable exists only from Lollipop on, so older versions use the
                 // Resources overload. Both branches set this renderer's own Background.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.Lollipop)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     Background = Context.GetDrawable(2131165568);
                 }
