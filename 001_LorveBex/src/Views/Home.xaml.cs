@@ -203,7 +203,7 @@ namespace LorveBex.Views
                     // stream. Any other status returns null, and callers treat null as "no image".
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -213,7 +213,7 @@ namespace LorveBex.Views
                 {
                     if ((await wc.GetAsync(url)).StatusCode == HttpStatusCode.OK)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }

@@ -107,7 +107,7 @@ namespace LorveBex.Views
                     var res = await wc.GetAsync(url);
                     if ((int)res.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
@@ -118,7 +118,7 @@ namespace LorveBex.Views
                     var res = await wc.GetAsync(url);
                     if ((int)res.StatusCode == 200)
                     {
-                        imageData = await wc.GetStreamAsync(url);
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
