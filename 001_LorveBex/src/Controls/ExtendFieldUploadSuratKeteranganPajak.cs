@@ -78,12 +78,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        using (Stream body = await wc.GetStreamAsync(url))
-                        {
-                            imageData = new MemoryStream();
-                            await body.CopyToAsync(imageData);
-                            imageData.Position = 0;
-                        }
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             } else
@@ -92,12 +87,7 @@ namespace LorveBex.Controls
                 {
                     if ((await wc.GetAsync(url)).StatusCode == System.Net.HttpStatusCode.OK)
                     {
-                        using (Stream body = await wc.GetStreamAsync(url))
-                        {
-                            imageData = new MemoryStream();
-                            await body.CopyToAsync(imageData);
-                            imageData.Position = 0;
-                        }
+                        imageData = new MemoryStream(await wc.GetByteArrayAsync(url));
                     }
                 }
             }
