@@ -105,32 +105,33 @@ namespace Lampiran
 			pdfTextRow1.Text = bonus.TANGGALDAFTAR.ToString("dd/MM/yyyy");
 			pdfTextRow1.Draw(page1, new RectangleF(400, 240, page1.GetClientSize().Width, 120));
 
-			pdfTextRow2.Text = bonus.PREMIPRIBADI.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo("id-ID");
+			pdfTextRow2.Text = bonus.PREMIPRIBADI.ToString("n2", culture);
 			// Right-aligned amounts are drawn into 300-wide boxes, so a value's right edge sits at
 			// x + 300 (350 or 700 here).
 			pdfTextRow2.Draw(page1, new RectangleF(50, 240, 300, 120));
 
-			pdfTextRow2.Text = bonus.PREMIPRIBADISYSTEM.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.PREMIPRIBADISYSTEM.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(400, 240, 300, 120));
 
-			pdfTextRow2.Text = bonus.PREMIGROUP.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.PREMIGROUP.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 270, 300, 120));
 
-			pdfTextRow2.Text = bonus.PREMIGROUPSYSTEM.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.PREMIGROUPSYSTEM.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(400, 270, 300, 120));
 
 			// BONUSREFERENCE and BONUSREFERENCE_TAHUN1 share the same box at (50, 360); the second
 			// is drawn over the first.
-			pdfTextRow2.Text = bonus.BONUSREFERENCE.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSREFERENCE.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 360, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN1.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN1.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 360, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN2.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN2.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 390, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN3.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN3.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 420, 300, 120));
 
 			// BONUSELITE is a string and is printed as stored, unlike the numeric amounts around
@@ -138,23 +139,23 @@ namespace Lampiran
 			pdfTextRow2.Text = (bonus.BONUSELITE == null || bonus.BONUSELITE == "" ? "" : bonus.BONUSELITE);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 450, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSBULANINI.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSBULANINI.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 360, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSPROMO.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSPROMO.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 450, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSPOSISI.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSPOSISI.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 480, 300, 120));
 
-			pdfTextRow2.Text = bonus.TOTALBONUS.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.TOTALBONUS.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 480, 300, 120));
 
 
-			pdfTextRow2.Text = bonus.PAJAKPPH.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.PAJAKPPH.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 570, 300, 120));
 
-			pdfTextRow2.Text = bonus.BONUSSTLHPAJAK.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSSTLHPAJAK.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 630, 300, 120));
 
 			// The level bonuses use "n0", so any fraction is rounded away; 1234.6 prints as 1.235
@@ -204,13 +205,13 @@ namespace Lampiran
 			pdfTextRow1.Text = (bonus.NAMAREK == null || bonus.NAMAREK == "" ? "" : bonus.NAMAREK);
 			pdfTextRow1.Draw(page1, new RectangleF(250, 845, page1.GetClientSize().Width, 120));
 
-			pdfTextRow2.Text = bonus.OMZETPREMI.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.OMZETPREMI.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 930, 300, 120));
-			pdfTextRow2.Text = bonus.OMZETBONUS.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.OMZETBONUS.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 960, 300, 120));
-			pdfTextRow2.Text = bonus.BONUSKELUAR.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.BONUSKELUAR.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 930, 300, 120));
-			pdfTextRow2.Text = bonus.NPV.ToString("n2", new System.Globalization.CultureInfo("id-ID"));
+			pdfTextRow2.Text = bonus.NPV.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(250, 960, 300, 120));
 
 			// The document must be saved to the stream before Close(true) releases it; the stream
