@@ -212,6 +212,7 @@ namespace LorveBex.Tests.Jobs
         {
             OpenNewRegistration();
             Device.Type("txtNama", "Hendra Wijaya");
+            Device.Type("txtAlamat", "Ruko Senayan Blok A & B");
             Device.Pick("cboNPWPAda", 2);
             Device.Type("txtNPWP", "0912345678901234");
             Device.Pick("cboStatusPajak", 1);
@@ -222,23 +223,8 @@ namespace LorveBex.Tests.Jobs
             Assert.Contains("Surat Pernyataan Pajak", text);
             Assert.Contains("SK1001004", text);
             Assert.Contains("Hendra Wijaya", text);
-        }
-
-        [Fact]
-        public void R5_TaxStatement_CarriesAnAddressWithAnAmpersandWhole()
-        {
-            OpenNewRegistration();
-            Device.Type("txtNama", "Hendra Wijaya");
-            Device.Type("txtAlamat", "Ruko Senayan Blok A & B");
-            Device.Pick("cboNPWPAda", 2);
-            Device.Type("txtNPWP", "0912345678901234");
-            Device.Pick("cboStatusPajak", 1);
-            Device.Tap("\"Dokumen\"");
-            Device.Tap("btnDownload");
-
-            var text = PdfText(OpenedFile());
+            // An address with & reaches the server whole.
             Assert.Contains("Ruko Senayan Blok A & B", text);
-            Assert.Contains("Hendra Wijaya", text);
         }
 
         [Fact]

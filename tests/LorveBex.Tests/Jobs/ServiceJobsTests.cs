@@ -102,29 +102,16 @@ namespace LorveBex.Tests.Jobs
             AttachPhoto("UploaderLampiran1");
             Device.Pick("cboKategori", 1);
             Device.Pick("cboRequestType", 2);
-            Device.Type("txtDeskripsi", "Kartu polis rusak");
+            Device.Type("txtDeskripsi", "Kartu polis & halaman #2 rusak");
             Device.Tap("btnSubmit");
             message = Device.Dialog.Message;
             Device.Answer("accept");
             var t2 = Ticket(message.Substring(message.Length - 8));
+            // A description with & and # reaches the server whole.
+            Assert.Equal("Kartu polis & halaman #2 rusak", (string)t2["Deskripsi"]);
             Assert.NotEqual((string)t["Lampiran1_Url"], (string)t2["Lampiran1_Url"]);
             Assert.NotNull(Server.State.GetFile((string)t["Lampiran1_Url"]));
             Assert.NotNull(Server.State.GetFile((string)t2["Lampiran1_Url"]));
-        }
-
-        [Fact]
-        public void C2_NewTicket_DescriptionWithAmpersand_IsSentWhole()
-        {
-            OpenRow(0);
-            Device.Tap("btnBukaTiketBaru");
-            Device.Pick("cboKategori", 1);
-            Device.Pick("cboRequestType", 1);
-            Device.Type("txtDeskripsi", "Polis & kartu #2 belum diterima");
-            Device.Tap("btnSubmit");
-            var message = Device.Dialog.Message;
-            Assert.StartsWith("Terimakasih, Keluhan anda sedang di proses. Nomor tiket anda adalah CS", message);
-            Device.Answer("accept");
-            Assert.Equal("Polis & kartu #2 belum diterima", (string)Ticket(message.Substring(message.Length - 8))["Deskripsi"]);
         }
 
         [Fact]
