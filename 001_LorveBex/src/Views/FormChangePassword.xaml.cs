@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Net.Http;
 using Xamarin.Forms;
 using LorveBex.Models;
 using LorveBex.Utils;
@@ -88,7 +90,7 @@ namespace LorveBex.Views
                     btnSubmit.IsVisible = false;
                     HttpRequest request = new HttpRequest();
                     BindingChangePasswordViewModel DataRespondChangePassword = await request.RequestJSONObject(HttpRequest.RESTServices.User,
-                        HttpRequest.METHOD.GET, "ChangePassword", "Token=" + Uri.EscapeDataString(App.CurrentUser.TOKEN ?? "") + "&Old=" + Uri.EscapeDataString(txtKataSandiLama.Text) + "&New=" + Uri.EscapeDataString(txtKataSandiBaru.Text) + "&ReNew=" + Uri.EscapeDataString(txtKonfirmasiKataSandiBaru.Text),
+                        "ChangePassword", new FormUrlEncodedContent(new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>("Token", App.CurrentUser.TOKEN ?? ""), new KeyValuePair<string, string>("Old", txtKataSandiLama.Text), new KeyValuePair<string, string>("New", txtKataSandiBaru.Text), new KeyValuePair<string, string>("ReNew", txtKonfirmasiKataSandiBaru.Text) }),
                         typeof(BindingChangePasswordViewModel)) as BindingChangePasswordViewModel;
 
                     if (DataRespondChangePassword != null)

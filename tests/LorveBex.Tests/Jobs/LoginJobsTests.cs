@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using LorveBex.Utils.Tables;
+using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -150,8 +154,17 @@ namespace LorveBex.Tests.Jobs
             Device.Type("txtKonfirmasiKataSandiBaru", "654321");
             Device.Tap("btnSubmit");
             Assert.Equal("Anda yakin akan mengganti Password lama dengan yang baru?", Device.Dialog.Message);
-            Device.Answer("Ya");
+            var urls = new List<string>();
+            using (DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(l =>
+            {
+                if (l.Name == "Microsoft.AspNetCore")
+                    l.Subscribe(new Observer<KeyValuePair<string, object>>(e => { if (e.Value is HttpContext c) lock (urls) urls.Add(c.Request.Path + c.Request.QueryString); }));
+            })))
+                Device.Answer("Ya");
             Assert.Equal("Password berhasil diperbaharui.", Device.Dialog.Message);
+            // The passwords go in the request's body, not in its URL.
+            Assert.Contains(urls, u => u.StartsWith("/api/User/ChangePassword"));
+            Assert.DoesNotContain(urls, u => u.Contains("234567") || u.Contains("654321"));
             Device.Answer("accept");
             Assert.Equal("Home", Shown);
 
@@ -211,6 +224,15 @@ namespace LorveBex.Tests.Jobs
 
             StartApp();
             Assert.Equal("LogIn", Shown);
+        }
+
+        sealed class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+            public Observer(Action<T> next) => this.next = next;
+            public void OnNext(T value) => next(value);
+            public void OnError(Exception error) { }
+            public void OnCompleted() { }
         }
     }
 }
