@@ -600,11 +600,11 @@ namespace LorveBex.Views
             {
                 return;
             }
+            progress.IsVisible = true;
+            btnEditView.IsVisible = false;
             App.PageHome.ShowDialog("","Harap tunggu sebentar");
             // The kit is refreshed before the form opens so that the form reads current data.
             await App.RefreshStaterKit(lblIdStaterKit.Text);
-            progress.IsVisible = true;
-            btnEditView.IsVisible = false;
             App.IsFromListPendaftaran = true;
             App.CurrentIDStaterKit = lblIdStaterKit.Text;
             NavigationPage page = null;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using LorveBex.Utils.Tables;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xunit;
 
 namespace LorveBex.Tests.Jobs
@@ -158,6 +159,27 @@ namespace LorveBex.Tests.Jobs
                 Assert.Contains("\"" + shown + "\"", screen);
             Assert.Empty(Device.Errors);
         }
+
+        [Fact]
+        public void R2_EditTappedTwiceWhileTheKitLoads_OpensTheFormOnce()
+        {
+            OpenListDaftar();
+            // Two taps on Edit before the kit's refresh answers.
+            Device.Invoke(() =>
+            {
+                var cell = (ViewCell)((ITemplatedItemsView<Cell>)Device.Find<ListView>("listViewDaftar")).TemplatedItems[0];
+                var edit = Buttons(cell.View).Single(b => b.Text == "Edit");
+                ((IButtonController)edit).SendClicked();
+                ((IButtonController)edit).SendClicked();
+            });
+            Device.WaitIdle();
+            Assert.Equal("FormFormulirNetwork", Shown);
+            Device.Back();
+            Assert.Equal("ListDaftar", Shown);
+        }
+
+        static System.Collections.Generic.IEnumerable<Button> Buttons(Element e) =>
+            e is Button b ? new[] { b } : ((IElementController)e).LogicalChildren.SelectMany(Buttons);
 
         [Fact]
         public void R3_Beneficiary_IsAddedToTheSpajTab_ShareAbove100IsRefused()
