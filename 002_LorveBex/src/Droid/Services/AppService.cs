@@ -297,7 +297,11 @@ namespace LorveBex.Droid.Services {
                                         {
                                             foreach (var data in App.TOTAL_STATERKIT_DETAIL)
                                             {
-                                                int total_lokal = App.TOTAL_STATERKIT_DETAIL[data.Key];
+                                                // The stored kits are the sync's "Semua" list: Stok (0),
+                                                // Booking (1) and Transfer (6).
+                                                if (data.Key != 0 && data.Key != 1 && data.Key != 6)
+                                                    continue;
+                                                int total_lokal = App.TABLE_STATERKIT.Count(p => p.STATUS == data.Key);
                                                 int total_server = App.TOTAL_STATERKIT_DETAIL[data.Key];
 
                                                 if (total_lokal != total_server)
