@@ -101,7 +101,7 @@ namespace LorveBex.Views
             }
             else
             {
-                var page = new NavigationPage(new FormVerifikasiEmailPengkinianData());
+                var page = new NavigationPage(new FormVerifikasiEmailPengkinianData(txtEmail.Text.Trim()));
                 page.Title = "Pengkinian Data";
                 page.BarTextColor = Color.White;
                 await App.PageHome.Navigation.PushModalAsync(page, true);

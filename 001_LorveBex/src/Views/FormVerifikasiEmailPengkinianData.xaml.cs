@@ -9,8 +9,9 @@ namespace LorveBex.Views
     public partial class FormVerifikasiEmailPengkinianData : ContentPage
     {
         private string email;
-        public FormVerifikasiEmailPengkinianData()
+        public FormVerifikasiEmailPengkinianData(string email)
         {
+            this.email = email;
             InitializeComponent();
             // The navigation bar and its back button are hidden, so the only way back is the
             // btnBack tap wired below.
@@ -32,7 +33,7 @@ namespace LorveBex.Views
             lblKet.HorizontalTextAlignment = TextAlignment.Center;
 
             lblKet2.Text = "Data pemegang polis sudah berhasil disimpan. Selanjutnya Anda diharuskan untuk melakukan konfirmasi melalui tautan yang sudah dikirimkan ke alamat email "+ email;
-            lblKet3.Text = "Silahkan buka email " + email + "dan lakukan konfirmasi dengan cara klik tautan yang dikirimkan ke email tersebut agar pengkinian data bisa segera diproses.";
+            lblKet3.Text = "Silahkan buka email " + email + " dan lakukan konfirmasi dengan cara klik tautan yang dikirimkan ke email tersebut agar pengkinian data bisa segera diproses.";
             
             btnSelesai.Clicked += BtnSelesai_Clicked;
         }
