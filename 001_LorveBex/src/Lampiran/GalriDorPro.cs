@@ -57,31 +57,28 @@ namespace Lampiran
             text.Text = "DATA NASABAH";
             text.Draw(page, new Syncfusion.Drawing.RectangleF(0, 320, page.GetClientSize().Width, 120));
             text.Font = font;
-            text.Text = "Nama Tertanggung";
-            text.Draw(page, new Syncfusion.Drawing.RectangleF(0, 400, page.GetClientSize().Width, 120));
             text.Text = "Nama Pemegang Polis";
+            text.Draw(page, new Syncfusion.Drawing.RectangleF(0, 400, page.GetClientSize().Width, 120));
+            text.Text = "Nama Tertanggung";
             text.Draw(page, new Syncfusion.Drawing.RectangleF(0, 480, page.GetClientSize().Width, 120));
 
             text.Text = ":";
             text.Draw(page, new Syncfusion.Drawing.RectangleF(220, 400, page.GetClientSize().Width, 120));
             text.Text = ":";
             text.Draw(page, new Syncfusion.Drawing.RectangleF(220, 480, page.GetClientSize().Width, 120));
-            text.Text = TblDaftar.TERTANGGUNGNAMA;
-            text.Draw(page, new Syncfusion.Drawing.RectangleF(230, 400, page.GetClientSize().Width, 120));
             text.Text = TblDaftar.POLISNAMA;
+            text.Draw(page, new Syncfusion.Drawing.RectangleF(230, 400, page.GetClientSize().Width, 120));
+            text.Text = TblDaftar.TERTANGGUNGNAMA;
             text.Draw(page, new Syncfusion.Drawing.RectangleF(230, 480, page.GetClientSize().Width, 120));
 
             DateTime dob = DateTime.Now;
-            // The first age printed on row 400 is taken from the policy holder's birth date, but
-            // row 400 is labelled with the insured's name; the two rows are cross-wired here and
-            // at the next TryParse.
+            // Row 400 is the policy holder's (name, age, gender and smoking boxes) and row 480 the
+            // insured's.
             DateTime.TryParse(TblDaftar.POLISTGLLAHIR, out dob);
             Age age = new Age(dob, DateTime.Today);
             int hasil = age.Years;
             text.Text = "Usia : " + hasil.ToString("n0") + " Tahun";
             text.Draw(page, new Syncfusion.Drawing.RectangleF(600, 400, page.GetClientSize().Width, 120));
-            // This age lands on row 480, which carries the policy holder's name, though it comes
-            // from the insured's birth date.
             DateTime.TryParse(TblDaftar.TERTANGGUNGTGLLAHIR, out dob);
             age = new Age(dob, DateTime.Today);
             hasil = age.Years;

@@ -276,11 +276,14 @@ namespace LorveBex.Tests.Jobs
             Device.Tap("btnView3");
             Assert.EndsWith("Lampiran Grafik.pdf", OpenedFile());
             Assert.StartsWith("%PDF", File.ReadAllText(OpenedFile()));
+            // The holder and the insured born in different years (stored as the SPAJ tab's date fields store them): each row
+            // shows one person's name and age.
+            Device.Invoke(() => App.CurrentTableDaftar.POLISTGLLAHIR = DateTime.Today.AddYears(-45).AddDays(-10).ToString("yyyy/MM/dd"));
+            Device.Invoke(() => App.CurrentTableDaftar.TERTANGGUNGTGLLAHIR = DateTime.Today.AddYears(-16).AddDays(-10).ToString("yyyy/MM/dd"));
             Device.Tap("btnView4");
             var text = PdfText(OpenedFile());
             Assert.Contains("DATA NASABAH", text);
-            Assert.Contains("Hendra Wijaya", text);
-            Assert.Contains("Rina Wijaya", text);
+            Assert.Matches(@"Hendra Wijaya[\s\S]*Usia : 45 Tahun[\s\S]*Rina Wijaya[\s\S]*Usia : 16 Tahun", text);
             Device.Tap("btnView5");
             Assert.Contains("Catatan :", PdfText(OpenedFile()));
             Assert.Empty(Device.Errors);
