@@ -120,10 +120,9 @@ namespace Lampiran
 			pdfTextRow2.Text = bonus.PREMIGROUPSYSTEM.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(400, 270, 300, 120));
 
-			// BONUSREFERENCE and BONUSREFERENCE_TAHUN1 share the same box at (50, 360); the second
-			// is drawn over the first.
+			// BONUSREFERENCE stands one row above the three yearly rows (360, 390, 420).
 			pdfTextRow2.Text = bonus.BONUSREFERENCE.ToString("n2", culture);
-			pdfTextRow2.Draw(page1, new RectangleF(50, 360, 300, 120));
+			pdfTextRow2.Draw(page1, new RectangleF(50, 330, 300, 120));
 
 			pdfTextRow2.Text = bonus.BONUSREFERENCE_TAHUN1.ToString("n2", culture);
 			pdfTextRow2.Draw(page1, new RectangleF(50, 360, 300, 120));
