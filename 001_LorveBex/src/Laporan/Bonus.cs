@@ -608,6 +608,11 @@ namespace Laporan
             // 1920 is 10 below the box at 1910.
             element.Draw(page, new RectangleF(0, 1920, page.GetClientSize().Width, 120));
 
+            MemoryStream output = new MemoryStream();
+            document.Save(output);
+            document.Close(true);
+            DependencyService.Get<ISave>().Save("Bonus.pdf", "application/pdf", output);
+
 
         }
     }
