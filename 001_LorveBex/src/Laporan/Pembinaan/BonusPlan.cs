@@ -14,8 +14,7 @@ namespace Laporan.Pembinaan
     {
         /// <summary>
         /// Constructing the object draws the whole document into a PdfDocument that is local to
-        /// this constructor. Nothing else in the class can reach the document once the constructor
-        /// returns.
+        /// this constructor and hands it to the platform ISave service as BonusPlan.pdf.
         /// </summary>
         public BonusPlan()
         {
@@ -942,6 +941,11 @@ namespace Laporan.Pembinaan
             // regardless of total turnover.
             textContent.Text = "Berarti Group kecil diatas 20% maka mendapat BRO, jika kurang dari 20% maka tidak mendapat BRO";
             textContent.Draw(page, new RectangleF(3, 3227, page.GetClientSize().Width, 120));
+
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            doc.Save(stream);
+            doc.Close(true);
+            Xamarin.Forms.DependencyService.Get<LorveBex.Utils.ISave>().Save("BonusPlan.pdf", "application/pdf", stream);
         }
     }
 }
