@@ -14,8 +14,8 @@ namespace Laporan.ePolis
     using Color = Syncfusion.Drawing.Color;
 
     /// <summary>
-    /// Builds the whole terms page as a side effect of construction. The document is never saved or
-    /// returned here, so creating an instance only runs the layout and image loading.
+    /// Builds the whole terms page as a side effect of construction and hands it to the platform
+    /// ISave service as KetentuanInvestasi.pdf.
     /// </summary>
     public class KetentuanInvestasi
     {
@@ -327,6 +327,11 @@ namespace Laporan.ePolis
             // the 1820-point client height, so everything fits on the single page added above.
             element.Draw(page, new RectangleF(0, (float)1267, page.GetClientSize().Width, 48));
             #endregion
+
+            MemoryStream stream = new MemoryStream();
+            document.Save(stream);
+            document.Close(true);
+            DependencyService.Get<ISave>().Save("KetentuanInvestasi.pdf", "application/pdf", stream);
         }
     }
 }
