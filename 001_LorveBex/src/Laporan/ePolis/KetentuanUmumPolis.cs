@@ -1219,10 +1219,14 @@ namespace Laporan.ePolis
             element1.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element1.StringFormat.Alignment = PdfTextAlignment.Left;
             element1.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // This is the last drawn line. The constructor ends without saving or closing the
-            // document, so the PDF exists only as the in-memory PdfDocument created at the top.
+            // This is the last drawn line.
             element1.Text = "2.2. Apabila cara musyawarah tidak dapat menyelesaikan masalah atau sengketa tersebut, maka masalah atau sengketa tersebut akan terselesaikan di Kantor Pengadilan Negeri sesuai dengan tempat kedudukan Kantor Penanggung yang terdekat dengen tempat kedudukan Pemegang Polis atau yang berkepentingan dalam asuransi ini.";
             element1.Draw(page1, new RectangleF(0, 7247, page1.GetClientSize().Width, 48));
+
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            doc.Save(stream);
+            doc.Close(true);
+            DependencyService.Get<LorveBex.Utils.ISave>().Save("KetentuanUmumPolis.pdf", "application/pdf", stream);
 
         }
     }
