@@ -239,6 +239,11 @@ namespace Laporan.ePolis
             textElement.Text = "Keterangan 1>> : 1 dan seterusnya.";
             // The note sits at 877, one row step of 30 below the only data row at 847.
             textElement.Draw(page, new RectangleF(0, 877, page.GetClientSize().Width, 120));
+
+            MemoryStream stream = new MemoryStream();
+            document.Save(stream);
+            document.Close(true);
+            DependencyService.Get<ISave>().Save("KeteranganInvestasi.pdf", "application/pdf", stream);
         }
     }
 }
