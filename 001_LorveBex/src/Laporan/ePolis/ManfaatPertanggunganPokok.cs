@@ -85,6 +85,11 @@ namespace Laporan.ePolis
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.Text = "*******";
             textElement.Draw(page, new RectangleF(0, deathResult.Bounds.Bottom, page.GetClientSize().Width, 120));
+
+            MemoryStream stream = new MemoryStream();
+            document.Save(stream);
+            document.Close(true);
+            DependencyService.Get<ISave>().Save("ManfaatPertanggunganPokok.pdf", "application/pdf", stream);
         }
     }
 }
