@@ -887,6 +887,11 @@ namespace Laporan.ePolis
                     page.GetClientSize().Width,
                     48f)
             );
+
+            MemoryStream stream = new MemoryStream();
+            doc.Save(stream);
+            doc.Close(true);
+            DependencyService.Get<ISave>().Save("PemberitahuanBiayaAsuransiDanAdministrasi.pdf", "application/pdf", stream);
         }
     }
 }
