@@ -537,6 +537,11 @@ namespace Laporan.ePolis
             // This line draws at the same rectangle as the signatory name, y = 1307.
             element.Draw(page, new RectangleF(0, 1307, page.GetClientSize().Width, 48));
 
+            MemoryStream stream = new MemoryStream();
+            document.Save(stream);
+            document.Close(true);
+            DependencyService.Get<ISave>().Save("RingkasanePolis.pdf", "application/pdf", stream);
+
 
         }
 
