@@ -18,11 +18,12 @@ namespace Laporan.ePolis
         public KetentuanUmumPolis() 
         {
             PdfDocument doc = new PdfDocument();
-            // Page size is 1220 by 2100 points. With a 140-point margin on all four sides, the
-            // client area is 1220 - 2*140 = 940 wide and 2100 - 2*140 = 1820 tall. Every draw
-            // rectangle uses that 940 width, starting at x 0.
+            // Page size is 1220 by 7575 points. With a 140-point margin on all four sides, the
+            // client area is 1220 - 2*140 = 940 wide and 7575 - 2*140 = 7295 tall, down to the
+            // bottom of the last clause's box (7247 + 48). Every draw rectangle uses that 940
+            // width, starting at x 0.
             float w = 1220;
-            float h = 2100;
+            float h = 7575;
             doc.PageSettings.Size = new SizeF(w, h);
             // Set the margins before Pages.Add, so the added page picks them up. Its client
             // coordinates then start inside the 140-point margin.
