@@ -47,6 +47,7 @@ namespace LorveBex.Views
 
         public async Task InitData()
         {
+            if (App.CurrentUser == null) return;
             int i = Children.Count;
             var RequestService = new HttpRequest();
             var DataFromService = await RequestService.RequestJSONObject(HttpRequest.RESTServices.User, HttpRequest.METHOD.GET, "EPolis", string.Format("Token={0}", App.CurrentUser.TOKEN, ""), typeof(BindingGetPortofolio)) as BindingGetPortofolio;
