@@ -128,6 +128,7 @@ namespace LorveBex.Views
 
         public async Task InitData()
         {
+            if (App.CurrentUser == null) return;
             this.NoData.IsVisible = false;
             this.LayoutIndicator.IsVisible = true;
             this.ListViewPortofolio.IsVisible = false;
