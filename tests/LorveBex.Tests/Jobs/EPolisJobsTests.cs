@@ -57,6 +57,30 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void E1_Carousel_ShownAgainAfterTheUserLoggedInOnAnotherPhoneDuringTheSync_DoesNotCrash()
+        {
+            OpenCarouselFromPrompt();
+            // The sync that the login started is still running when the same user logs in on another phone.
+            var until = DateTime.UtcNow.AddSeconds(20);
+            while (!App.SERVICE_IS_RUNNING && DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(App.SERVICE_IS_RUNNING);
+            lock (Server.State.Lock)
+                Server.State.IssueToken("1001");
+
+            Device.Row("ListViewPortofolio", 0, "btngrafik");
+            Device.Tap("btnBack");
+            Assert.Equal("User ini sudah digunakan di perangkat lain, silahkan logout.", Device.Dialog.Message);
+            Device.Answer("accept");
+
+            Device.Row("ListViewPortofolio", 0, "btngrafik");
+            Device.Tap("btnBack");
+            Assert.Equal("FormCarouselEPolisSatu", Shown);
+            // The pages' own loading only: the row that the status-2 reply leaves on page 1 is not looked at here.
+            Assert.DoesNotContain(Device.Errors, e => e.StackTrace.Contains(".InitData()"));
+        }
+
+        [Fact]
         public void E2_ApproveEPolis_IsRecordedAndHomeStopsAsking()
         {
             OpenCarouselFromPrompt();
