@@ -44,7 +44,7 @@ namespace LorveBex.Views
             if (rewardsContent != null)
             {
                 // DATA is enumerated without a null check. A null response skips the loop, and
-                // then the dialog is never hidden and the page stays open.
+                // the page closes at once.
                 foreach (var data in rewardsContent.DATA)
                 {
                     if (data.JENISFILE == ".ppt")
@@ -91,11 +91,10 @@ namespace LorveBex.Views
 
                    
                 }
-       
-                App.PageHome.HideDialog();
-                // The page has no content of its own, so it pops right after opening the files.
-                Navigation.PopModalAsync();
             }
+            App.PageHome.HideDialog();
+            // The page has no content of its own, so it pops right after opening the files.
+            Navigation.PopModalAsync();
         }
     }
 }
