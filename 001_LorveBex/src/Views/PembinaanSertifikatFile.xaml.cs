@@ -45,8 +45,8 @@ namespace LorveBex.Views
 
         public async Task InitData(int parentid, string fileext, string namafile)
         {
-            // The wait dialog is hidden only on the success path; if data is null it stays up and
-            // the page stays open.
+            // If data is null nothing is opened, and the wait dialog is hidden and the page closed
+            // all the same.
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
 
             var http = new HttpRequest();
@@ -98,12 +98,11 @@ namespace LorveBex.Views
                 {
                     await App.OpenFileAsync(data, namafile + "-" + Guid.NewGuid());
                 }
-
-                App.PageHome.HideDialog();
-                // The page closes itself once the opener returns, so the user lands back on the
-                // list.
-                await this.Navigation.PopModalAsync();
             }
+            App.PageHome.HideDialog();
+            // The page closes itself once the opener returns, so the user lands back on the
+            // list.
+            await this.Navigation.PopModalAsync();
         }
     }
 }
