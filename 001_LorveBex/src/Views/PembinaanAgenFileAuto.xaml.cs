@@ -58,8 +58,8 @@ namespace LorveBex.Views
 
         public async Task InitData(int parentid)
         {
-            // The wait dialog is hidden only when a response arrives; a null result leaves it open
-            // and keeps this page in place.
+            // A null result opens nothing; the wait dialog is hidden and this page closed all the
+            // same.
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             var request = new EAF.Utils.HttpRequest();
             var obj = await request.RequestJSONObject(EAF.Utils.HttpRequest.RESTServices.Agen, EAF.Utils.HttpRequest.METHOD.GET, "getfilepembinaan", string.Format("Token={0}&jenis={1}&idparent={2}", App.CurrentUser.TOKEN, "AGEN", parentid), typeof(Models.ModelPembinaan)) as Models.ModelPembinaan;
@@ -118,12 +118,11 @@ namespace LorveBex.Views
                         await App.OpenFileAsync(item.FILE, item.TITLE + "-" + Guid.NewGuid().ToString());
                     }
                 }
-
-                App.PageHome.HideDialog();
-                // Closes this page once every file has been handled, unless a web material opened on top of it.
-                if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
-                    this.Navigation.PopModalAsync();
             }
+            App.PageHome.HideDialog();
+            // Closes this page once every file has been handled, unless a web material opened on top of it.
+            if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
+                this.Navigation.PopModalAsync();
         }
     }
 }
