@@ -128,13 +128,12 @@ namespace LorveBex.Views
                         await App.OpenFileAsync(items.FILE, items.TITLE + '-' + (Guid.NewGuid()).ToString());
                     }
                 }
-                // Reached only when the request returned an object; on a null result the wait
-                // dialog stays shown and the page stays open.
-                App.PageHome.HideDialog();
-                // Unless a web material opened on top of this page.
-                if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
-                    Navigation.PopModalAsync();
             }
+            // Reached on a null result too, which opens nothing.
+            App.PageHome.HideDialog();
+            // Unless a web material opened on top of this page.
+            if (Navigation.ModalStack[Navigation.ModalStack.Count - 1] == Parent)
+                Navigation.PopModalAsync();
         }
     }
 }
