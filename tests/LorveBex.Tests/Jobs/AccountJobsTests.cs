@@ -167,6 +167,18 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void P4_CertificateWhileTheServerIsUnreachable_ClosesTheWaitAndThePage()
+        {
+            LogInApprovedToHome("1001", "123456");
+            OpenAccountItem("Sertifikat");
+            Device.Row("listPembinaanSertifikat", 0, "\"View\"");
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Device.Row("listPembinaanSertifikat", 1, "\"View\"");
+            Assert.Equal("PembinaanSertifikatSebelumFile", Shown);
+            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+        }
+
+        [Fact]
         public void P4_Certificates_AnAgentWithoutAnyIsToldSo()
         {
             LogInApprovedToHome("1002", "234567");

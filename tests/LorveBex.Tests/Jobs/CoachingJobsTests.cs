@@ -63,6 +63,16 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void T1_AgentCoaching_FolderFilesWhileTheServerIsUnreachable_CloseTheWaitAndThePage()
+        {
+            OpenAgentCoaching();
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Device.Row("listPembinaanAgen", 0, "\"View\"");
+            Assert.Equal("PembinaanAgenAuto", Shown);
+            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+        }
+
+        [Fact]
         public void T1_AgentCoaching_IsRefusedToAnUnlicensedAgent()
         {
             OpenCoaching("1002", "234567");
@@ -85,6 +95,17 @@ namespace LorveBex.Tests.Jobs
             var file = Assert.Single(OpenedFiles());
             Assert.StartsWith("Mengapa Perlu Asuransi-", Path.GetFileName(file));
             Assert.Equal("PembinaanNasabahAuto", Shown);
+        }
+
+        [Fact]
+        public void T2_CustomerCoaching_FolderFileWhileTheServerIsUnreachable_ClosesTheWaitAndThePage()
+        {
+            OpenCoaching();
+            Device.Row("listPembinaan", 1, "\"View\"");
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Device.Row("listPembinaanNasabah", 0, "\"View\"");
+            Assert.Equal("PembinaanNasabahAuto", Shown);
+            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
         }
 
         [Fact]

@@ -286,6 +286,19 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void L7_CpdModuleWhileTheServerIsUnreachable_ClosesTheWaitAndThePage()
+        {
+            LogInApprovedToHome("1001", "123456");
+            OpenLayanan(1);
+            Device.Row("listAAJI", 1, "\"View\"");
+            Device.Tap("btnSubmit");
+            Server.App.StopAsync().GetAwaiter().GetResult();
+            Device.Row("ListViewCPD", 0, "\"View\"");
+            Assert.Equal("FormCPD", Shown);
+            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+        }
+
+        [Fact]
         public void L7_Cpd_IsRefusedToAnAgentWithoutLicence()
         {
             LogInToHome("1002", "234567");
