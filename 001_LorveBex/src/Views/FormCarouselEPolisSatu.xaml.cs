@@ -446,6 +446,7 @@ namespace LorveBex.Views
 
                     // Every product other than 2 makes one or two server requests each time the
                     // cell appears. Visibility is settled only after those requests return.
+                    if (App.CurrentUser == null) return;
                     string tgljoin = Convert.ToDateTime(App.CurrentUser.TGL_JOIN).ToString("yyyy-MM-dd");
 
                     HttpRequest req = new HttpRequest();

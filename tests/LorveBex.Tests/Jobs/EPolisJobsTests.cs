@@ -76,8 +76,7 @@ namespace LorveBex.Tests.Jobs
             Device.Row("ListViewPortofolio", 0, "btngrafik");
             Device.Tap("btnBack");
             Assert.Equal("FormCarouselEPolisSatu", Shown);
-            // The pages' own loading only: the row that the status-2 reply leaves on page 1 is not looked at here.
-            Assert.DoesNotContain(Device.Errors, e => e.StackTrace.Contains(".InitData()"));
+            Assert.Empty(Device.Errors);
         }
 
         [Fact]
