@@ -175,7 +175,7 @@ namespace LorveBex.Tests.Jobs
             Server.App.StopAsync().GetAwaiter().GetResult();
             Device.Row("listPembinaanSertifikat", 1, "\"View\"");
             Assert.Equal("PembinaanSertifikatSebelumFile", Shown);
-            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+            Assert.False(WaitShown);
         }
 
         [Fact]

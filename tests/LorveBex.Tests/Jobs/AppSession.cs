@@ -117,10 +117,13 @@ namespace LorveBex.Tests.Jobs
             return path;
         }
 
-        /// <summary>What a PDF tool of poppler-utils prints for the file (pdftotext: its text).</summary>
-        protected static string Pdf(string tool, string path)
+        /// <summary>What a PDF tool of poppler-utils prints for the file (pdftotext: its text), with the tool's options
+        /// (pdftotext -layout: what is drawn on one row stays on one line).</summary>
+        protected static string Pdf(string tool, string path, params string[] options)
         {
             var psi = new ProcessStartInfo(tool) { RedirectStandardOutput = true, UseShellExecute = false };
+            foreach (var option in options)
+                psi.ArgumentList.Add(option);
             psi.ArgumentList.Add(path);
             if (tool == "pdftotext") psi.ArgumentList.Add("-");
             using var p = Process.Start(psi);
@@ -130,6 +133,9 @@ namespace LorveBex.Tests.Jobs
         }
 
         protected static string PdfText(string path) => Pdf("pdftotext", path);
+
+        /// <summary>Whether Home's wait dialog ("Harap tunggu sebentar") is shown.</summary>
+        protected bool WaitShown => Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible);
 
         /// <summary>The shown page's type name.</summary>
         protected string Shown => Device.ShownPage?.GetType().Name;

@@ -69,7 +69,7 @@ namespace LorveBex.Tests.Jobs
             Server.App.StopAsync().GetAwaiter().GetResult();
             Device.Row("listPembinaanAgen", 0, "\"View\"");
             Assert.Equal("PembinaanAgenAuto", Shown);
-            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+            Assert.False(WaitShown);
         }
 
         [Fact]
@@ -105,7 +105,7 @@ namespace LorveBex.Tests.Jobs
             Server.App.StopAsync().GetAwaiter().GetResult();
             Device.Row("listPembinaanNasabah", 0, "\"View\"");
             Assert.Equal("PembinaanNasabahAuto", Shown);
-            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+            Assert.False(WaitShown);
         }
 
         [Fact]

@@ -295,7 +295,7 @@ namespace LorveBex.Tests.Jobs
             Server.App.StopAsync().GetAwaiter().GetResult();
             Device.Row("ListViewCPD", 0, "\"View\"");
             Assert.Equal("FormCPD", Shown);
-            Assert.False(Device.Invoke(() => ((LorveBex.Controls.PopupController)App.PageHome.FindByName("Popup")).IsVisible));
+            Assert.False(WaitShown);
         }
 
         [Fact]

@@ -249,16 +249,6 @@ namespace LorveBex.Tests.Jobs
             Assert.Contains("Ruko Senayan Blok A & B", text);
         }
 
-        /// <summary>The PDF's text as laid out on the page (pdftotext -layout): what is drawn on one row stays on one line.</summary>
-        static string PdfRows(string path)
-        {
-            var psi = new ProcessStartInfo("pdftotext") { RedirectStandardOutput = true, UseShellExecute = false, ArgumentList = { "-layout", path, "-" } };
-            using var p = Process.Start(psi);
-            var text = p.StandardOutput.ReadToEnd();
-            p.WaitForExit();
-            return text;
-        }
-
         [Fact]
         public void R6_Attachments_AreDrawnOnThePhone_WithTheChosenPremium_AndNeedThePolicyholderName()
         {
@@ -293,7 +283,7 @@ namespace LorveBex.Tests.Jobs
             Device.Tap("btnView4");
             var text = PdfText(OpenedFile());
             Assert.Contains("DATA NASABAH", text);
-            var rows = PdfRows(OpenedFile());
+            var rows = Pdf("pdftotext", OpenedFile(), "-layout");
             Assert.Matches(@"Hendra Wijaya +Usia : 45 Tahun", rows);
             Assert.Matches(@"Rina Wijaya +Usia : 16 Tahun", rows);
             Device.Tap("btnView5");
