@@ -58,6 +58,10 @@ namespace LorveBex.Views
 
         public async Task InitData(int parentid)
         {
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
             // A null result opens nothing; the wait dialog is hidden and this page closed all the
             // same.
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");

@@ -75,6 +75,10 @@ namespace LorveBex.Views
         {
 
             bool ListData = false;
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
             App.PageHome.ShowDialog("", "Harap tunggu sebentar");
             HttpRequest requestReward = new HttpRequest();
             var rewardsContent = await requestReward.RequestJSONObject(HttpRequest.RESTServices.Agen, HttpRequest.METHOD.GET, "PEMBINAANSUB", string.Format("Token={0}&jenis={1}&idparent={2}", App.CurrentUser.TOKEN,"AGEN",parentid), typeof(ModelPembinaan)) as ModelPembinaan;
@@ -100,8 +104,8 @@ namespace LorveBex.Views
                     if (rewardsContent.MESSAGE == "Token Not Valid.")
                     {
                         App.Page = this;
-                        // CurrentUser is cleared before IsServiceStop, so later requests that read
-                        // App.CurrentUser.TOKEN would throw until the user signs in again.
+                        // CurrentUser is cleared before IsServiceStop; while the service runs the page
+                        // stays, and opening it again loads nothing until the user signs in again.
                         App.CurrentUser = null;
                         IsServiceStop();
                     }

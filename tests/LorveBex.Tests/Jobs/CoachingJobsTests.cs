@@ -73,6 +73,33 @@ namespace LorveBex.Tests.Jobs
         }
 
         [Fact]
+        public void T1_AgentCoaching_SubFolderWhenTheUserLoggedInOnAnotherPhoneDuringTheSync_AsksToLogOut_AndOpeningAgainDoesNotHang()
+        {
+            lock (Server.State.Lock)
+                Server.State.List("materials").Add(new Newtonsoft.Json.Linq.JObject { ["ID"] = 17, ["PARENT"] = 13, ["JENIS"] = "AGEN", ["TITLE"] = "Teknik Lanjutan", ["JENISFILE"] = null });
+            OpenAgentCoaching();
+            var until = System.DateTime.UtcNow.AddSeconds(20);
+            while (!App.SERVICE_IS_RUNNING && System.DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(App.SERVICE_IS_RUNNING);
+            lock (Server.State.Lock)
+                Server.State.IssueToken("1001");
+
+            Device.Row("listPembinaanAgen", 1, "\"View\"");
+            Assert.Equal("PembinaanAgenSubAuto", Shown);
+            Assert.Equal("User ini sudah digunakan di perangkat lain, silahkan logout.", Device.Dialog.Message);
+            Device.Answer("accept");
+            Device.Tap("btnBack");
+
+            Device.Row("listPembinaanAgen", 1, "\"View\"");
+            Assert.False(WaitShown);
+            Device.Tap("btnBack");
+            Device.Row("listPembinaanAgen", 0, "\"View\"");
+            Assert.False(WaitShown);
+            Assert.Empty(Device.Errors);
+        }
+
+        [Fact]
         public void T1_AgentCoaching_IsRefusedToAnUnlicensedAgent()
         {
             OpenCoaching("1002", "234567");
