@@ -175,13 +175,15 @@ namespace ApiServer
             return new { STATUS = "00", ERROR = "", MESSAGE = "Berhasil", DATA = (object)null };
         }
 
-        /// <summary>Issues a virtual account number for the exam fee of an approved request (the fee stays unpaid).</summary>
+        /// <summary>Issues a virtual account number, and the bill when there is none yet, for the exam fee of an approved request (the fee stays unpaid).</summary>
         object GenerateVa(Req r)
         {
             var a = Me(r);
             if (a == null || (string)a["UserId"] != (r["id_member"] ?? "").Trim()) return new { IDTAGIHAN = "", IDMEMBER = r["id_member"], STATUS = 2, MESSAGE = "Token tidak valid." };
             var q = LastAasi(a);
             if (q == null || ((string)q["STATUSPENGAJUAN"]).ToLowerInvariant() != "approve") return new { IDTAGIHAN = "", IDMEMBER = r["id_member"], STATUS = 1, MESSAGE = "Pendaftaran belum disetujui." };
+            if (string.IsNullOrEmpty((string)q["IDTAGIHAN"]))
+                q["IDTAGIHAN"] = "TG" + (string)a["UserId"] + (int)q["IDREQUEST"];
             if (string.IsNullOrEmpty((string)q["NOMORVA"]))
                 q["NOMORVA"] = "8809" + ((string)a["UserId"]).PadLeft(6, '0') + ((int)q["IDREQUEST"]).ToString("000000");
             return new { IDTAGIHAN = (string)q["IDTAGIHAN"], IDMEMBER = (string)a["UserId"], STATUS = 0, MESSAGE = "OK" };

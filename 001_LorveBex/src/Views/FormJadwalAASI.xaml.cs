@@ -290,8 +290,7 @@ namespace LorveBex.Views
                             if ((user_cat as ModelUjianAASI).Jadwal.STATUSUJIAN.ToLower() == "failed")
                             {
                                 // VA details are read only when a bill exists. Otherwise nomorva
-                                // keeps "-", which counts as non-empty, so "Check Pembayaran" is
-                                // shown and adava becomes 1.
+                                // keeps "-", and "Request VA Number" is offered as for an empty one.
                                 if (!string.IsNullOrEmpty((user_cat as ModelUjianAASI).Jadwal.PEMBAYARAN.IDTAGIHAN))
                                 {
                                     var idtagihan = (user_cat as ModelUjianAASI).Jadwal.PEMBAYARAN.IDTAGIHAN;
@@ -319,7 +318,7 @@ namespace LorveBex.Views
                                 // Both buttons link to #openStack, so tapping either one makes the
                                 // web view navigate and starts webviewNavigated. adava decides
                                 // whether that call requests a VA number.
-                                if (string.IsNullOrEmpty(nomorva))
+                                if (string.IsNullOrEmpty(nomorva) || nomorva == "-")
                                 {
                                     table_va = table_va + "<br /><div align=center><a href=#openStack><button type=button style=height:50px;width:150px;background-color:#008CBA;color:white>Request VA Number</button></a></div><br /><br /><br />";
                                     adava = 0;
@@ -387,7 +386,7 @@ namespace LorveBex.Views
                                         tglbayar = "-";
                                     }
                                 }
-                                if (string.IsNullOrEmpty(nomorva))
+                                if (string.IsNullOrEmpty(nomorva) || nomorva == "-")
                                 {
                                     table_va = table_va + "<br /><div align=center><a href=#openStack><button type=button style=height:50px;width:150px;background-color:#008CBA;color:white>Request VA Number</button></a></div><br /><br /><br />";
                                     adava = 0;

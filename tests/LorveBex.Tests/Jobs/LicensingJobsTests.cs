@@ -408,6 +408,22 @@ namespace LorveBex.Tests.Jobs
             Assert.Contains("UNPAID", screen);
         }
 
+        [Fact]
+        public void L10_AasiSchedule_AFailedExamWithNoBillYet_OffersAVa()
+        {
+            OnServer(s => { var q = s.Mine("aasiRequests", "1002").Single(); q["STATUSUJIAN"] = "failed"; q["IDTAGIHAN"] = ""; });
+            LogInToHome("1002", "234567");
+            OpenLayanan(2);
+            Device.Row("listAASI", 0, "\"View\"");
+            Device.Tap("btnJadwal");
+            Assert.DoesNotContain("Check Pembayaran", Device.Screen());
+            var screen = Device.Link("viewKontent", "Request VA Number");
+            string va;
+            lock (Server.State.Lock)
+                va = (string)Server.State.Mine("aasiRequests", "1002").Single()["NOMORVA"];
+            Assert.Contains(va, screen);
+        }
+
         // ---- rules the jobs rest on ----
 
         [Fact]
