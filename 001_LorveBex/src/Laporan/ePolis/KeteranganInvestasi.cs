@@ -83,13 +83,13 @@ namespace Laporan.ePolis
             textElement.Draw(page, new RectangleF(0, 277, page.GetClientSize().Width, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             // The percentage values are right-aligned within their box, which starts at 300 and
-            // spans the client width.
+            // ends at the client area's right edge.
             textElement.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             // An empty string leaves this fund's percentage blank. Only the Mixed fund is printed
             // with a value (100 %), so the listed allocation totals 100 %.
             textElement.Text = "";
-            textElement.Draw(page, new RectangleF(300, 277, page.GetClientSize().Width, 120));
+            textElement.Draw(page, new RectangleF(300, 277, page.GetClientSize().Width - 300, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
@@ -99,7 +99,7 @@ namespace Laporan.ePolis
             textElement.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textElement.Text = "";
-            textElement.Draw(page, new RectangleF(300, 307, page.GetClientSize().Width, 120));
+            textElement.Draw(page, new RectangleF(300, 307, page.GetClientSize().Width - 300, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
@@ -109,7 +109,7 @@ namespace Laporan.ePolis
             textElement.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textElement.Text = "100 %";
-            textElement.Draw(page, new RectangleF(300, 337, page.GetClientSize().Width, 120));
+            textElement.Draw(page, new RectangleF(300, 337, page.GetClientSize().Width - 300, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
@@ -119,7 +119,7 @@ namespace Laporan.ePolis
             textElement.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             textElement.Text = "";
-            textElement.Draw(page, new RectangleF(300, 367, page.GetClientSize().Width, 120));
+            textElement.Draw(page, new RectangleF(300, 367, page.GetClientSize().Width - 300, 120));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             textElement.StringFormat.Alignment = PdfTextAlignment.Left;
             textElement.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
@@ -128,74 +128,74 @@ namespace Laporan.ePolis
 
             // Each table cell is drawn as a rectangle outline before its text, and the three
             // columns start at x = 0, 100 and 200.
-            graphics.DrawRectangle(pen, 0, 487, 100, 40);
+            graphics.DrawRectangle(pen, 0, 487, 100, 30);
             // The font is still Regular size 28 and left/top aligned from the last setting above.
             textElement.Text = "Tahun ke-";
             textElement.Draw(page, new RectangleF(0, 487, 200, 40));
-            graphics.DrawRectangle(pen, 100, 487, 100, 40);
+            graphics.DrawRectangle(pen, 100, 487, 100, 30);
             textElement.Text = "Alokasi Dana Investasi";
             textElement.Draw(page, new RectangleF(100, 487, 100, 40));
-            graphics.DrawRectangle(pen, 200, 487, 100, 40);
+            graphics.DrawRectangle(pen, 200, 487, 100, 30);
             textElement.Text = "Alokasi Biaya Akuisisi";
             textElement.Draw(page, new RectangleF(200, 487, 100, 40));
             // Data rows step down by 30 from the header at 487, so row k (from 1) starts at 487 +
             // 30 * k. For example, year 3 is at 487 + 90 = 577.
-            graphics.DrawRectangle(pen, 0, 517, 100, 40);
+            graphics.DrawRectangle(pen, 0, 517, 100, 30);
             textElement.Text = "1";
             textElement.Draw(page, new RectangleF(0, 517, 200, 40));
-            graphics.DrawRectangle(pen, 100, 517, 100, 40);
+            graphics.DrawRectangle(pen, 100, 517, 100, 30);
             // In every row the investment and acquisition percentages add up to 100, for example
             // 40 + 60 and 75 + 25.
             textElement.Text = "40 %";
             textElement.Draw(page, new RectangleF(100, 517, 100, 40));
-            graphics.DrawRectangle(pen, 200, 517, 100, 40);
+            graphics.DrawRectangle(pen, 200, 517, 100, 30);
             textElement.Text = "60 %";
             textElement.Draw(page, new RectangleF(200, 517, 100, 40));
-            graphics.DrawRectangle(pen, 0, 547, 100, 40);
+            graphics.DrawRectangle(pen, 0, 547, 100, 30);
             textElement.Text = "2";
             textElement.Draw(page, new RectangleF(0, 547, 200, 40));
-            graphics.DrawRectangle(pen, 100, 547, 100, 40);
+            graphics.DrawRectangle(pen, 100, 547, 100, 30);
             textElement.Text = "75 %";
             textElement.Draw(page, new RectangleF(100, 547, 100, 40));
-            graphics.DrawRectangle(pen, 200, 547, 100, 40);
+            graphics.DrawRectangle(pen, 200, 547, 100, 30);
             textElement.Text = "25 %";
             textElement.Draw(page, new RectangleF(200, 547, 100, 40));
-            graphics.DrawRectangle(pen, 0, 577, 100, 40);
+            graphics.DrawRectangle(pen, 0, 577, 100, 30);
             textElement.Text = "3";
             textElement.Draw(page, new RectangleF(0, 577, 200, 40));
-            graphics.DrawRectangle(pen, 100, 577, 100, 40);
+            graphics.DrawRectangle(pen, 100, 577, 100, 30);
             textElement.Text = "90 %";
             textElement.Draw(page, new RectangleF(100, 577, 100, 40));
-            graphics.DrawRectangle(pen, 200, 577, 100, 40);
+            graphics.DrawRectangle(pen, 200, 577, 100, 30);
             textElement.Text = "10 %";
             textElement.Draw(page, new RectangleF(200, 577, 100, 40));
-            graphics.DrawRectangle(pen, 0, 607, 100, 40);
+            graphics.DrawRectangle(pen, 0, 607, 100, 30);
             textElement.Text = "4";
             textElement.Draw(page, new RectangleF(0, 607, 200, 40));
-            graphics.DrawRectangle(pen, 100, 607, 100, 40);
+            graphics.DrawRectangle(pen, 100, 607, 100, 30);
             textElement.Text = "95 %";
             textElement.Draw(page, new RectangleF(100, 607, 100, 40));
-            graphics.DrawRectangle(pen, 200, 607, 100, 40);
+            graphics.DrawRectangle(pen, 200, 607, 100, 30);
             textElement.Text = "5 %";
             textElement.Draw(page, new RectangleF(200, 607, 100, 40));
-            graphics.DrawRectangle(pen, 0, 637, 100, 40);
+            graphics.DrawRectangle(pen, 0, 637, 100, 30);
             textElement.Text = "5";
             textElement.Draw(page, new RectangleF(0, 637, 200, 40));
-            graphics.DrawRectangle(pen, 100, 637, 100, 40);
+            graphics.DrawRectangle(pen, 100, 637, 100, 30);
             textElement.Text = "95 %";
             textElement.Draw(page, new RectangleF(100, 637, 100, 40));
-            graphics.DrawRectangle(pen, 200, 637, 100, 40);
+            graphics.DrawRectangle(pen, 200, 637, 100, 30);
             textElement.Text = "5 %";
             textElement.Draw(page, new RectangleF(200, 637, 100, 40));
-            graphics.DrawRectangle(pen, 0, 667, 100, 40);
+            graphics.DrawRectangle(pen, 0, 667, 100, 30);
             // "6>>" marks the last row as covering year 6 and every year after it, as the note
             // below explains.
             textElement.Text = "6>>";
             textElement.Draw(page, new RectangleF(0, 667, 200, 40));
-            graphics.DrawRectangle(pen, 100, 667, 100, 40);
+            graphics.DrawRectangle(pen, 100, 667, 100, 30);
             textElement.Text = "100 %";
             textElement.Draw(page, new RectangleF(100, 667, 100, 40));
-            graphics.DrawRectangle(pen, 200, 667, 100, 40);
+            graphics.DrawRectangle(pen, 200, 667, 100, 30);
             textElement.Text = "0 %";
             textElement.Draw(page, new RectangleF(200, 667, 100, 40));
             textElement.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
@@ -212,24 +212,24 @@ namespace Laporan.ePolis
 
             // The top-up table repeats the header layout of the regular-premium table, starting at
             // y = 817.
-            graphics.DrawRectangle(pen, 0, 817, 100, 40);
+            graphics.DrawRectangle(pen, 0, 817, 100, 30);
             textElement.Text = "Tahun ke-";
             textElement.Draw(page, new RectangleF(0, 817, 200, 40));
-            graphics.DrawRectangle(pen, 100, 817, 100, 40);
+            graphics.DrawRectangle(pen, 100, 817, 100, 30);
             textElement.Text = "Alokasi Dana Investasi";
             textElement.Draw(page, new RectangleF(100, 817, 100, 40));
-            graphics.DrawRectangle(pen, 200, 817, 100, 40);
+            graphics.DrawRectangle(pen, 200, 817, 100, 30);
             textElement.Text = "Alokasi Biaya Akuisisi";
             textElement.Draw(page, new RectangleF(200, 817, 100, 40));
-            graphics.DrawRectangle(pen, 0, 847, 100, 40);
+            graphics.DrawRectangle(pen, 0, 847, 100, 30);
             // A single row applies to all years: 95 % goes to investment and 5 % to acquisition
             // from year 1 onward.
             textElement.Text = "1>>";
             textElement.Draw(page, new RectangleF(0, 847, 200, 40));
-            graphics.DrawRectangle(pen, 100, 847, 100, 40);
+            graphics.DrawRectangle(pen, 100, 847, 100, 30);
             textElement.Text = "95 %";
             textElement.Draw(page, new RectangleF(100, 847, 100, 40));
-            graphics.DrawRectangle(pen, 200, 847, 100, 40);
+            graphics.DrawRectangle(pen, 200, 847, 100, 30);
             textElement.Text = "5 %";
             textElement.Draw(page, new RectangleF(200, 847, 100, 40));
 
