@@ -104,17 +104,17 @@ namespace Laporan.ePolis
 
             //RINGKASAN POLIS NO :
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
-            // This label and the number below share the same row, y = 67, and both are centred.
+            // This label and the number below share the same row, y = 67: the label ends at the
+            // centre and the number starts there.
             element.Text = "RINGKASAN POLIS NO : ";
-            element.Draw(page, new RectangleF(0f, 67f, page.GetClientSize().Width, 48));
+            element.StringFormat.Alignment = PdfTextAlignment.Right;
+            element.Draw(page, new RectangleF(0f, 67f, page.GetClientSize().Width / 2, 48));
 
             //RINGKASAN POLIS NO : 123456789
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold);
-            // The number is drawn with x offset 50 and the full client width, so its box runs from
-            // 50 to 990. Its centre is therefore at 520 rather than 470, which nudges it right of
-            // the label.
             element.Text = polis_no;
-            element.Draw(page, new RectangleF(50f, 67f, page.GetClientSize().Width, 48));
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.Draw(page, new RectangleF(page.GetClientSize().Width / 2, 67f, page.GetClientSize().Width / 2, 48));
 
             //pernyataan penanggung dan pemegang polis
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 38, PdfFontStyle.Bold | PdfFontStyle.Underline);
@@ -413,65 +413,65 @@ namespace Laporan.ePolis
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // Rows 4 and 5 reuse the y positions of rows 2 and 3, which are 817 and 847.
+            // Rows 4 and 5 continue the 30-point step, at 877 and 907.
             element.Text = nama_4;
-            element.Draw(page, new RectangleF(50, 817, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = tgl_lahir_4;
-            element.Draw(page, new RectangleF(250, 817, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = hubungan_4;
-            element.Draw(page, new RectangleF(350, 817, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = nama_5;
-            element.Draw(page, new RectangleF(50, 847, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = tgl_lahir_5;
-            element.Draw(page, new RectangleF(250, 847, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = hubungan_5;
-            element.Draw(page, new RectangleF(350, 847, page.GetClientSize().Width, 120));
-
-            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
-            element.StringFormat.Alignment = PdfTextAlignment.Left;
-            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // Row 6 is at y = 877, the next 30-point step after 847.
-            element.Text = nama_6;
             element.Draw(page, new RectangleF(50, 877, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = tgl_lahir_6;
+            element.Text = tgl_lahir_4;
             element.Draw(page, new RectangleF(250, 877, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            element.Text = hubungan_6;
+            element.Text = hubungan_4;
             element.Draw(page, new RectangleF(350, 877, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            element.Text = nama_5;
+            element.Draw(page, new RectangleF(50, 907, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            element.Text = tgl_lahir_5;
+            element.Draw(page, new RectangleF(250, 907, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            element.Text = hubungan_5;
+            element.Draw(page, new RectangleF(350, 907, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            // Row 6 is at y = 937, the next 30-point step after 907.
+            element.Text = nama_6;
+            element.Draw(page, new RectangleF(50, 937, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            element.Text = tgl_lahir_6;
+            element.Draw(page, new RectangleF(250, 937, page.GetClientSize().Width, 120));
+
+            element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
+            element.StringFormat.Alignment = PdfTextAlignment.Left;
+            element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
+            element.Text = hubungan_6;
+            element.Draw(page, new RectangleF(350, 937, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             // The special-conditions section starts 60 points below the last beneficiary row.
             element.Text = "Ketentuan-ketentuan / peraturan-peraturan khusus :";
-            element.Draw(page, new RectangleF(0, 937, page.GetClientSize().Width, 120));
+            element.Draw(page, new RectangleF(0, 997, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
@@ -479,49 +479,49 @@ namespace Laporan.ePolis
             // The condition lines are fixed text. Any policy-specific condition would have to be
             // added here.
             element.Text = "::: Non Medical";
-            element.Draw(page, new RectangleF(0, 997, page.GetClientSize().Width, 120));
+            element.Draw(page, new RectangleF(0, 1057, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             element.Text = "::: Perincian Investasi dapat dipilih pada Laporan Transaksi dan Investasi";
-            element.Draw(page, new RectangleF(0, 1027, page.GetClientSize().Width, 120));
+            element.Draw(page, new RectangleF(0, 1087, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             element.Text = "::: Ketentuan dan manfaat Asuransi Pokok dan Asuransi Tumpangan dapat dilihat di schedule polis.";
-            element.Draw(page, new RectangleF(0, 1057, page.GetClientSize().Width, 120));
+            element.Draw(page, new RectangleF(0, 1117, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Bold);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // This clause is bold and can wrap within the 120-high box, which ends at 1237. The
-            // issue line below starts at 1177, so a third wrapped line would overlap it.
+            // This clause is bold and can wrap within the 120-high box, which ends at 1297. The
+            // issue line below starts at 1237, so a third wrapped line would overlap it.
             element.Text = "Polis ini tunduk pada Ketentuan Umum Polis (KUP) dan ketentuan lain yang terlampir pada Polis ini dan merupakan bagian yang tidak terpisahkan dari Polis.";
-            element.Draw(page, new RectangleF(0, 1117, page.GetClientSize().Width, 120));
+            element.Draw(page, new RectangleF(0, 1177, page.GetClientSize().Width, 120));
 
             //tanggal keluar
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             // The issue place is fixed text, and tgl_polis is reused as the issue date.
             element.Text = "Dikeluarkan di Jakarta, "+tgl_polis;
-            element.Draw(page, new RectangleF(0, 1177, page.GetClientSize().Width, 48));
+            element.Draw(page, new RectangleF(0, 1237, page.GetClientSize().Width, 48));
 
 
             //nama perusahaan
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             // This line also appends tgl_polis directly after the company name, with no separator.
             element.Text = "PT A J Harapan Sentosa Abadi" + tgl_polis;
-            element.Draw(page, new RectangleF(0, 1207, page.GetClientSize().Width, 48));
+            element.Draw(page, new RectangleF(0, 1267, page.GetClientSize().Width, 48));
 
             //stempel
             Stream imageStream2 = DependencyService.Get<ILoadAsset>().LoadStream("tt.jpg");
             ms = new MemoryStream();
             imageStream2.CopyTo(ms);
-            // The stamp is drawn at y = 1210 with the same 296 x 110 size as the logo, covering y
-            // 1210 to 1320. It is placed on top of the text rows it overlaps, because images and
+            // The stamp is drawn at y = 1270 with the same 296 x 110 size as the logo, covering y
+            // 1270 to 1380. It is placed on top of the text rows it overlaps, because images and
             // text are painted in call order.
-            graphics.DrawImage(PdfImage.FromStream(ms), new RectangleF(200, 1210, 296, 110));
+            graphics.DrawImage(PdfImage.FromStream(ms), new RectangleF(200, 1270, 296, 110));
 
             //ttd
              
@@ -529,13 +529,13 @@ namespace Laporan.ePolis
             // The signatory line is underlined, and its font is replaced on every block rather
             // than reused.
             element.Text = "dr. Budi Santoso Wijaya";
-            element.Draw(page, new RectangleF(0, 1307, page.GetClientSize().Width, 48));
+            element.Draw(page, new RectangleF(0, 1367, page.GetClientSize().Width, 48));
 
             //Chief Operating Officer
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Underline);
             element.Text = "Chief Operating Officer";
-            // This line draws at the same rectangle as the signatory name, y = 1307.
-            element.Draw(page, new RectangleF(0, 1307, page.GetClientSize().Width, 48));
+            // This line draws one row below the signatory name, at y = 1397.
+            element.Draw(page, new RectangleF(0, 1397, page.GetClientSize().Width, 48));
 
             MemoryStream stream = new MemoryStream();
             document.Save(stream);
