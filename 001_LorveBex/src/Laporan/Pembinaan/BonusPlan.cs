@@ -308,15 +308,15 @@ namespace Laporan.Pembinaan
             textContent.Text = "Omzet Per Group/Bulan (Rp.)";
             textContent.Draw(page, new RectangleF(160, 1517, 200, 40));
 
-            // The N% column is only 10 points wide. Its text is drawn in a 10-point box with the
-            // 28 pt font set earlier, so the printed value extends past its border.
-            g.DrawRectangle(pen, 360, 1517, 10, 40);
+            // The N% column is 70 points wide, room for "12 %" in the 28 pt font set earlier; the
+            // premium column after it starts at 430.
+            g.DrawRectangle(pen, 360, 1517, 70, 40);
             textContent.Text = "N %";
-            textContent.Draw(page, new RectangleF(360, 1517, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1517, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1517, 500, 40);
+            g.DrawRectangle(pen, 430, 1517, 500, 40);
             textContent.Text = "Tutup Premi/Bulan (Rp.) Tahun pertama polis";
-            textContent.Draw(page, new RectangleF(370, 1517, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1517, 500, 40));
 
             g.DrawRectangle(pen, 0, 1547, 60, 40);
             textContent.Text = "Agency";
@@ -333,13 +333,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "";
             textContent.Draw(page, new RectangleF(160, 1547, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1547, 10, 40);
+            g.DrawRectangle(pen, 360, 1547, 70, 40);
             textContent.Text = "0 %";
-            textContent.Draw(page, new RectangleF(360, 1547, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1547, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1547, 500, 40);
+            g.DrawRectangle(pen, 430, 1547, 500, 40);
             textContent.Text = "";
-            textContent.Draw(page, new RectangleF(370, 1547, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1547, 500, 40));
 
             g.DrawRectangle(pen, 0, 1577, 60, 40);
             textContent.Text = "Team Agency";
@@ -356,16 +356,16 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.2.450.000";
             textContent.Draw(page, new RectangleF(160, 1577, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1577, 10, 40);
+            g.DrawRectangle(pen, 360, 1577, 70, 40);
             textContent.Text = "12 %";
-            textContent.Draw(page, new RectangleF(360, 1577, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1577, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1577, 500, 40);
+            g.DrawRectangle(pen, 430, 1577, 500, 40);
             // The personal first-year premium requirement is 350,000 per month up to Bronze and
             // 700,000 from Silver upward. These match the two Level bonus tiers and the Royalty
             // requirement.
             textContent.Text = "350.000";
-            textContent.Draw(page, new RectangleF(370, 1577, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1577, 500, 40));
 
             g.DrawRectangle(pen, 0, 1607, 60, 40);
             textContent.Text = "Leader Agency";
@@ -379,13 +379,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.4.900.000";
             textContent.Draw(page, new RectangleF(160, 1607, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1607, 10, 40);
+            g.DrawRectangle(pen, 360, 1607, 70, 40);
             textContent.Text = "8 %";
-            textContent.Draw(page, new RectangleF(360, 1607, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1607, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1607, 500, 40);
+            g.DrawRectangle(pen, 430, 1607, 500, 40);
             textContent.Text = "350.000";
-            textContent.Draw(page, new RectangleF(370, 1607, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1607, 500, 40));
 
             g.DrawRectangle(pen, 0, 1637, 60, 40);
             textContent.Text = "Bronze Agency";
@@ -399,13 +399,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.15 JT";
             textContent.Draw(page, new RectangleF(160, 1637, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1637, 10, 40);
+            g.DrawRectangle(pen, 360, 1637, 70, 40);
             textContent.Text = "5 %";
-            textContent.Draw(page, new RectangleF(360, 1637, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1637, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1637, 500, 40);
+            g.DrawRectangle(pen, 430, 1637, 500, 40);
             textContent.Text = "350.000";
-            textContent.Draw(page, new RectangleF(370, 1637, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1637, 500, 40));
 
             g.DrawRectangle(pen, 0, 1667, 60, 40);
             textContent.Text = "Silver Agency";
@@ -421,13 +421,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.50 JT";
             textContent.Draw(page, new RectangleF(160, 1667, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1667, 10, 40);
+            g.DrawRectangle(pen, 360, 1667, 70, 40);
             textContent.Text = "3 %";
-            textContent.Draw(page, new RectangleF(360, 1667, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1667, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1667, 500, 40);
+            g.DrawRectangle(pen, 430, 1667, 500, 40);
             textContent.Text = "700.000";
-            textContent.Draw(page, new RectangleF(370, 1667, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1667, 500, 40));
 
             g.DrawRectangle(pen, 0, 1697, 60, 40);
             textContent.Text = "Gold Agency";
@@ -441,13 +441,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.100 JT";
             textContent.Draw(page, new RectangleF(160, 1697, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1697, 10, 40);
+            g.DrawRectangle(pen, 360, 1697, 70, 40);
             textContent.Text = "3 %";
-            textContent.Draw(page, new RectangleF(360, 1697, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1697, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1697, 500, 40);
+            g.DrawRectangle(pen, 430, 1697, 500, 40);
             textContent.Text = "700.000";
-            textContent.Draw(page, new RectangleF(370, 1697, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1697, 500, 40));
 
             g.DrawRectangle(pen, 0, 1727, 60, 40);
             textContent.Text = "Platinum Agency";
@@ -461,13 +461,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.200 JT";
             textContent.Draw(page, new RectangleF(160, 1727, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1727, 10, 40);
+            g.DrawRectangle(pen, 360, 1727, 70, 40);
             textContent.Text = "3 %";
-            textContent.Draw(page, new RectangleF(360, 1727, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1727, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1727, 500, 40);
+            g.DrawRectangle(pen, 430, 1727, 500, 40);
             textContent.Text = "700.000";
-            textContent.Draw(page, new RectangleF(370, 1727, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1727, 500, 40));
 
             g.DrawRectangle(pen, 0, 1757, 60, 40);
             textContent.Text = "Titanium Agency";
@@ -481,13 +481,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.400 JT";
             textContent.Draw(page, new RectangleF(160, 1757, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1757, 10, 40);
+            g.DrawRectangle(pen, 360, 1757, 70, 40);
             textContent.Text = "3 %";
-            textContent.Draw(page, new RectangleF(360, 1757, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1757, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1757, 500, 40);
+            g.DrawRectangle(pen, 430, 1757, 500, 40);
             textContent.Text = "700.000";
-            textContent.Draw(page, new RectangleF(370, 1757, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1757, 500, 40));
 
             g.DrawRectangle(pen, 0, 1787, 60, 40);
             textContent.Text = "Crown Agency";
@@ -501,13 +501,13 @@ namespace Laporan.Pembinaan
             textContent.Text = "3 X @Rp.800 JT";
             textContent.Draw(page, new RectangleF(160, 1787, 200, 40));
 
-            g.DrawRectangle(pen, 360, 1787, 10, 40);
+            g.DrawRectangle(pen, 360, 1787, 70, 40);
             textContent.Text = "3 %";
-            textContent.Draw(page, new RectangleF(360, 1787, 10, 40));
+            textContent.Draw(page, new RectangleF(360, 1787, 70, 40));
 
-            g.DrawRectangle(pen, 370, 1787, 500, 40);
+            g.DrawRectangle(pen, 430, 1787, 500, 40);
             textContent.Text = "700.000";
-            textContent.Draw(page, new RectangleF(370, 1787, 500, 40));
+            textContent.Draw(page, new RectangleF(430, 1787, 500, 40));
 
             textContent.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28f, PdfFontStyle.Regular);
             textContent.StringFormat.Alignment = PdfTextAlignment.Left; textContent.StringFormat.LineAlignment = PdfVerticalAlignment.Top; 
