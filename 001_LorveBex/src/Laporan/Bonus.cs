@@ -38,9 +38,10 @@ namespace Laporan
             PdfDocument document = new PdfDocument();
             //Set the margin for the PDF template. 
 
-            document.PageSettings.Size = new SizeF(1220.0f, 2100.0f);
-            // The page is 1220 by 2100 with a 140 margin on every side, so the client area is 940
-            // by 1820. All coordinates below are relative to that area.
+            document.PageSettings.Size = new SizeF(1220.0f, 2300.0f);
+            // The page is 1220 by 2300 with a 140 margin on every side, so the client area is 940
+            // by 2020, room for the last box (1910 to 2010). All coordinates below are relative to
+            // that area.
             document.PageSettings.SetMargins(140.0f);
 
             //Add a new page and draw the texts
@@ -597,9 +598,8 @@ namespace Laporan
             element.StringFormat.Alignment = PdfTextAlignment.Left;
             element.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
             element.Text = "Premi Group";
-            // This caption uses the same y of 1720 as the previous one, so the two are drawn over
-            // each other.
-            element.Draw(page, new RectangleF(0, 1720, page.GetClientSize().Width, 120));
+            // 1820 is 10 below the box at 1710, clear of the caption inside it.
+            element.Draw(page, new RectangleF(0, 1820, page.GetClientSize().Width, 120));
 
             element.Font = new PdfStandardFont(PdfFontFamily.Helvetica, 28, PdfFontStyle.Regular);
             element.StringFormat.Alignment = PdfTextAlignment.Left;
