@@ -834,8 +834,9 @@ namespace Laporan.ePolis
 
             textElement2.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // The notes are drawn 30 units apart, each in a 940-wide, 48-high rectangle. Their
-            // text is fixed here and does not depend on any parameter.
+            // Each note starts where the one before it ended, in a 940-wide, 120-high rectangle
+            // that holds its wrapped lines. Their text is fixed here and does not depend on any
+            // parameter.
             textElement2.Text = "1. Biaya Asuransi untuk tahun berikutnya akan diberitahukan setiap ulang tahun polis.";
 
             result = textElement2.Draw(
@@ -844,7 +845,7 @@ namespace Laporan.ePolis
                     0f,
                     1037f,
                     page.GetClientSize().Width,
-                    48f)
+                    120f)
             );
 
             //Keterangan Text 2
@@ -855,18 +856,16 @@ namespace Laporan.ePolis
 
             textElement2.StringFormat.Alignment = PdfTextAlignment.Right;
             textElement2.StringFormat.LineAlignment = PdfVerticalAlignment.Top;
-            // This is the longest note. At 28pt it is laid out inside the same 940 x 48 rectangle
-            // as the shorter notes, so how much of it shows depends on how Syncfusion wraps it
-            // within that height.
+            // This is the longest note; at 28pt it wraps to three lines.
             textElement2.Text = "2. Jika ada penambahan atau pengurangan manfaat asuransi maka penambahan atau pengurangan manfaat asuransi tersebut mulai berlaku bulan berikutnya setelah permohonan disetujui.";
 
             result = textElement2.Draw(
                 page,
                 new RectangleF(
                     0f,
-                    1067f,
+                    result.Bounds.Bottom,
                     page.GetClientSize().Width,
-                    48f)
+                    120f)
             );
 
             //Keterangan Text 3
@@ -883,9 +882,9 @@ namespace Laporan.ePolis
                 page,
                 new RectangleF(
                     0f,
-                    1097f,
+                    result.Bounds.Bottom,
                     page.GetClientSize().Width,
-                    48f)
+                    120f)
             );
 
             MemoryStream stream = new MemoryStream();
