@@ -21,9 +21,9 @@ namespace LorveBex.Droid.Utils
     {
         public void SaveText(string filename, byte[] text)
         {
-            // Unlike the other methods, this writes straight to the personal folder, not the
-            // Wellario folder.
-            var path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), filename);
+            // Written to the same Wellario folder that Save writes to and LoadText reads from.
+            var path = Path.Combine((Android.OS.Environment.IsExternalStorageEmulated == true ? Android.OS.Environment.ExternalStorageDirectory.ToString() : System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal)) + "/Wellario", filename);
+            new Java.IO.File(Path.GetDirectoryName(path)).Mkdir();
             System.IO.File.WriteAllBytes(path, text);
         }
         /// <summary>
