@@ -255,6 +255,11 @@ namespace LorveBex.Views
                 }
                 ValidateVersion();
             }
+            // A login lost while the service ran leaves no user to ask for; the user is told to log out.
+            if (App.CurrentUser == null)
+            {
+                return;
+            }
 
             {
                 // Checking popup Version from Apps Server

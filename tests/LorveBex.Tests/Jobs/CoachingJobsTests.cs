@@ -96,6 +96,10 @@ namespace LorveBex.Tests.Jobs
             Device.Tap("btnBack");
             Device.Row("listPembinaanAgen", 0, "\"View\"");
             Assert.False(WaitShown);
+            Device.Tap("btnBack");
+            Device.Tap("btnBack");
+            Device.Tap("btnBack");
+            Assert.Equal("Home", Shown);
             Assert.Empty(Device.Errors);
         }
 
