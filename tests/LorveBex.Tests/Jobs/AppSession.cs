@@ -97,6 +97,17 @@ namespace LorveBex.Tests.Jobs
             Device.WaitIdle();
         }
 
+        /// <summary>The same user logs in on another phone while the sync that this phone's login started is still running.</summary>
+        protected void LogInOnAnotherPhoneDuringTheSync(string userId)
+        {
+            var until = DateTime.UtcNow.AddSeconds(20);
+            while (!App.SERVICE_IS_RUNNING && DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(App.SERVICE_IS_RUNNING);
+            lock (Server.State.Lock)
+                Server.State.IssueToken(userId);
+        }
+
         /// <summary>Logs the agent in to Home with his ePolis approved already, as after job E2: while a new one waits,
         /// Home sends him to it on every return.</summary>
         protected string LogInApprovedToHome(string userId, string password)

@@ -84,13 +84,7 @@ namespace LorveBex.Tests.Jobs
         public void B1_IncomeStatement_WhenTheUserLoggedInOnAnotherPhoneDuringTheSync_AsksToLogOut_AndAnotherTapDoesNoHarm()
         {
             OpenBonusMenu(0);
-            // The sync that the login started is still running when the same user logs in on another phone.
-            var until = System.DateTime.UtcNow.AddSeconds(20);
-            while (!App.SERVICE_IS_RUNNING && System.DateTime.UtcNow < until)
-                System.Threading.Thread.Sleep(50);
-            Assert.True(App.SERVICE_IS_RUNNING);
-            lock (Server.State.Lock)
-                Server.State.IssueToken("1001");
+            LogInOnAnotherPhoneDuringTheSync("1001");
 
             Device.Tap("btnSubmit");
             Assert.Equal("User ini sudah digunakan di perangkat lain, silahkan logout.", Device.Dialog.Message);

@@ -78,12 +78,7 @@ namespace LorveBex.Tests.Jobs
             lock (Server.State.Lock)
                 Server.State.List("materials").Add(new Newtonsoft.Json.Linq.JObject { ["ID"] = 17, ["PARENT"] = 13, ["JENIS"] = "AGEN", ["TITLE"] = "Teknik Lanjutan", ["JENISFILE"] = null });
             OpenAgentCoaching();
-            var until = System.DateTime.UtcNow.AddSeconds(20);
-            while (!App.SERVICE_IS_RUNNING && System.DateTime.UtcNow < until)
-                System.Threading.Thread.Sleep(50);
-            Assert.True(App.SERVICE_IS_RUNNING);
-            lock (Server.State.Lock)
-                Server.State.IssueToken("1001");
+            LogInOnAnotherPhoneDuringTheSync("1001");
 
             Device.Row("listPembinaanAgen", 1, "\"View\"");
             Assert.Equal("PembinaanAgenSubAuto", Shown);

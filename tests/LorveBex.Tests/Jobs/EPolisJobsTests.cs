@@ -60,13 +60,7 @@ namespace LorveBex.Tests.Jobs
         public void E1_Carousel_ShownAgainAfterTheUserLoggedInOnAnotherPhoneDuringTheSync_DoesNotCrash()
         {
             OpenCarouselFromPrompt();
-            // The sync that the login started is still running when the same user logs in on another phone.
-            var until = DateTime.UtcNow.AddSeconds(20);
-            while (!App.SERVICE_IS_RUNNING && DateTime.UtcNow < until)
-                System.Threading.Thread.Sleep(50);
-            Assert.True(App.SERVICE_IS_RUNNING);
-            lock (Server.State.Lock)
-                Server.State.IssueToken("1001");
+            LogInOnAnotherPhoneDuringTheSync("1001");
 
             Device.Row("ListViewPortofolio", 0, "btngrafik");
             Device.Tap("btnBack");
